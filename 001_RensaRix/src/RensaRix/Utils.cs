@@ -1,0 +1,9 @@
+namespace RensaRix
+{
+   /// <summary>
+   /// Holds no members.
+   /// </summary>
+   public class Utils
+    {
+    }
+}

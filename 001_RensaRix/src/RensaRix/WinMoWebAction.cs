@@ -1,0 +1,27 @@
+using System;
+
+using System.Windows.Forms;
+
+using com.evrerio.me.shared.events;
+
+using com.evrerio.me.client_modules.shared;
+using com.evrerio.me.client_modules.shared.gui;
+
+namespace RensaRix {
+    /// <summary>
+    /// Action whose menu title is the action's custom label, or a default string when no label is
+    /// set.
+    /// </summary>
+    class WinMoWebAction : AWinMoAction {
+
+        private IPushEvent e;
+        private IViewable v;
+        public WinMoWebAction(com.evrerio.me.shared.events.Action a, IViewable v, IPushEvent e) : base(a, e) {
+            this.v = v;
+            this.e = e;
+            String title = a.CustomLabel;
+            // Both null and empty labels fall back to the default title.
+            this.Title = (title != null && title != "") ? title : StringProvider.instance().getString(27);
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace com.evrerio.trax.client
+{
+	public interface IRoamingMonitor
+	{
+		void init(TraXClient tc, IStorageHandler storageHandler);
+	}
+}
