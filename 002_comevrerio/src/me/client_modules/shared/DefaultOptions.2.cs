@@ -1,7 +1,7 @@
 namespace com.evrerio.me.client_modules.shared
 {
 	
-	public class DefaultOptions
+	public partial class DefaultOptions
 	{
 		private DefaultOptions()
 		{
@@ -13,7 +13,6 @@ namespace com.evrerio.me.client_modules.shared
 		/// changing it needs them rebuilt too, unlike the static fields below.
 		/// </summary>
 		public const int BUILD_NUMBER_CORE = 59;
-		public static string BUILD_NUMBER_GUI = "?";
 		
 		public static long VERSION = 51L;
 		public static int LOOKUP_PORT = 31005;

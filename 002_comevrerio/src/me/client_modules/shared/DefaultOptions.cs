@@ -1,11 +1,8 @@
 using System;
 
-using com.evrerio.trax.shared.io.logging;
-using com.evrerio.trax.client.dotnet;
-
 namespace com.evrerio.me.client_modules.shared
 {
-	public class DefaultOptions
+	public partial class DefaultOptions
 	{
 		public static String EVRERIO_VERSION = "Evrerio 2.0";
 		public static String DEVICE_TYPE = "dotNet";

@@ -1,7 +1,7 @@
 using System;
-using com.evrerio.rallato.shared.shape;
+using com.evrerio.trax.shared.shape;
 
-namespace com.evrerio.rallato.shared.coordref {
+namespace com.evrerio.trax.shared.coordref {
 
 
 	/// <summary>

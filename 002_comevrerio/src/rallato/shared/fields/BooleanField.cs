@@ -1,6 +1,6 @@
-using com.evrerio.rallato.shared.io;
+using com.evrerio.trax.shared.io;
 
-namespace com.evrerio.rallato.shared.fields {
+namespace com.evrerio.trax.shared.fields {
 	/// Field holding a Boolean value.
 	public class BooleanField : Field {
 
@@ -60,7 +60,7 @@ namespace com.evrerio.rallato.shared.fields {
             s.readBooleanField(this);
         }
 
-        public override void serialize(com.evrerio.rallato.shared.io.Serialisor s)
+        public override void serialize(com.evrerio.trax.shared.io.Serialisor s)
         {
             base.serialize(s);
             s.writeBooleanField(this);

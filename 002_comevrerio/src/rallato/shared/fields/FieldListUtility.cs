@@ -1,7 +1,7 @@
 using System;
-using com.evrerio.rallato.shared.coordref;
+using com.evrerio.trax.shared.coordref;
 
-namespace com.evrerio.rallato.shared.fields
+namespace com.evrerio.trax.shared.fields
 {
 
 	/// <summary> Utility class for Querying Fieldlists for well known fields and computing cell ids, e.g. for sending Handshake.

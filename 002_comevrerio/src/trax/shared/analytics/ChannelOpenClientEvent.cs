@@ -1,5 +1,4 @@
 using System;
-using com.evrerio.trax.client.io;
 using com.evrerio.trax.shared.io;
 using com.evrerio.trax.shared.io.logging;
 

@@ -1,7 +1,5 @@
 using System.IO;
 
-using com.evrerio.me.shared.events;
-using com.evrerio.me.client_modules.shared.gui;
 
 namespace com.evrerio.trax.shared.io
 {

@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 using com.evrerio.trax.shared.io.logging;
-using ISerialisorFactory = com.evrerio.trax.shared.io.serialisor.ISerialisorFactory;
+using ISerialisorFactory = com.evrerio.trax.shared.io.ISerialisorFactory;
 
 namespace com.evrerio.trax.shared.io
 {

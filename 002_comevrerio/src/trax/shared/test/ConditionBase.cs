@@ -1,8 +1,6 @@
 namespace com.evrerio.trax.shared.test
 {
 	
-	using com.evrerio.trax.shared.test.interfaces;
-	
 	/// <summary>
 	/// Holds a plain satisfied flag that subclasses set; it starts false.
 	/// </summary>

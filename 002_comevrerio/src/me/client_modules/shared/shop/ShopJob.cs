@@ -1,7 +1,6 @@
 using System;
 
 using com.evrerio.trax.shared.io;
-using com.evrerio.trax.client.http;
 
 using com.evrerio.me.client_modules.shared.gui;
 using com.evrerio.me.client_modules.shared.gui.shop;

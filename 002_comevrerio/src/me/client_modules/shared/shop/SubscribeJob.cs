@@ -1,6 +1,5 @@
 using System;
 
-using com.evrerio.trax.shared.option;
 
 using com.evrerio.me.client_modules.shared.gui;
 using com.evrerio.me.client_modules.shared.gui.shop;

@@ -1,9 +1,10 @@
-using com.evrerio.rallato.client.threadpool;
-using com.evrerio.rallato.shared.coordref;
-using com.evrerio.rallato.shared.positiontrack;
-using com.evrerio.rallato.shared.shape;
-using com.evrerio.rallato.shared.threadpool;
-namespace com.evrerio.rallato.client.positiontrack.external {
+using com.evrerio.trax.client.threadpool;
+using com.evrerio.trax.client.positiontrack;
+using com.evrerio.trax.shared.coordref;
+using com.evrerio.trax.shared.positiontrack;
+using com.evrerio.trax.shared.shape;
+using com.evrerio.trax.shared.threadpool;
+namespace com.evrerio.trax.client.positiontrack.external {
 
 
 

@@ -1,6 +1,7 @@
-using com.evrerio.rallato.shared.shape;
+using com.evrerio.trax.shared.shape;
+using com.evrerio.trax.client.positiontrack;
 using System;
-namespace com.evrerio.rallato.client.positiontrack.simulator {
+namespace com.evrerio.trax.client.positiontrack.simulator {
 
 	/// <summary> Generator for RandomWayPointPositionProviders.
 	/// </summary>

@@ -1,9 +1,10 @@
 using System;
 using System.IO;
-using com.evrerio.rallato.shared.io.logging;
-using com.evrerio.rallato.shared.threadpool;
+using com.evrerio.trax.shared.io;
+using com.evrerio.trax.shared.threadpool;
+using RallaToLog = com.evrerio.trax.shared.io.logging.TraXLog;
 
-namespace com.evrerio.rallato.shared.io.openConnection
+namespace com.evrerio.trax.shared.io.openConnection
 {
 	/// <summary>
 	/// Keeps one server connection open, sends pings and, when built with a ReconnectionConfig,
@@ -572,7 +573,7 @@ namespace com.evrerio.rallato.shared.io.openConnection
 										if (readerIsCurrentAndConnected())
 										{
 											System.IO.MemoryStream bBuf = new System.IO.MemoryStream(SupportClass.ToByteArray(zipped));
-											com.evrerio.rallato.shared.compression.ZInputStream zin = new com.evrerio.rallato.shared.compression.ZInputStream(bBuf);
+											com.evrerio.trax.shared.compression.ZInputStream zin = new com.evrerio.trax.shared.compression.ZInputStream(bBuf);
 											// The output stream starts at the compressed size as a
 											// first guess, and the memory stream grows as needed.
 											System.IO.MemoryStream buff = new System.IO.MemoryStream(zipped.Length);
@@ -680,7 +681,7 @@ namespace com.evrerio.rallato.shared.io.openConnection
                         }
 						// Back-off time taken from the reconnection status. An interrupted sleep
 						// is ignored and the loop goes on.
-						com.evrerio.rallato.shared.io.PlatformDependentIO.threadSleep(timeout);
+						com.evrerio.trax.shared.io.PlatformDependentIO.threadSleep(timeout);
 					}
 					catch (System.Exception)
 					{

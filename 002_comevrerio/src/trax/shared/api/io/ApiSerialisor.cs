@@ -15,8 +15,8 @@ namespace com.evrerio.trax.shared.api.io
 	using RangeRequestOptions  = com.evrerio.trax.shared.api.saps.synch.RangeRequestOptions;
 	using RangeResponse     = com.evrerio.trax.shared.api.saps.synch.RangeResponse;
 	using RangeResponseItem  = com.evrerio.trax.shared.api.saps.synch.RangeResponseItem;
-	using SynchronousStatusRequest  = com.evrerio.trax.shared.api.saps.synch.SynchronousStatusRequest;
-	using SynchronousStatusResponse  = com.evrerio.trax.shared.api.saps.synch.SynchronousStatusResponse;
+	using SynchronousStatusRequest  = com.evrerio.trax.shared.api.saps.synch.SynchronousGeneralStatusRequest;
+	using SynchronousStatusResponse  = com.evrerio.trax.shared.api.saps.synch.SynchronousGeneralStatusResponse;
 	using PositionUpdate  = com.evrerio.trax.shared.positiontrack.PositionUpdate;
 	using ZoneJob         = com.evrerio.trax.shared.positiontrack.ZoneJob;
 	using AsynchronousRequest  = com.evrerio.trax.shared.saps.AsynchronousRequest;

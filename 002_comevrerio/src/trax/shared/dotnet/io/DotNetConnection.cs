@@ -1,6 +1,5 @@
 using System;
 using com.evrerio.trax.shared.io.openConnection;
-using com.evrerio.trax.shared.system;
 using System.Net.Sockets;
 using System.IO;
 

@@ -14,6 +14,8 @@ namespace com.evrerio.trax.shared.io.logging
         public const int LOG_LEVEL_INFO = 5;
         public const int LOG_LEVEL_WARNING = 6;
         public const int LOG_LEVEL_NOTHING = 7;
+        public const int DEBUG = LOG_LEVEL_FINE;
+        public const int ERROR = LOG_LEVEL_WARNING;
 
         /// <summary>
         /// Higher numbers are more severe; a message is written when its level is at least this

@@ -230,8 +230,8 @@ namespace com.evrerio.trax.shared.api.shape.rtree
 				else
 				{
 					// Space for a new child is not left and the child has to be divided into two new childs
-					Node newNode = splitAndRemoveHalf(child, settings);
-					return newNode;
+					Node newNode2 = splitAndRemoveHalf(child, settings);
+					return newNode2;
 				}
 			}
 			

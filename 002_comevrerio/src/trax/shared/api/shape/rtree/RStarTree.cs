@@ -59,8 +59,8 @@ namespace com.evrerio.trax.shared.api.shape.rtree
 		public static Point transformCoordinates(double latitude, double longitude)
 		{
 			transformer.geo2utm(longitude, latitude);
-			long utmew = transformer.UTMEW;
-			long utmnw = transformer.UTMNW;
+			long utmew = (long)transformer.UTMEW;
+			long utmnw = (long)transformer.UTMNW;
 			return new Point(utmew, utmnw);
 		}
 

@@ -1,0 +1,10 @@
+namespace javax.microedition.io
+{
+	/// <summary>
+	/// A generic connection; close releases it.
+	/// </summary>
+	public interface Connection
+	{
+		void  close();
+	}
+}

@@ -1,0 +1,18 @@
+using System.IO;
+
+namespace javax.microedition.io
+{
+	/// <summary>
+	/// A connection with an input and an output stream.
+	/// </summary>
+	public interface StreamConnection:Connection
+	{
+		Stream openInputStream();
+		
+		BinaryReader openDataInputStream();
+		
+		Stream openOutputStream();
+		
+		BinaryWriter openDataOutputStream();
+	}
+}

@@ -1,0 +1,7 @@
+namespace com.evrerio.trax.shared.io.openConnection
+{
+	public interface PDUSender
+	{
+		void  sendPDU(sbyte[] pdu);
+	}
+}

@@ -1,0 +1,14 @@
+using System;
+
+namespace com.evrerio.trax.shared.threadpool
+{
+	/// <summary>
+	/// A ThreadExecutor that can name the thread or set its priority.
+	/// </summary>
+	public interface NamedThreadExecutor
+	{
+		void  execute(IThreadRunnable run, System.String threadName);
+		
+		void  execute(IThreadRunnable run, int threadPriority);
+	}
+}
