@@ -208,7 +208,7 @@ namespace com.evrerio.trax.client.content
 									TraXLog.log(2, "[ContentDeliveryManager]: syncChannels, calc'ing cell ids with getGridCellIds (" + pos.X + ", " + pos.Y + ", " + scale +
 										")");
 								}
-								int[] cellIds = grid.Calc.getGridCellIds(pos.X, pos.Y, (int) scale);
+								int[] cellIds = grid.Calc.getGridCellIds(pos.X, pos.Y, scale);
 								if (client != null)
 								{
 									client.relevantCellIdsOfGeographicChannelChanged(channelId, cellIds);
