@@ -1,7 +1,6 @@
 using System;
 
 using ILogger = com.evrerio.me.client_modules.shared.gui.ILogger;
-using IMessenger = com.evrerio.me.client_modules.shared.gui.IMessenger;
 using Action = com.evrerio.me.shared.events.Action;
 namespace com.evrerio.me.client_modules.shared
 {

@@ -6,6 +6,8 @@ namespace com.evrerio.me.client_modules.shared
 	/// </summary>
 	public class PushEvent : ClientUserEvent, com.evrerio.me.client_modules.shared.gui.IPushEvent
 	{
+		/// <summary>The calm, lowest urgency for ordinary events (a SignalAction urgency).</summary>
+		public const sbyte GREEN_URGENCY = com.evrerio.me.shared.constants.PBConstants.URGENCY_LEVEL_LOWEST;
 		private const sbyte MAX_CHAT_MESSAGES_IN_DESC = 3;
 		private const float ACCURACY_THRESHOLD_FOR_WITHIN = 100f;
 

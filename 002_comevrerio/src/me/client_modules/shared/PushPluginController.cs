@@ -8,7 +8,6 @@ namespace com.evrerio.me.client_modules.shared
 	using com.evrerio.me.shared.util;
 	using JSONException = com.evrerio.me.client_modules.shared.json.JSONException;
 	using JSONObject = com.evrerio.me.client_modules.shared.json.JSONObject;
-	using ActionIconProvider = com.evrerio.me.client_modules.shared.gui.ActionIconProvider;
 	using IChatMessage = com.evrerio.me.client_modules.shared.gui.IChatMessage;
 	using IEventListener = com.evrerio.me.client_modules.shared.gui.IEventListener;
 	using IEventSortingListener = com.evrerio.me.client_modules.shared.gui.IEventSortingListener;
@@ -329,7 +328,7 @@ namespace com.evrerio.me.client_modules.shared
 					} // if service was not new and IDs do not match, schedule Annotation
 					else if (service.getLastTransactionID() != personalServices[i].TransactionId && !inFakeMode)
 					{
-						serviceAnnotator.addServiceToAnnotate(service, (long)personalServices[i].TransactionId);
+						serviceAnnotator.addServiceToAnnotate(service, personalServices[i].TransactionId);
 					}
 				}
 				//we want to annotate all services in fake-mode locally which cannot be done in the annotator
@@ -670,7 +669,7 @@ namespace com.evrerio.me.client_modules.shared
 			Constants.LookupPort = DefaultOptions.LOOKUP_PORT;
 			Constants.LookupHost = StringProvider.instance().getLookupURL();
 			InfoCollector.LOOKUP_SERVER = StringProvider.instance().getLookupURL();
-			InfoCollector.MIDDLEWARE_SERVER = StringProvider.instance().getURL(StringProvider.STRING_ID_MIDDLEWARE);
+			InfoCollector.MIDDLEWARE_SERVER = StringProvider.instance().getURL(gui.IStringProvider_Fields.URL_MIDDLEWARE);
 			traxClient = traxFactory.createTraXClient();
 			if (traxClient.getPlatformHandler() != null)
 			{
@@ -715,7 +714,7 @@ namespace com.evrerio.me.client_modules.shared
 
 			if (status.BusyState == gui.IPluginStatus_Fields.FIRST_START_BUSY)
 			{
-				status.setBusyString(StringProvider.instance().getString(StringProvider.STRING_ID_INIT_BUSY_CONNECTING));
+				status.setBusyString(StringProvider.instance().getString(gui.IStringProvider_Fields.STRING_INIT_PRE_POSITION));
 				notifyStatusEventListeners();
 			}
 			initCredentials();

@@ -15,6 +15,16 @@ namespace com.evrerio.me.client_modules.shared
 	/// </summary>
 	public class Service : IService
 	{
+		/// <summary>Service types: pushed by the server (proactive), a folder of services, or queried by the client (reactive).</summary>
+		public const sbyte TYPE_SERVER = com.evrerio.me.shared.constants.PBConstants.SERVICE_TYPE_PROACTIVE_ONLY;
+		public const sbyte TYPE_GROUP = com.evrerio.me.shared.constants.PBConstants.SERVICE_TYPE_BUNDLE;
+		public const sbyte TYPE_CLIENT = com.evrerio.me.shared.constants.PBConstants.SERVICE_TYPE_REACTIVE_ONLY;
+		/// <summary>
+		/// Sorting priority -2 (time): position never reorders the events and no per-event sorting
+		/// index is needed, so every event keeps its place in the list.
+		/// </summary>
+		public const sbyte SVC_SORT_PRIORITY_SHOW_ALWAYS = -2;
+
 		public Service(long ID, PushPluginController ppc)
 		{
 			InitBlock();

@@ -107,6 +107,15 @@ namespace com.evrerio.me.client_modules.shared
 			return urls[urlKey];
 		}
 
+		/// <summary>
+		/// The TraX lookup host (url key 15). It has no scheme, so it can serve as
+		/// Constants.LookupHost directly.
+		/// </summary>
+		public virtual System.String getLookupURL()
+		{
+			return getURL(IStringProvider_Fields.URL_LOOKUP);
+		}
+
 
 		/// <summary>
 		/// Rebuilds addresses after a DefaultOptions value they depend on has changed. This has the

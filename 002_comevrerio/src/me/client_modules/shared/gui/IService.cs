@@ -1,5 +1,5 @@
 using System;
-using Service = com.evrerio.me.shared.service.Service;
+using Service = com.evrerio.me.client_modules.shared.Service;
 
 namespace com.evrerio.me.client_modules.shared.gui
 {

@@ -17,6 +17,14 @@ namespace com.evrerio.me.client_modules.shared.gui
 		/// </summary>
 		String getURL(sbyte urlKey);
 		/// <summary>
+		/// The TraX lookup host name, without scheme or port.
+		/// </summary>
+		String getLookupURL();
+		/// <summary>
+		/// Loads the texts of one language; nuLanguage is a LANGUAGE_KEY_ constant.
+		/// </summary>
+		void switchToLanguage(short nuLanguage);
+		/// <summary>
 		/// Replaces one string for one language; language is a LANGUAGE_KEY_ constant.
 		/// </summary>
 		void override_Renamed(short language, short toOverride, String overrideString);

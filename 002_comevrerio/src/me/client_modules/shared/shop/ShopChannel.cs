@@ -6,6 +6,7 @@ namespace com.evrerio.me.client_modules.shared.shop
 
 	using IShopChannel = com.evrerio.me.client_modules.shared.gui.shop.IShopChannel;
 	using IShopChannelListener = com.evrerio.me.client_modules.shared.gui.shop.IShopChannelListener;
+	using IShopChannel_Fields = com.evrerio.me.client_modules.shared.gui.shop.IShopChannel_Fields;
 	using JSONArray = com.evrerio.me.client_modules.shared.json.JSONArray;
 	using JSONObject = com.evrerio.me.client_modules.shared.json.JSONObject;
 	using Coord = com.evrerio.trax.shared.shape.Coord;
@@ -189,7 +190,7 @@ namespace com.evrerio.me.client_modules.shared.shop
 				return null;
 			}
 			
-			string url = StringProvider.instance().getURL(StringProvider_Fields.PATH_TO_SHOP_SERVLET);
+			string url = StringProvider.instance().getURL(35);
 			// Subscribed channels are queried by subscription ID, all others by channel ID.
 			if (isSubscribed)
 			{

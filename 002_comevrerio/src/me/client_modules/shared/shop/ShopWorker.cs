@@ -62,7 +62,7 @@ namespace com.evrerio.me.client_modules.shared.shop
 			}
 			else
 			{
-				job.setLoadingState(ShopJob_Fields.WAITING);
+				job.setLoadingState(ShopJob.SCHEDULED_FOR_PROCESSING);
 				if (enqueueAsHead)
 				{
 					jobs.Insert(0,job);
@@ -102,7 +102,7 @@ namespace com.evrerio.me.client_modules.shared.shop
 					}
 					else
 					{
-						nuJobs[i].setLoadingState(ShopJob_Fields.WAITING);
+						nuJobs[i].setLoadingState(ShopJob.SCHEDULED_FOR_PROCESSING);
 						if (enqueueAsHead)
 						{
 							jobs.Insert(i,job);
@@ -199,7 +199,7 @@ namespace com.evrerio.me.client_modules.shared.shop
 						}
 					}
 					JSONObject updateJson = null;
-					job.setLoadingState(ShopJob_Fields.LOADING);
+					job.setLoadingState(ShopJob.CURRENTLY_PROCESSED);
 					// Trials are counted before the check. A job that has used up its tries is
 					// dropped without loading and is left in the LOADING state.
 					job.incrementTrials();
@@ -243,7 +243,7 @@ namespace com.evrerio.me.client_modules.shared.shop
 						// A JSON error is not retried, and the job is dropped.
 						continue;
 					}
-					job.setLoadingState(ShopJob_Fields.SUCCESSFUL);
+					job.setLoadingState(ShopJob.UP_TO_DATE);
 				}
 			}
 

@@ -47,7 +47,7 @@ namespace com.evrerio.me.client_modules.shared.shop
 
 		public override string createUpdateUrl()
 		{
-			string[] keyStuff = PushPluginController.instance().obtainHashedNonceAndSessionID();
+			string[] keyStuff = ((PushPluginController) PushPluginController.instance()).obtainHashedNonceAndSessionID();
 			// Returns null, so no request is made, when the hashed nonce is missing or empty or
 			// the pair is incomplete.
 			if (keyStuff == null || keyStuff.Length != 2 || "".Equals(keyStuff[0]))
@@ -57,7 +57,7 @@ namespace com.evrerio.me.client_modules.shared.shop
 			else
 			{
 				string sb = BasicUrl;
-				sb += "&traxUsername=" + PushPluginController.instance().UserName;
+				sb += "&traxUsername=" + ((PushPluginController) PushPluginController.instance()).UserName;
 				sb += "&hashedNonce=" + keyStuff[0];
 				sb += "&sessionId=" + keyStuff[1];
 				return sb;
