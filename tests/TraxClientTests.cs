@@ -119,3 +119,59 @@ public class TraxClientTests
 		Assert.Equal(2, app.jobs.Count);
 	}
 }
+
+public class PositioningTests : IDisposable
+{
+	private class Fixes : PositionListener
+	{
+		public System.Collections.Generic.List<PositionUpdate> all = new System.Collections.Generic.List<PositionUpdate>();
+		public void newPositionFix(PositionUpdate up) { lock (all) all.Add(up); }
+		public int Count { get { lock (all) return all.Count; } }
+		public PositionUpdate Last { get { lock (all) return all[all.Count - 1]; } }
+		public bool waitFor(int n) { for (int i = 0; i < 200 && Count < n; i++) System.Threading.Thread.Sleep(25); return Count >= n; }
+	}
+
+	private TraXClient tc = new com.evrerio.me.client_modules.dotnet.DotNetTraXClientFactory(false).createTraXClient();
+	private Fixes fixes = new Fixes();
+
+	public PositioningTests()
+	{
+		tc.PositionMonitor.addPositionListener(fixes);
+		tc.PositioningControl.configureRandomWaypointSimulator(48.0, 48.1, 11.0, 11.1, 5, 20, 0, 10);
+	}
+
+	public void Dispose()
+	{
+		tc.shutdown(false);
+	}
+
+	[Fact]
+	public void SimulatorFixesStayInItsBoxWhenGpsIsMissing()
+	{
+		tc.PositioningControl.Priorities = new sbyte[] { PositionUpdate.METHOD_GPS, PositionUpdate.METHOD_SIMULATOR };
+		tc.PositioningControl.startPositioning();
+		Assert.True(fixes.waitFor(5));
+		lock (fixes.all)
+			foreach (PositionUpdate p in fixes.all)
+			{
+				Assert.InRange(p.Position.X, 48.0, 48.1);
+				Assert.InRange(p.Position.Y, 11.0, 11.1);
+			}
+	}
+
+	[Fact]
+	public void ManualPositionWinsOverTheSimulator()
+	{
+		tc.PositioningControl.Priorities = new sbyte[] { PositionUpdate.METHOD_MANUAL_OR_UNSPECIFIED, PositionUpdate.METHOD_SIMULATOR };
+		tc.PositioningControl.startPositioning();
+		Assert.True(fixes.waitFor(1));
+		tc.PositioningControl.setManualWGS84Position(47.5, 10.5, 0);
+		System.Threading.Thread.Sleep(300);
+		int seen = fixes.Count;
+		System.Threading.Thread.Sleep(300);
+		Assert.Equal(47.5, fixes.Last.Position.X);
+		Assert.Equal(10.5, fixes.Last.Position.Y);
+		lock (fixes.all)
+			Assert.True(fixes.all.GetRange(seen, fixes.all.Count - seen).TrueForAll(p => p.Position.X == 47.5));
+	}
+}
