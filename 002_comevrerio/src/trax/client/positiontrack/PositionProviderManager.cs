@@ -51,7 +51,7 @@ namespace com.evrerio.trax.client.positiontrack
 			}
 		}
 
-		private const int JOB_PRIORITIES = 0, JOB_SIMULATOR = 1, JOB_START = 2, JOB_CHECK = 3, JOB_TICK = 4, JOB_STOP = 5;
+		private const int JOB_PRIORITIES = 0, JOB_SIMULATOR = 1, JOB_START = 2, JOB_CHECK = 3, JOB_TICK = 4, JOB_STOP = 5, JOB_MANUAL = 6;
 		/// <summary>
 		/// Order in which SRC_PROVIDER_NEXTBEST adds the providers not listed before it: simulator,
 		/// manual, cell id.
@@ -124,14 +124,12 @@ namespace com.evrerio.trax.client.positiontrack
 		}
 
 		/// <summary>
-		/// The fix counts only while the manual source is in the priority list and started.
+		/// The fix counts only while the manual source is in the priority list and started. It is
+		/// queued like the commands, so it comes after a startPositioning called before it.
 		/// </summary>
 		public virtual void setManualWGS84Position(double lat, double lon, float z)
 		{
-			lock (this)
-			{
-				external.setManualWGS84Position(lat, lon, z);
-			}
+			singleCPUThread.execute(new Job(this, JOB_MANUAL, new double[]{lat, lon, z}));
 		}
 
 		/// <summary>
@@ -231,6 +229,10 @@ namespace com.evrerio.trax.client.positiontrack
 						break;
 					case JOB_CHECK: 
 						check();
+						return ;
+					case JOB_MANUAL: 
+						double[] p = (double[]) arg;
+						external.setManualWGS84Position(p[0], p[1], (float) p[2]);
 						return ;
 					case JOB_TICK: 
 						if (rank((PositionProvider) arg) >= 0)
