@@ -687,8 +687,8 @@ namespace com.evrerio.me.client_modules.shared
 				DefaultOptions.POSITIONING_PRIORITIES_SLEEPING = prios;
 				DefaultOptions.POSITIONING_PRIORITIES_NON_SLEEPING = prios;
 				// The simulator box has zero extent around the fake point, so the simulated
-				// position stays on it. Note the Y/X order: latitude bounds first, then longitude.
-				traxClient.PositioningControl.configureRandomWaypointSimulator(fakeCoord.Y + 0, fakeCoord.Y - 0, fakeCoord.X - 0, fakeCoord.X + 0, 5, 1000, 50, 100);
+				// position stays on it. Latitude (X) bounds first, then longitude (Y).
+				traxClient.PositioningControl.configureRandomWaypointSimulator(fakeCoord.X + 0, fakeCoord.X - 0, fakeCoord.Y - 0, fakeCoord.Y + 0, 5, 1000, 50, 100);
 				traxClient.PositioningControl.Priorities = DefaultOptions.POSITIONING_PRIORITIES_NON_SLEEPING;
 			}
 			else if (rwc != null)

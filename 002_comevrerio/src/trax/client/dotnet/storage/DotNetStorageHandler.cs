@@ -211,7 +211,7 @@ namespace com.evrerio.trax.client.dotnet.storage
                     // otherwise under the folder of the running assembly. Setting CustomPath after
                     // first use has no effect.
                     DotNetStorageHandler tmp = new DotNetStorageHandler(Path.Combine(
-                        (customPath != null) ? customPath : Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase), STANDARD_PATH));
+                        (customPath != null) ? customPath : Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), STANDARD_PATH)); // CodeBase is a file: URI on the desktop
                     instance = tmp;
                     return tmp;
                 }
