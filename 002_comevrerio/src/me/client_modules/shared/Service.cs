@@ -48,6 +48,23 @@ namespace com.evrerio.me.client_modules.shared
 			{
 				distanceSorter = new AnonymousClassIComparator(this);
 				childrenPositionSorter = new AnonymousClassIComparator1(this);
+				timeSorter = new TimeSorter();
+			}
+		}
+
+		private class TimeSorter : Sorter.IComparator
+		{
+			/// <summary>Returns 1 if a should be after b, 0 if indifferent and -1 else. Sorts after reception time, the newest first.</summary>
+			public virtual sbyte aLargerB(System.Object a, System.Object b)
+			{
+				System.DateTime timeA = ((PushEvent) a).getReceptionDate();
+				System.DateTime timeB = ((PushEvent) b).getReceptionDate();
+				if (timeB > timeA)
+					return 1;
+				else if (timeA > timeB)
+					return - 1;
+				else
+					return 0;
 			}
 		}
 
