@@ -1,6 +1,8 @@
 // Stand-in backend for local runs and tests: the service's middleware HTTP server (new TraX
 // credentials) and its TraX lookup/tracking server (lookup, login, content deliveries, chat
-// notifications, position observations), all state in memory. Wire protocol: the comment block at the top of CommToServer.
+// notifications and chat partners, connected status, position observations), all state in
+// memory. Wire protocol: the comment block at the top of CommToServer; content, chat and
+// presence as the app's Protocol expects them (Server.Content.cs).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -23,7 +25,7 @@ using Ids = com.evrerio.trax.shared.ids.UserId;
 
 namespace EvrerioServer
 {
-	public class Server
+	public partial class Server
 	{
 		/// <summary>A client's observation of another user, kept while the observer is connected.</summary>
 		private class Observation
@@ -54,7 +56,7 @@ namespace EvrerioServer
 
 		public Server(string dataFile, int httpPort, int trackingPort, string advertisedHost)
 		{
-			data = new ServiceData(dataFile);
+			data = new ServiceData(dataFile, "http://" + advertisedHost + ":" + httpPort + "/pictures/");
 			this.httpPort = httpPort;
 			this.trackingPort = trackingPort;
 			this.advertisedHost = advertisedHost;
@@ -63,7 +65,8 @@ namespace EvrerioServer
 		/// <summary>The lookup/tracking port, the bound one when 0 was asked for.</summary>
 		public int TrackingPort { get { return trackingPort; } }
 
-		internal ServiceData Data { get { return data; } }
+		/// <summary>The data file's services, cells and pictures (pictures at /pictures/NAME.png).</summary>
+		public ServiceData Data { get { return data; } }
 
 		public void Start()
 		{
@@ -75,6 +78,7 @@ namespace EvrerioServer
 			trackingPort = ((IPEndPoint) tracking.LocalEndpoint).Port;
 			background(serveHttp);
 			background(acceptTracking);
+			background(work);
 		}
 
 		public void Stop()
@@ -82,6 +86,7 @@ namespace EvrerioServer
 			http.Stop();
 			tracking.Stop();
 			DropAll();
+			post(null);
 		}
 
 		/// <summary>Closes every client socket, as a network failure would.</summary>
@@ -257,6 +262,7 @@ namespace EvrerioServer
 				old.close();
 			foreach (Observation o in resume)
 				ask(session, o);
+			post(delegate { userChanged(session); });
 		}
 
 		internal void gone(Session session)
@@ -280,9 +286,11 @@ namespace EvrerioServer
 						o.AskedOn = null;
 					}
 				}
+				watches.RemoveAll(delegate(Watch w) { return w.Observer == session; });
 			}
 			foreach (Observation o in stop)
 				stopAsking(o);
+			post(delegate { userChanged(session); });
 		}
 
 		private Session find(string composedId)
@@ -291,14 +299,6 @@ namespace EvrerioServer
 			lock (sync)
 				sessions.TryGetValue(composedId, out s);
 			return s;
-		}
-
-		/// <summary>Answers a delivery synchronisation with a content notification (handler 1, no ack).</summary>
-		internal void deliver(Session session, DeliverySynchronization ds)
-		{
-			sbyte[] msg = data.answer(ds);
-			if (msg != null)
-				session.notify(new NotificationRequest(new string[0], new SingleTargetNotificationRequest(msg, CommToServer.NEXT_HANDLER_CONTENT), 0));
 		}
 
 		internal void request(Session from, int txId, SynchronousRequest req)
@@ -372,6 +372,7 @@ namespace EvrerioServer
 						found = o;
 				if (found != null)
 					observations.Remove(found.ServerJobId);
+				watches.RemoveAll(delegate(Watch w) { return w.Observer == from && w.HandleId == handleId && w.Id == jobId; });
 			}
 			if (found != null)
 				stopAsking(found);

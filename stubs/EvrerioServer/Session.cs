@@ -29,6 +29,8 @@ namespace EvrerioServer
 
 		public readonly string UserId, ComposedId;
 		public readonly TcpClient Socket;
+		/// <summary>Set once the client has the chat service's current state; from then on it gets its deltas (server's worker only).</summary>
+		internal bool ChatInSync;
 		private readonly string signature;
 		private readonly DeliverySynchronization loginSync;
 		private readonly Server server;
@@ -149,6 +151,8 @@ namespace EvrerioServer
 						req.Id = id;
 						if (req is PositionUpdateRequest)
 							server.observe(this, (PositionUpdateRequest) req);
+						else if (req is NamedStatusRequest)
+							server.watch(this, (NamedStatusRequest) req);
 						break;
 					case CommToServer.PDU_ASYNCH_REMOVE:
 						string removeHandle = Util.readByteLenString(r);
