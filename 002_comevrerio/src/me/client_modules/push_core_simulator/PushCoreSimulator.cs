@@ -118,9 +118,7 @@ namespace com.evrerio.me.client_modules.push_core_simulator
             pluginController = (PushPluginController)PushPluginController.instance();
             // intalize new random seed
             RandomWaypointConfigurator x = config.RandomWayPointConfig;
-            // The fourth argument passes MinLng a second time where the other bounds come as
-            // min/max pairs.
-            positionProvider = new RandomWaypointPositionProvider(x.MinLat, x.MaxLat, x.MinLng, x.MinLng, config.StartPosition, x.Steps, x.MinSleepMillis, x.MaxSleepMillis, new Random((int)config.RandomSeed));
+            positionProvider = new RandomWaypointPositionProvider(x.MinLat, x.MaxLat, x.MinLng, x.MaxLng, config.StartPosition, x.Steps, x.MinSleepMillis, x.MaxSleepMillis, new Random((int)config.RandomSeed));
             // set itself to be the position notifier for the position poller
             positionProvider.PositionListener = this;
             // Reporting starts off; event type 4 turns it on and type 5 turns it off.

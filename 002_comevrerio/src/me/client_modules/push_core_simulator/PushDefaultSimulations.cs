@@ -139,8 +139,8 @@ namespace com.evrerio.me.client_modules.push_core_simulator
 				psc.addEvent(buildFakeEvent("qype2", "qype".GetHashCode(), "O2 GmbH & Co. OHG", "Georg Brauchle Ring 23-25", new Coord(48.17591661532396, 11.538584232330322, 0), PushEvent.GREEN_URGENCY, new ActionList(new Action[] { new ShowOnMapAction(), new WebAction("http://www.qype.com/place/13683-O2-GmbH-Co-OHG-Muenchen") }), 2700, false, ppc));
 				psc.addEvent(buildFakeEvent("qype3", "qype".GetHashCode(), "Conrad", "***oo Hanauer-StraÃŸe 91", new Coord(48.184566, 11.532, 0), PushEvent.GREEN_URGENCY, new ActionList(new Action[] { new ShowOnMapAction(), new WebAction("http://www.qype.com/place/375745-Conrad-Muenchen") }), 8900, false, ppc));
 				// linkedIn @ (37.37834, -122.06771), (48.13268, 11.57156)
-				psc.addEvent(buildFakeEvent("linkedIn1", "linkedIn".GetHashCode(), "Alex Miller", "Evrerio, Inc.", new Coord(37.37834, -122.06771, 0), PushEvent.GREEN_URGENCY, new WebAction("http://www.profiles.example/pub/alex-miller"), 5000, false, ppc));
-				psc.addEvent(buildFakeEvent("linkedIn2", "linkedIn".GetHashCode(), "Chris Baker", "Evrerio, Inc.", new Coord(48.13268, 11.57156, 0), PushEvent.GREEN_URGENCY, new WebAction("http://www.profiles.example/pub/chris-baker"), 49000, false, ppc));
+				psc.addEvent(buildFakeEvent("linkedIn1", "linkedin".GetHashCode(), "Alex Miller", "Evrerio, Inc.", new Coord(37.37834, -122.06771, 0), PushEvent.GREEN_URGENCY, new WebAction("http://www.profiles.example/pub/alex-miller"), 5000, false, ppc));
+				psc.addEvent(buildFakeEvent("linkedIn2", "linkedin".GetHashCode(), "Chris Baker", "Evrerio, Inc.", new Coord(48.13268, 11.57156, 0), PushEvent.GREEN_URGENCY, new WebAction("http://www.profiles.example/pub/chris-baker"), 49000, false, ppc));
 				
 				// child services
 				psc.addEvent(buildFakeEvent("child_1_1", "greatchild1".GetHashCode(), "child1, event 1", "", new Coord(48.184566,11.532,0), PushEvent.GREEN_URGENCY, new ActionList(new Action[] {new ShowOnMapAction(), new WebAction("http://www.qype.com/place/375745-Conrad-Muenchen")}), 2200, false, ppc));
@@ -343,11 +343,11 @@ namespace com.evrerio.me.client_modules.push_core_simulator
 				}
 				// now execute fakeID2
                 DateTime dt = DateTime.Now;
-				// A bare PushEvent with no actions. Its only purpose is the id "fakeID2", which
-				// matches the event pushed at 6000 ms, so it can be alt-executed at 7000 ms.
+				// A bare PushEvent with no actions. Its id "fakeID2" and service match the event
+				// pushed at 6000 ms, so it can be alt-executed at 7000 ms.
 				PushEvent toExecute = new PushEvent(new ClientUserEvent("fakeID2", false, new NoAction(),
 					new NoAction(), new NoAction(), new NoAction(), ref dt, new EventPresentation("","",""),
-					null), 0, ppc);
+					null), "evrerio".GetHashCode(), ppc);
 				toExecute.setId("fakeID2");
 				psc.addEvent(new SimulatedEvent(PushSimulator.SIMULATE_EXECUTE_ALT,7000,toExecute));
 				

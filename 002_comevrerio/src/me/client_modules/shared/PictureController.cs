@@ -349,13 +349,10 @@ namespace com.evrerio.me.client_modules.shared {
         }
 
         /// <summary>
-        /// Stops the removal and loading agents, does a last save, then ends the loader thread. In
-        /// fake mode nothing has to be saved, so nothing is done.
+        /// Stops the removal and loading agents, does a last save (none in fake mode), then ends the
+        /// loader thread.
         /// </summary>
         public virtual void prepareForShutDown() {
-            if ( inFakeMode )
-                return;
-
             ShuttingDown = true;
 
             storePictures();

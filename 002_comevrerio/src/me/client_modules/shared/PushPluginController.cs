@@ -354,7 +354,7 @@ namespace com.evrerio.me.client_modules.shared
 			set
 			{
 				status.setEulaAccepted(value);
-				storageAdapter.storeEulaAccepted(value);
+				if (!inFakeMode) storageAdapter.storeEulaAccepted(value);
 				notifyStatusEventListeners();
 			}
 		}
@@ -1736,7 +1736,7 @@ namespace com.evrerio.me.client_modules.shared
 			{
 				toStore[i] = !status.shouldShowQuicktip(i);
 			}
-			storageAdapter.storeQuickTipsShown(toStore);
+			if (!inFakeMode) storageAdapter.storeQuickTipsShown(toStore);
 			notifyStatusEventListeners();
 		}
 
@@ -2384,8 +2384,8 @@ namespace com.evrerio.me.client_modules.shared
 			}
 			// Locale detection runs on every fix until the first one sets firstPostionFixAvailable
 			// at the end of this method. The flag is set last, so the language is switched before
-			// any credentials wait is released.
-			if (!firstPostionFixAvailable)
+			// any credentials wait is released. In fake mode there is no factory or storage.
+			if (!firstPostionFixAvailable && !inFakeMode)
 			{ //first position! get boundary conditions for button and language
 				ILocalizationHandler locHandler = traxClientFactory.createLocalizationHandler();
 				DefaultOptions.USE_METRIC_SYSTEM = locHandler.useMetricSystem(pu);
