@@ -1,5 +1,5 @@
-// Stand-in backend for local runs and tests: the service's middleware HTTP server (new TraX
-// credentials) and its TraX lookup/tracking server (lookup, login, content deliveries, chat
+// Stand-in backend for local runs and tests: the service's middleware HTTP server (endpoints in
+// Middleware.cs) and its TraX lookup/tracking server (lookup, login, content deliveries, chat
 // notifications and chat partners, connected status, position observations), all state in
 // memory. Wire protocol: the comment block at the top of CommToServer; content, chat and
 // presence as the app's Protocol expects them (Server.Content.cs).
@@ -8,7 +8,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
-using System.Text;
 using System.Threading;
 using com.evrerio.trax.client;
 using com.evrerio.trax.client.io;
@@ -132,38 +131,37 @@ namespace EvrerioServer
 			return SupportClass.ToSByteArray(buf.ToArray());
 		}
 
-		/// <summary>GET /client/createCredentials answers a new user name and password, one a line; anything else 404.</summary>
+		/// <summary>Answers each request with its endpoint's body (Middleware.cs), or 404.</summary>
 		private void serveHttp()
 		{
 			while (true)
 			{
 				HttpListenerContext ctx;
 				try { ctx = http.GetContext(); } catch (Exception) { return; }
-				try
+				ThreadPool.QueueUserWorkItem(delegate
 				{
-					if (ctx.Request.HttpMethod != "GET" || ctx.Request.Url.AbsolutePath != "/client/createCredentials")
+					try
 					{
-						ctx.Response.StatusCode = 404;
-					}
-					else
-					{
-						string user, password = randomHex(8);
-						lock (sync)
+						string type;
+						byte[] body = answer(ctx.Request, out type);
+						if (body == null)
 						{
-							user = "user" + (++userCount) + randomHex(2);
-							passwords[user] = password;
+							ctx.Response.StatusCode = 404;
 						}
-						byte[] body = Encoding.UTF8.GetBytes(user + "\n" + password + "\n");
-						ctx.Response.ContentType = "text/plain; charset=utf-8";
-						ctx.Response.ContentLength64 = body.Length;
-						ctx.Response.OutputStream.Write(body, 0, body.Length);
+						else
+						{
+							ctx.Response.ContentType = type;
+							ctx.Response.ContentLength64 = body.Length;
+							ctx.Response.OutputStream.Write(body, 0, body.Length);
+						}
+						ctx.Response.Close();
 					}
-					ctx.Response.Close();
-				}
-				catch (Exception e)
-				{
-					Console.Error.WriteLine("EvrerioServer: HTTP " + e.Message);
-				}
+					catch (Exception e)
+					{
+						Console.Error.WriteLine("EvrerioServer: HTTP " + e.Message);
+						try { ctx.Response.Abort(); } catch (Exception) { }
+					}
+				});
 			}
 		}
 

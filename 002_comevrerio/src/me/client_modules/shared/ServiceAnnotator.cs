@@ -403,6 +403,8 @@ namespace com.evrerio.me.client_modules.shared {
                         urlString += "device=";
                         urlString += deviceString;
                     }
+                    // The user token in the answer is the asking user's, as in the other middleware calls.
+                    urlString += "&traxUser=" + ((PushPluginController)PushPluginController.instance()).UserName;
                     response = Enclosing_Instance.httpRequestor.httpRequestGET(urlString);
                     if (response == null) {
                         throw new IOException("HTTP Request Error !");
@@ -522,6 +524,7 @@ namespace com.evrerio.me.client_modules.shared {
                     urlString += "device=";
                     urlString += deviceString;
                 }
+                urlString += "&traxUser=" + ((PushPluginController)PushPluginController.instance()).UserName;
                 String[] response = null;
                 try {
                     response = Enclosing_Instance.httpRequestor.httpRequestGET(urlString);
