@@ -1925,6 +1925,7 @@ namespace com.evrerio.me.client_modules.shared
 				log(gui.ILogger_Fields.ERROR, "[PushPluginController] (postUserEvent) Got an event for a disabled service. Ignored.");
 				return ;
 			}
+			log(gui.ILogger_Fields.INFO, "[PushPluginController] EVENTS for service " + serviceID + ": " + allReplaceEvents.Length);
 			owner.processReplaceEvents(allReplaceEvents);
 		}
 
@@ -2116,6 +2117,7 @@ namespace com.evrerio.me.client_modules.shared
 				{
 					setRequiredServices();
 				}
+				log(gui.ILogger_Fields.INFO, "[PushPluginController] NEW SERVICE " + freshlyAnnotatedService.ID + " " + freshlyAnnotatedService.getName());
 				notifyServiceListeners_newService(freshlyAnnotatedService);
 			}
 			else
