@@ -29,9 +29,11 @@ public static class Isolated
 		}
 	}
 
-	public static void Run(CrossAppDomainDelegate test)
+	/// <summary>Runs test in a new domain; storage, if given, is the folder its controller stores in.</summary>
+	public static void Run(CrossAppDomainDelegate test, string storage = null)
 	{
 		AppDomain domain = AppDomain.CreateDomain("controller", null, AppDomain.CurrentDomain.SetupInformation);
+		domain.SetData("storage", storage);
 		try
 		{
 			Runner runner = (Runner) domain.CreateInstanceAndUnwrap(typeof(Runner).Assembly.FullName, typeof(Runner).FullName);
@@ -116,5 +118,98 @@ public class FakeModeTests
 			Assert.Equal("hello", ((IChatMessage) pushed.PreviousChatMessages[0]).getMessage());
 			ppc.shutDown();
 		});
+	}
+}
+
+/// <summary>The stand-in server on the ports and host names the controller names (.ci/run writes the hosts lines).</summary>
+public class StandInServer : IDisposable
+{
+	public EvrerioServer.Server server = new EvrerioServer.Server(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "services.txt"), 80, 31005, "127.0.0.1");
+	public StandInServer() { server.Start(); }
+	public void Dispose() { server.Stop(); }
+}
+
+/// <summary>The controller started as EntryPoint starts it, against the stand-in server.</summary>
+public class ControllerTests : IClassFixture<StandInServer>
+{
+	private static string freshStorage()
+	{
+		string dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "controller-" + Guid.NewGuid().ToString("N"));
+		System.IO.Directory.CreateDirectory(dir);
+		return dir;
+	}
+
+	/// <summary>In the test's domain: the controller, started as EntryPoint does, and its recorder.</summary>
+	internal static PushPluginController start(out Recorder r)
+	{
+		com.evrerio.trax.client.dotnet.storage.DotNetStorageHandler.CustomPath = (string) AppDomain.CurrentDomain.GetData("storage");
+		PushPluginController ppc = (PushPluginController) PushPluginController.instance();
+		r = Recorder.listenTo(ppc);
+		ppc.init(new com.evrerio.me.client_modules.dotnet.DotNetTraXClientFactory(true), new com.evrerio.trax.shared.shape.Coord(48.2, 16.37), null, null);
+		return ppc;
+	}
+
+	internal static IService service(PushPluginController ppc, long id, int events)
+	{
+		IService found = null;
+		ServerLinkTests.waitFor(() => (found = Array.Find(ppc.ServicesCopy, s => s.getID() == id)) != null && found.getName() != null && found.Events.Length >= events);
+		Assert.NotNull(found);
+		return found;
+	}
+
+	[Fact]
+	public void ServicesAndEventsArriveAndTheUserChangesThem()
+	{
+		Isolated.Run(() =>
+		{
+			Recorder r;
+			PushPluginController ppc = start(out r);
+			IService news = service(ppc, 1001, 2);
+			Assert.Equal("City News", news.getName());
+			IPushEvent first = news.Events[0], second = news.Events[1];
+			Assert.Contains(first, r.events);
+			ppc.pinEvent(first, true);
+			Assert.True(first.getPinned());
+			ppc.EventRead = second;
+			Assert.True(second.getRead());
+			ppc.setServiceState(news, IService_Fields.SERVICE_STATE_OFF, true);
+			Assert.True(ServerLinkTests.waitFor(() => { lock (r) return r.removed.Exists(e => e.ID == second.ID); }));
+			ppc.shutDown();
+		}, freshStorage());
+	}
+
+	[Fact]
+	public void PinnedEventIsStoredAtShutDownAndFoundAfterARestart()
+	{
+		string storage = freshStorage();
+		Isolated.Run(() =>
+		{
+			Recorder r;
+			PushPluginController ppc = start(out r);
+			ppc.pinEvent(service(ppc, 1002, 1).Events[0], true);
+			ppc.shutDown();
+		}, storage);
+		Isolated.Run(() =>
+		{
+			Recorder r;
+			PushPluginController ppc = start(out r);
+			Assert.True(service(ppc, 1002, 1).Events[0].getPinned());
+			ppc.shutDown();
+		}, storage);
+	}
+
+	[Fact]
+	public void RegisteredAccountLogsInAndAWrongPasswordIsRefused()
+	{
+		Isolated.Run(() =>
+		{
+			Recorder r;
+			PushPluginController ppc = start(out r);
+			service(ppc, 1001, 0);
+			Assert.Null(ppc.registerCreateAccount("anna@example.org", "secret", "Anna", "Berg", 1, 1980));
+			Assert.Null(ppc.registerLogin("anna@example.org", "secret"));
+			Assert.NotNull(ppc.registerLogin("anna@example.org", "wrong"));
+			ppc.shutDown();
+		}, freshStorage());
 	}
 }

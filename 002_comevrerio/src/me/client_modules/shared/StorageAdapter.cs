@@ -441,7 +441,7 @@ namespace com.evrerio.me.client_modules.shared
 				out_Renamed.Write(scopes[i].ScopeCode);
 				Util.writeShortLenString(out_Renamed, scopes[i].ScopeLabel);
 			}
-			out_Renamed.Write(toSerialize.CurrentScopeIndex);
+			out_Renamed.Write((sbyte) toSerialize.CurrentScopeIndex);
 			out_Renamed.Write(toSerialize.getAbsoluteScopeLabeling());
 			out_Renamed.Write(toSerialize.FeedID);
 			out_Renamed.Write(toSerialize.isRemovable());
