@@ -1,15 +1,15 @@
 // Stands in for the phone's radio interface layer (RIL): the cell the phone is registered in, the
 // received signal strength and the IMEI. The phone here sits in one fixed GSM cell, set by the
 // environment variable WM_CELL as "mcc,mnc,lac,cid[,rss dBm]"; the default is
-// "232,1,1000,10001,-70" (Austria, Vienna). WM_CELL=none gives a phone with no radio. The IMEI is
-// WM_IMEI, by default 350000000000001. Both are read once.
+// "232,1,1100,20511,-70", a Vienna cell of stubs/EvrerioServer/services.txt. WM_CELL=none gives a
+// phone with no radio. The IMEI is WM_IMEI, by default 350000000000001. Both are read once.
 using System;
 
 namespace StandIns
 {
     public static class Ril
     {
-        public const string DEFAULT_CELL = "232,1,1000,10001,-70";
+        public const string DEFAULT_CELL = "232,1,1100,20511,-70";
 
         public const string DEFAULT_IMEI = "350000000000001";
 

@@ -5,8 +5,6 @@ using com.evrerio.me.client_modules.shared;
 using com.evrerio.me.client_modules.shared.gui;
 using Evrerio_DOTNET_WM.wm.com.evrerio.trax.client.dotnet.wm;
 using UI = RensaRix.UI;
-using Frames = Evrerio.Frames;
-using Properties = Evrerio.Properties;
 using com.evrerio.trax.client.dotnet.storage;
 
 namespace RensaRix {
@@ -119,17 +117,17 @@ namespace RensaRix {
 		private void RightMenu_MENU_TRIGGERED(UI.ViewableMenuItem item) {
 			if(item == add) {
 				string shopUrl = PushPluginController.instance().getShopURLMyServices(service);
-				Viewer.Viewable = new Frames.Web.BrowserViewable(this, shopUrl);
+				Viewer.Viewable = new Evrerio.Frames.Web.BrowserViewable(this, shopUrl);
 			}
 			else if(item == edit) {
 				string shopUrl = PushPluginController.instance().getShopURLMyServices(null);
-				Viewer.Viewable = new Frames.Web.BrowserViewable(this, shopUrl);
+				Viewer.Viewable = new Evrerio.Frames.Web.BrowserViewable(this, shopUrl);
 			} else if(item == help) {
 				PushPluginController.instance().AnalyticsReporter.reportHelpOpened(IAnalyticsReporter_Fields.SCREEN_MAIN_DECK);
 				string shopUrl = StringProvider.instance().getURL(0);
-				Viewer.Viewable = new Frames.Web.BrowserViewable(this, shopUrl);
+				Viewer.Viewable = new Evrerio.Frames.Web.BrowserViewable(this, shopUrl);
 			} else if(item == register) {
-				Viewer.Viewable = new Frames.Web.RegisterSelectorViewable(this);
+				Viewer.Viewable = new Evrerio.Frames.Web.RegisterSelectorViewable(this);
 				Viewer.refresh();
 			}
 		}

@@ -13,6 +13,7 @@ using com.evrerio.me.client_modules.shared.gui;
 using com.evrerio.me.shared.events;
 using com.evrerio.me.client_modules.shared;
 using com.evrerio.trax.shared.shape;
+using Rectangle = System.Drawing.Rectangle;
 
 namespace RensaRix
 {

@@ -21,6 +21,13 @@ namespace RensaRix {
         }
 
         /// <summary>
+        /// Direction in which concatImages joins bitmaps.
+        /// </summary>
+        public enum ImageViewable_CONCAT {
+            HORIZONTAL
+        }
+
+        /// <summary>
         /// Shown whenever a null bitmap is passed in.
         /// </summary>
         private static readonly Bitmap bmpNoPict = Evrerio.Properties.Resources.loading_failed;
@@ -244,6 +251,13 @@ namespace RensaRix {
 			return res;
 		}
 		
+		/// <summary>
+		/// Joins bitmaps in the given direction, edge to edge.
+		/// </summary>
+		public static Bitmap concatImages( ArrayList bmps, ImageViewable_CONCAT direction ) {
+			return concatImages( bmps, 0 );
+		}
+
 		public static Bitmap scaleImage( Bitmap src, Size newSize ) {
 			return scaleImage( src, newSize, Color.Gray, false );
 		}

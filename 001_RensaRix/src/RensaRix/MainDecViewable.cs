@@ -6,8 +6,6 @@ using com.evrerio.me.client_modules.shared;
 using com.evrerio.me.client_modules.shared.gui;
 using Evrerio_DOTNET_WM.wm.com.evrerio.trax.client.dotnet.wm;
 using UI = RensaRix.UI;
-using Frames = Evrerio.Frames;
-using Properties = Evrerio.Properties;
 using com.evrerio.trax.client.dotnet.storage;
 using System.Threading;
 
@@ -24,7 +22,7 @@ namespace RensaRix {
 		private UI.ViewableMenuItem quit = null;
 		private UI.ViewableMenuItem edit = null;
 		private UI.ViewableMenuItem register = null;
-		private Frames.SwitchPosMethodMenu positioning = null;
+		private Evrerio.Frames.SwitchPosMethodMenu positioning = null;
 		private UI.ViewableMenuItem help = null;
 		private Thread mainThread = null;
 		private bool firstStart = false;
@@ -73,8 +71,8 @@ namespace RensaRix {
 
             sbyte[] posData = DotNetStorageHandler.Instance.read("com.evrerio.me.client_modules.shared.StorageAdapter.pb_use_pos");
 			// A missing or empty stored value falls back to method 0.
-			if(posData != null && posData.Length > 0)	positioning = new Frames.SwitchPosMethodMenu(posData[0]);
-			else										positioning = new Frames.SwitchPosMethodMenu(0);
+			if(posData != null && posData.Length > 0)	positioning = new Evrerio.Frames.SwitchPosMethodMenu(posData[0]);
+			else										positioning = new Evrerio.Frames.SwitchPosMethodMenu(0);
 			right.Add(positioning);
 
 			help = new UI.ViewableMenuItem();
@@ -91,9 +89,9 @@ namespace RensaRix {
 			RightMenu = right;
 
 			IPictureController pc = PushPluginController.instance().PictureController;
-			pc.LoadingPicture = Properties.Resources.loading;
-			pc.LoadingFailedPicture = Properties.Resources.loading_failed;
-			pc.ServiceLoadingFailedPicture = Properties.Resources.loading_service;
+			pc.LoadingPicture = Evrerio.Properties.Resources.loading;
+			pc.LoadingFailedPicture = Evrerio.Properties.Resources.loading_failed;
+			pc.ServiceLoadingFailedPicture = Evrerio.Properties.Resources.loading_service;
 			
 		}
 		
@@ -127,20 +125,20 @@ namespace RensaRix {
 			}
             else if(item == edit) {
 				string shopUrl = PushPluginController.instance().getShopURLMyServices(null);
-				Viewer.Viewable = new Frames.Web.BrowserViewable(this, shopUrl);
+				Viewer.Viewable = new Evrerio.Frames.Web.BrowserViewable(this, shopUrl);
 			} else if(item == help) {
 				PushPluginController.instance().AnalyticsReporter.reportHelpOpened(IAnalyticsReporter_Fields.SCREEN_MAIN_DECK);
 				string shopUrl = StringProvider.instance().getURL(0);
-				Viewer.Viewable = new Frames.Web.BrowserViewable(this, shopUrl);
+				Viewer.Viewable = new Evrerio.Frames.Web.BrowserViewable(this, shopUrl);
 			} else if(item == register) {
-				Viewer.Viewable = new Frames.Web.RegisterSelectorViewable(this);
+				Viewer.Viewable = new Evrerio.Frames.Web.RegisterSelectorViewable(this);
 				Viewer.refresh();
 			}
 		}
 
 		private void add_MENU_TRIGGERED(UI.ViewableMenuItem item) {
 			string shopUrl = PushPluginController.instance().getShopURLAdd(null);
-			Viewer.Viewable = new Frames.Web.BrowserViewable(this, shopUrl);
+			Viewer.Viewable = new Evrerio.Frames.Web.BrowserViewable(this, shopUrl);
 		}
 
 		// Viewable
@@ -247,7 +245,7 @@ namespace RensaRix {
 					mainThread.Priority = ThreadPriority.Normal;
 				}
 
-				Frames.MessageScreen ms = new Frames.MessageScreen(StringProvider.instance().getString(148),
+				Evrerio.Frames.MessageScreen ms = new Evrerio.Frames.MessageScreen(StringProvider.instance().getString(148),
 					StringProvider.instance().getString(150),
 					StringProvider.instance().getString(149));
 				
@@ -256,7 +254,7 @@ namespace RensaRix {
 
                 waitWlanAccept = new AutoResetEvent(false);
                
-                ms.RESULT_TRIGGERED += new Frames.MessageScreen.ResultEvent(msgScreen_RESULT_TRIGGERED);
+                ms.RESULT_TRIGGERED += new Evrerio.Frames.MessageScreen.ResultEvent(msgScreen_RESULT_TRIGGERED);
 
 				Items.Add(ms);
 				UI.ViewableMenuItem rm = RightMenu;

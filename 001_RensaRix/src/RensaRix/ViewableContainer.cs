@@ -255,13 +255,6 @@ namespace RensaRix
 					}
 					else
 					{
-						// While these device contexts are held, drawing through gxOff or g is not
-						// allowed; both are released right after the blend.
-						IntPtr HgxOff = gxOff.GetHdc();
-						IntPtr Hg = g.GetHdc();
-
-
-
 						Evrerio_DOTNET_WM.wm.com.evrerio.me.client_modules.dotnet.wm.BlendFunction b = new Evrerio_DOTNET_WM.wm.com.evrerio.me.client_modules.dotnet.wm.BlendFunction();
 						// Win32 BLENDFUNCTION: AlphaFormat 0 means only the constant alpha is
 						// used, with no per-pixel alpha.
@@ -273,16 +266,10 @@ namespace RensaRix
 						
 
 						// The 1x1 source is stretched to the container's absolute rectangle.
-						Evrerio_DOTNET_WM.wm.com.evrerio.me.client_modules.dotnet.wm.AlphaBlend.Draw(HgxOff,
+						Evrerio_DOTNET_WM.wm.com.evrerio.me.client_modules.dotnet.wm.AlphaBlend.Draw(gxOff,
 							currentRect.X, currentRect.Y,
 															currentRect.Width, currentRect.Height,
-															Hg, 0,0,bmp.Width, bmp.Height, b);
-			
-						
-						
-
-						g.ReleaseHdc(Hg);
-						gxOff.ReleaseHdc(HgxOff);
+															bmp, 0,0,bmp.Width, bmp.Height, b);
 					}
 					// Cleared only after a background was actually painted, so a first paint
 					// outside the clip does not count.

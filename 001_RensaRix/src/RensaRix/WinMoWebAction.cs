@@ -23,5 +23,18 @@ namespace RensaRix {
             // Both null and empty labels fall back to the default title.
             this.Title = (title != null && title != "") ? title : StringProvider.instance().getString(27);
         }
+
+        /// <summary>
+        /// Opens the action's page in place of the frame; the controller builds the address, so
+        /// nothing opens when it gives none.
+        /// </summary>
+        public override void executeImpl() {
+            String url = PushPluginController.instance().getUrlToUrlAction(e, this.Action);
+            if (url == null || url == "") {
+                return;
+            }
+            IViewer viewer = v.Viewer;
+            viewer.Viewable = new Evrerio.Frames.Web.BrowserViewable(v, url);
+        }
     }
 }

@@ -5,6 +5,7 @@ namespace RensaRix.WinMoActions
     using Microsoft.Wireless;
     using com.evrerio.me.client_modules.shared;
     using com.evrerio.me.client_modules.shared.gui;
+    using Action = com.evrerio.me.shared.events.Action;
 
     /// <summary>
     /// Menu action that dials the number of a call action.
