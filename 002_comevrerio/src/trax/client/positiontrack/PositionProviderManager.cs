@@ -272,6 +272,10 @@ namespace com.evrerio.trax.client.positiontrack
 				{
 					// The filtered source is the cell id, whose fixes pass the smoother.
 					n = add(types, n, priorities[i] == PositionUpdate_Fields.SRC_PROVIDER_FILTERED ? PositionUpdate.METHOD_LOCAL_CELL_ID : priorities[i]);
+					// 3 ends every list of DefaultOptions, the sleeping one too: after the external
+					// (manual) position it stands for the phone's own cell id.
+					if (priorities[i] == PositionUpdate.METHOD_MANUAL_OR_UNSPECIFIED)
+						n = add(types, n, PositionUpdate.METHOD_LOCAL_CELL_ID);
 				}
 			}
 			order = new sbyte[n];
