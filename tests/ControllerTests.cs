@@ -142,10 +142,15 @@ public class ControllerTests : IClassFixture<StandInServer>
 	/// <summary>In the test's domain: the controller, started as EntryPoint does, and its recorder.</summary>
 	internal static PushPluginController start(out Recorder r)
 	{
+		return start(out r, new com.evrerio.me.client_modules.dotnet.DotNetTraXClientFactory(true));
+	}
+
+	internal static PushPluginController start(out Recorder r, ITraXClientFactory factory)
+	{
 		com.evrerio.trax.client.dotnet.storage.DotNetStorageHandler.CustomPath = (string) AppDomain.CurrentDomain.GetData("storage");
 		PushPluginController ppc = (PushPluginController) PushPluginController.instance();
 		r = Recorder.listenTo(ppc);
-		ppc.init(new com.evrerio.me.client_modules.dotnet.DotNetTraXClientFactory(true), new com.evrerio.trax.shared.shape.Coord(48.2, 16.37), null, null);
+		ppc.init(factory, new com.evrerio.trax.shared.shape.Coord(48.2, 16.37), null, null);
 		return ppc;
 	}
 
@@ -209,6 +214,79 @@ public class ControllerTests : IClassFixture<StandInServer>
 			Assert.Null(ppc.registerCreateAccount("anna@example.org", "secret", "Anna", "Berg", 1, 1980));
 			Assert.Null(ppc.registerLogin("anna@example.org", "secret"));
 			Assert.NotNull(ppc.registerLogin("anna@example.org", "wrong"));
+			ppc.shutDown();
+		}, freshStorage());
+	}
+
+	private class Inbox : com.evrerio.trax.client.saps.INotificationClient
+	{
+		public List<string> messages = new List<string>();
+		public sbyte[] handleNotificationDoAck(sbyte[] msg, sbyte[] intermediate)
+		{
+			handleNotificationNoAck(msg, intermediate);
+			return new sbyte[0];
+		}
+		public void handleNotificationNoAck(sbyte[] msg, sbyte[] intermediate)
+		{
+			com.evrerio.me.client_modules.shared.protocol.ChatMessageOverNetwork chat = new com.evrerio.me.client_modules.shared.protocol.ChatMessageOverNetwork();
+			chat.deserialize(com.evrerio.me.client_modules.shared.io.PBClientSerialisor.getByteArraySerialisor(msg));
+			lock (messages) messages.Add(chat.EventIdOfTarget + " " + chat.Message);
+		}
+	}
+
+	[Fact]
+	public void ChatMessagesPassBetweenTwoConnectedClients()
+	{
+		Isolated.Run(() =>
+		{
+			string[] peerUser = new System.Net.WebClient().DownloadString("http://127.0.0.1/client/createCredentials").Split(new char[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
+			com.evrerio.trax.client.TraXClient peer = new com.evrerio.me.client_modules.dotnet.DotNetTraXClientFactory(false).createTraXClient();
+			peer.setUser("evrerio-me", peerUser[0]);
+			Inbox inbox = new Inbox();
+			peer.ConnectionControl.NotificationClient = inbox;
+			peer.ConnectionControl.startConnecting(new com.evrerio.trax.client.saps.ConnectionParameters(peerUser[1]));
+
+			Recorder r;
+			PushPluginController ppc = start(out r);
+			string peerEvent = "1020|1020|" + peerUser[0];
+			IPushEvent chat = r.waitForEvent(e => e.ID == peerEvent);
+			Assert.NotNull(chat);
+			ppc.sendChatMessage(chat, "hi");
+			Assert.True(ServerLinkTests.waitFor(() => { lock (inbox.messages) return inbox.messages.Contains("1020|1020|" + ppc.UserName + " hi"); }));
+
+			sbyte[] back = com.evrerio.me.client_modules.shared.io.PBClientSerialisor.serializableAsBytes(new com.evrerio.me.client_modules.shared.protocol.ChatMessageOverNetwork(peerEvent, "hello back"));
+			com.evrerio.trax.shared.saps.synch.NotificationRequest request = new com.evrerio.trax.shared.saps.synch.NotificationRequest(new string[] { ppc.UserName }, new com.evrerio.trax.shared.saps.synch.SingleTargetNotificationRequest(back, 0), 1);
+			peer.NonBlockingOrBlockingTraXAPI_SAP_App.synchRequest(peer.HandleManager.createHandle().Id, request);
+			Assert.True(ServerLinkTests.waitFor(() => chat.PreviousChatMessages.Count >= 2));
+			Assert.Equal("hello back", ((IChatMessage) chat.PreviousChatMessages[1]).getMessage());
+			ppc.shutDown();
+			peer.shutdown(false);
+		}, freshStorage());
+	}
+
+	private class Shop : com.evrerio.me.client_modules.shared.gui.shop.IShopOperationErrorHandler
+	{
+		public volatile string error;
+		public void handleError(string message) { error = message ?? "error"; }
+	}
+
+	[Fact]
+	public void ShopListsSubscribesAndUnsubscribes()
+	{
+		Isolated.Run(() =>
+		{
+			Recorder r;
+			PushPluginController ppc = start(out r, new com.evrerio.me.client_modules.dotnet.wm.WMTraXClientFactory(new com.evrerio.trax.client.wm.WMPlatformHandler(), true));
+			service(ppc, 1001, 0);
+			com.evrerio.me.client_modules.shared.gui.shop.IShopList list = ppc.ShopController.CompleteAddList;
+			com.evrerio.me.client_modules.shared.gui.shop.IShopChannel traffic = null;
+			Assert.True(ServerLinkTests.waitFor(() => list.Channels != null && (traffic = Array.Find(list.Channels, c => c.Name == "Traffic")) != null));
+			Shop errors = new Shop();
+			ppc.ShopController.subscribeToChannel(traffic, null, list, errors);
+			IService subscribed = service(ppc, 1003, 1);
+			ppc.ShopController.unsubscribeChannel(subscribed, errors);
+			Assert.True(ServerLinkTests.waitFor(() => Array.Find(ppc.ServicesCopy, s => s.getID() == 1003) == null));
+			Assert.Null(errors.error);
 			ppc.shutDown();
 		}, freshStorage());
 	}
