@@ -190,7 +190,7 @@ namespace com.evrerio.me.client_modules.shared.shop
 				return null;
 			}
 			
-			string url = StringProvider.instance().getURL(35);
+			string url = StringProvider.instance().getURL(com.evrerio.me.client_modules.shared.gui.IStringProvider_Fields.URL_INTERN_SHOP_DETAILS_PAGE);
 			// Subscribed channels are queried by subscription ID, all others by channel ID.
 			if (isSubscribed)
 			{

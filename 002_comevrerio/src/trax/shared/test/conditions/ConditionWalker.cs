@@ -5,20 +5,6 @@ namespace com.evrerio.trax.shared.test.conditions
 	/// </summary>
 	public static class ConditionWalker
 	{
-		/// <summary>
-		/// The lines added so far, each ended by a new line.
-		/// </summary>
-		public static System.String Report
-		{
-			get
-			{
-				lock (report)
-				{
-					return report.ToString();
-				}
-			}
-		}
-		
 		private static readonly System.Text.StringBuilder report = new System.Text.StringBuilder();
 		
 		public static void  addToReport(System.String line)
