@@ -148,6 +148,8 @@ namespace RensaRix
         private void maximizeWindow()
         {
             // Set the maximized form size.            
+            this.StartPosition = FormStartPosition.Manual; // Mono otherwise puts a new form at the window system's default spot, ignoring Location; the CE shows it at the top
+            this.FormBorderStyle = FormBorderStyle.None; // the phone's form has no frame; Mono takes one off the size of a form whose window exists
             this.Location = new Point(this.Location.X, SystemInformation.MenuHeight);
             // Example: working area height 294 and menu height 26 give a height of 268, placed at
             // y 26.

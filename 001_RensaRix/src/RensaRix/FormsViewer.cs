@@ -68,6 +68,8 @@ namespace RensaRix {
 
             this.ctrl = ctrl;
             this.splashScreen = new RensaRix.Frames.SplashScreen();
+            IntPtr splashHandle = this.splashScreen.Handle; // the CF creates native windows at construction; Mono does it lazily, on the thread that first shows the splash, and Invoke then waits on that thread's queue for ever
+            IntPtr ctrlHandle = ctrl.Handle; // the same for the panel drawn into: a viewable's worker thread may otherwise draw first and own it
 
             resizeEventHandler = new EventHandler(this.ctrl_Resize);
 
@@ -286,6 +288,7 @@ namespace RensaRix {
         }
 
         private void ctrl_MouseMove(object sender, MouseEventArgs e) {
+            if (e.Button == MouseButtons.None) return; // a touch screen reports moves only while touched; a mouse here also moves with no button down, which dragged the screens
             if (this.Viewable != null) {
                 this.Viewable.OnMove(new Point(e.X, e.Y));
             }

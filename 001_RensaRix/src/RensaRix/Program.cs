@@ -157,6 +157,7 @@ namespace RensaRix
         private static void kill()
         {
             Process me = Process.GetCurrentProcess();
+            Thread.Sleep(2000); // Mono's WaitForExit on the own process returns false at once, which killed the controller mid-shutdown; the phone waits the two seconds
             // Gives a normal exit two seconds; otherwise Wi-Fi is restored and the process is
             // killed.
             if (!me.WaitForExit(2000))

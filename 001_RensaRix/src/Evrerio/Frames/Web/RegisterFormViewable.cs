@@ -544,8 +544,8 @@ namespace Evrerio.Frames.Web
                     return;
                 }
                 System.Windows.Forms.MessageBox.Show(StringProvider.instance().getString(119), StringProvider.instance().getString(118));
+                this.stopWait(); // before the swap: the panel disabled while waiting cannot take back the focus the form's fields had, so the arrow keys were lost
                 this.viewer.Viewable = new MainDecViewable();
-                this.stopWait();
             }
             public void stopWait()
             {
