@@ -1,8 +1,9 @@
 // Stand-in backend for local runs and tests: the service's middleware HTTP server (endpoints in
 // Middleware.cs) and its TraX lookup/tracking server (lookup, login, content deliveries, chat
-// notifications and chat partners, connected status, position observations), all state in
-// memory. Wire protocol: the comment block at the top of CommToServer; content, chat and
-// presence as the app's Protocol expects them (Server.Content.cs).
+// notifications and chat partners, connected status, position observations, the api requests
+// about other users' positions in Server.Api.cs), all state in memory. Wire protocol: the comment
+// block at the top of CommToServer; content, chat and presence as the app's Protocol expects them
+// (Server.Content.cs).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -11,6 +12,8 @@ using System.Net.Sockets;
 using System.Threading;
 using com.evrerio.trax.client;
 using com.evrerio.trax.client.io;
+using com.evrerio.trax.shared.api.io;
+using com.evrerio.trax.shared.api.saps.synch;
 using com.evrerio.trax.shared.constants;
 using com.evrerio.trax.shared.content;
 using com.evrerio.trax.shared.io;
@@ -126,7 +129,7 @@ namespace EvrerioServer
 			BinaryWriter w = new BinaryWriter(buf);
 			Util.writeByte(w, type);
 			Util.writeInt(w, txId);
-			body(SerialisorFactoryFactory.Instance.createInstance(null, w));
+			body(ApiSerialisorFactory.Instance.createInstance(null, w));
 			w.Flush();
 			return SupportClass.ToSByteArray(buf.ToArray());
 		}
@@ -260,7 +263,8 @@ namespace EvrerioServer
 				old.close();
 			foreach (Observation o in resume)
 				ask(session, o);
-			post(delegate { userChanged(session); });
+			askPositions(session);
+			post(delegate { userChanged(session); presence(session); });
 		}
 
 		internal void gone(Session session)
@@ -288,7 +292,7 @@ namespace EvrerioServer
 			}
 			foreach (Observation o in stop)
 				stopAsking(o);
-			post(delegate { userChanged(session); });
+			post(delegate { userChanged(session); presence(session); });
 		}
 
 		private Session find(string composedId)
@@ -303,6 +307,8 @@ namespace EvrerioServer
 		{
 			if (req is NotificationRequest)
 				ThreadPool.QueueUserWorkItem(delegate { relay(from, txId, (NotificationRequest) req); });
+			else if (req is RangeRequest)
+				post(delegate { range(from, txId, (RangeRequest) req); });
 		}
 
 		/// <summary>Hands a chat notification to each connected target and answers the sender with their answers.</summary>
@@ -356,7 +362,11 @@ namespace EvrerioServer
 		private void ask(Session target, Observation o)
 		{
 			o.AskedOn = target;
-			PositionUpdateRequest req = new PositionUpdateRequest(o.ServerJobId, SERVER_HANDLE, target.UserId, o.Job);
+			ask(target, new PositionUpdateRequest(o.ServerJobId, SERVER_HANDLE, target.UserId, o.Job));
+		}
+
+		private static void ask(Session target, PositionUpdateRequest req)
+		{
 			target.send(pdu(CommToServer.PDU_ASYNCH_REQ, 0, delegate(Serialisor s) { s.writeAsynchronousRequestDetails(req); req.serialize(s); }));
 		}
 
@@ -374,6 +384,7 @@ namespace EvrerioServer
 			}
 			if (found != null)
 				stopAsking(found);
+			untrack(from, handleId, jobId);
 		}
 
 		private void stopAsking(Observation o)
@@ -385,6 +396,11 @@ namespace EvrerioServer
 
 		internal void positionResponse(Session from, string jobId, AsynchronousResponse res)
 		{
+			if (jobId == POSITIONS_JOB)
+			{
+				post(delegate { reported(from, ((PositionUpdateResponse) res).PositionUpdate); });
+				return;
+			}
 			Observation o;
 			lock (sync)
 				observations.TryGetValue(jobId, out o);

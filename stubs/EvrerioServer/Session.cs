@@ -7,6 +7,7 @@ using System.IO;
 using System.Net.Sockets;
 using System.Threading;
 using com.evrerio.trax.client;
+using com.evrerio.trax.shared.api.io;
 using com.evrerio.trax.shared.content;
 using com.evrerio.trax.shared.dotnet.io;
 using com.evrerio.trax.shared.io;
@@ -27,7 +28,7 @@ namespace EvrerioServer
 			public readonly ManualResetEvent Done = new ManualResetEvent(false);
 		}
 
-		public readonly string UserId, ComposedId;
+		public readonly string AppId, UserId, ComposedId;
 		public readonly TcpClient Socket;
 		/// <summary>Set once the client has the chat service's current state; from then on it gets its deltas (server's worker only).</summary>
 		internal bool ChatInSync;
@@ -42,6 +43,7 @@ namespace EvrerioServer
 		{
 			this.server = server;
 			Socket = socket;
+			AppId = appId;
 			UserId = userId;
 			ComposedId = com.evrerio.trax.shared.ids.UserId.composeUserId(appId, userId);
 			this.signature = signature;
@@ -122,7 +124,7 @@ namespace EvrerioServer
 			if (type < CommToServer.PDU_SYNCH_REQ || type > CommToServer.PDU_DELIVERY_SYNCH)
 				return; // 46: the client's ping period, nothing to do here
 			int tx = Util.readInt(r);
-			Serialisor s = SerialisorFactoryFactory.Instance.createInstance(r, null);
+			Serialisor s = ApiSerialisorFactory.Instance.createInstance(r, null);
 			try
 			{
 				switch (type)
@@ -149,10 +151,13 @@ namespace EvrerioServer
 						AsynchronousRequest req = s.readAsynchronousRequest();
 						req.HandleId = handleId;
 						req.Id = id;
+						server.unobserve(this, handleId, id); // a request under the ids of a running one replaces it
 						if (req is PositionUpdateRequest)
 							server.observe(this, (PositionUpdateRequest) req);
 						else if (req is NamedStatusRequest)
 							server.watch(this, (NamedStatusRequest) req);
+						else
+							server.track(this, req);
 						break;
 					case CommToServer.PDU_ASYNCH_REMOVE:
 						string removeHandle = Util.readByteLenString(r);

@@ -399,6 +399,7 @@ namespace com.evrerio.trax.shared.api.io
 
 		public virtual void  writeRangeTriggerRequest(RangeTriggerRequest req)
 		{
+			writeAsynchronousRequestType(req);
 			req.Job.serialize(this);
 		}
 

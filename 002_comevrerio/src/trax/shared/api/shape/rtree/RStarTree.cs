@@ -85,6 +85,8 @@ namespace com.evrerio.trax.shared.api.shape.rtree
 			// The new leaf is put at the head of the linked list, so duplicates of an item can
 			// exist and lookups find the newest first.
 			l.NextLeaf = firstLeaf;
+			if (firstLeaf != null)
+				firstLeaf.PreviousLeaf = l;
 			firstLeaf = l;
 			// count is raised here and not in addItem(Leaf), because that method also re-inserts
 			// orphans during removal and must not count them twice.
@@ -401,6 +403,9 @@ namespace com.evrerio.trax.shared.api.shape.rtree
 		private void  remove(Node node, int removeAt)
 		{
 			System.Collections.ArrayList remove = System.Collections.ArrayList.Synchronized(new System.Collections.ArrayList(10));
+			// removeChildAt unlinks the leaf, but cannot move this tree's head of the list
+			if (removeAt < node.NumberOfChildren && node.Elements[removeAt] == firstLeaf)
+				firstLeaf = firstLeaf.NextLeaf;
 			
 			// removeChildAt returns true once the child is removed. It fills remove with entries
 			// from underfull nodes that must be inserted again.
