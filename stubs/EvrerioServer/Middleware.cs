@@ -187,14 +187,20 @@ namespace EvrerioServer
 				return result("Please enter a password.");
 			lock (sync)
 			{
+				if (q["loginaction"] != null && !(accounts.TryGetValue(email, out known) && known == password))
+					return result("Unknown e-mail address or wrong password.");
 				if (q["loginaction"] != null)
-					return result(accounts.TryGetValue(email, out known) && known == password ? null : "Unknown e-mail address or wrong password.");
+				{
+					activate(q["traxUser"]);
+					return result(null);
+				}
 				if ((q["prename"] ?? "").Trim().Length == 0 || (q["surname"] ?? "").Trim().Length == 0)
 					return result("Please enter your first and last name.");
 				if (accounts.ContainsKey(email))
 					return result("This e-mail address is already registered.");
 				accounts[email] = password;
 			}
+			activate(q["traxUser"]);
 			return result(null);
 		}
 

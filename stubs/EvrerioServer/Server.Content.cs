@@ -112,6 +112,32 @@ namespace EvrerioServer
 			return change(userId, serviceId, false);
 		}
 
+		/// <summary>Users who signed in or made an account; only they are reported activated.</summary>
+		private readonly List<string> activated = new List<string>();
+
+		/// <summary>Marks userId activated and sends its connected sessions the new dashboard.</summary>
+		internal void activate(string userId)
+		{
+			lock (sync)
+			{
+				if (activated.Contains(userId))
+					return;
+				activated.Add(userId);
+			}
+			post(delegate
+			{
+				foreach (Session s in sessionsOf(userId))
+					sendDashboard(s, userId);
+			});
+		}
+
+		private void sendDashboard(Session s, string userId)
+		{
+			GeneralContentDelivery gcd = new GeneralContentDelivery();
+			gcd.DashboardUpdate = dashboard(userId);
+			sendContent(s, gcd, null);
+		}
+
 		private bool change(string userId, long serviceId, bool add)
 		{
 			ServiceData.Service service = data.Find(serviceId);
@@ -140,9 +166,7 @@ namespace EvrerioServer
 			{
 				foreach (Session s in sessionsOf(userId))
 				{
-					GeneralContentDelivery gcd = new GeneralContentDelivery();
-					gcd.DashboardUpdate = dashboard(userId);
-					sendContent(s, gcd, null);
+					sendDashboard(s, userId);
 					List<PersonalServiceTransaction> txs = new List<PersonalServiceTransaction>();
 					foreach (ServiceData.Service c in changed)
 					{
@@ -170,14 +194,17 @@ namespace EvrerioServer
 		}
 
 		/// <summary>
-		/// The user's services (transaction id: the data file's stamp), activated, and the newest
-		/// version when the data file names one; its id changes with that content.
+		/// The user's services (transaction id: the data file's stamp), whether it is activated, and
+		/// the newest version when the data file names one; its id changes with that content.
 		/// </summary>
 		private DashboardTransaction dashboard(string userId)
 		{
 			long[] ids = ServicesOf(userId);
 			PersonalService[] list = new PersonalService[ids.Length];
-			int tx = data.Version;
+			bool active;
+			lock (sync)
+				active = activated.Contains(userId);
+			int tx = data.Version * 2 + (active ? 1 : 0);
 			for (int i = 0; i < ids.Length; i++)
 			{
 				list[i] = new PersonalService(ids[i], data.Version);
@@ -189,7 +216,7 @@ namespace EvrerioServer
 			d.Fields = new FieldList(new Field[]
 			{
 				new ByteArrayField(FieldConstants.DAHSBOARD_FIELD_KEY_PERSONAL_SERVICES, Serialisor.serializableAsBytes(ps)),
-				new BooleanField(FieldConstantsRensaRix.DASHBOARD_FIELD_KEY_CLIENT_ACTIVATED, true),
+				new BooleanField(FieldConstantsRensaRix.DASHBOARD_FIELD_KEY_CLIENT_ACTIVATED, active),
 				new BooleanField(FieldConstantsRensaRix.DASHBOARD_FIELD_KEY_NEW_VERSION_AVAILABLE, data.NewestVersion > 0),
 				new LongField(FieldConstantsRensaRix.DASHBOARD_FIELD_KEY_NEWEST_VERSION_AVAILABLE, data.NewestVersion)
 			});
