@@ -160,6 +160,17 @@ namespace com.evrerio.me.client_modules.shared.shop
 			}
 			public virtual void Run()
 			{
+				try
+				{
+					loop();
+				}
+				catch (System.Threading.ThreadInterruptedException)
+				{
+					// shutDown interrupts the worker wherever it waits; the thread then just ends.
+				}
+			}
+			private void loop()
+			{
 				while (!Enclosing_Instance.shutdown)
 				{
 					// Nothing can load without a requestor, so the loop polls every 750 ms until
