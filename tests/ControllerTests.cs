@@ -92,7 +92,7 @@ public class Recorder : IServiceListener, IEventListener, IPluginStatusListener,
 
 public class FakeModeTests
 {
-	private class Pack : IPackagePictureProvider
+	internal class Pack : IPackagePictureProvider
 	{
 		private object blank = new Bitmap(4, 4);
 		public object LoadingPicture { get { return blank; } }

@@ -70,3 +70,49 @@ public class MeTests
 		Assert.NotEqual(Utilities.getScopeString(2500f, false), Utilities.getScopeString(2500f, true));
 	}
 }
+
+public class SortingTests
+{
+	private class Resorted : IEventSortingListener
+	{
+		public void handleResorting(IService changed) { }
+	}
+
+	private static PushEvent at(PushPluginController ppc, string id, double lat, double lon, int minutesAgo)
+	{
+		DateTime end = DateTime.Now.AddDays(1);
+		ClientUserEvent ue = new ClientUserEvent(id, false, new NoAction(), new NoAction(), new NoAction(), new NoAction(), ref end, new EventPresentation(id, id), new PointAnchor(new Coord(lat, lon)));
+		PushEvent e = new PushEvent(ue, 4242, ppc);
+		DateTime received = DateTime.Now.AddMinutes(-minutesAgo);
+		e.setReceptionDate(ref received);
+		return e;
+	}
+
+	private static string order(IService s)
+	{
+		return string.Join(",", Array.ConvertAll(s.Events, e => e.ID));
+	}
+
+	[Fact]
+	public void ServiceOrdersItsEventsByDistanceAndByTime()
+	{
+		Isolated.Run(() =>
+		{
+			PushPluginController ppc = (PushPluginController) PushPluginController.instance();
+			ppc.fakeInit(com.evrerio.me.client_modules.push_core_simulator.PushDefaultSimulations.getSimulatorConfig(0, ppc), new object[0], new FakeModeTests.Pack());
+			Assert.True(ServerLinkTests.waitFor(() => ppc.LastPositionID > 0));
+			Coord here = ppc.LatestPosition;
+			Service s = new Service(4242, ppc);
+			s.addEvent(at(ppc, "far", here.Lat + 0.1, here.Lon, 10));
+			s.addEvent(at(ppc, "near", here.Lat + 0.001, here.Lon, 30));
+			s.addEvent(at(ppc, "mid", here.Lat + 0.01, here.Lon, 20));
+			ppc.addEventSortingListener(new Resorted(), s);
+			Assert.Equal("near,mid,far", order(s));
+			s.SortingPriorities = new sbyte[] { -2 };
+			s.setSortingInvalid();
+			s.positionChanged();
+			Assert.Equal("far,mid,near", order(s));
+			ppc.shutDown();
+		});
+	}
+}
