@@ -157,8 +157,7 @@ public class ControllerTests : IClassFixture<StandInServer>
 	internal static IService service(PushPluginController ppc, long id, int events)
 	{
 		IService found = null;
-		ServerLinkTests.waitFor(() => (found = Array.Find(ppc.ServicesCopy, s => s.getID() == id)) != null && found.getName() != null && found.Events.Length >= events);
-		Assert.NotNull(found);
+		Assert.True(ServerLinkTests.waitFor(() => (found = Array.Find(ppc.ServicesCopy, s => s.getID() == id)) != null && found.getName() != null && found.Events.Length >= events));
 		return found;
 	}
 
@@ -179,12 +178,14 @@ public class ControllerTests : IClassFixture<StandInServer>
 			Assert.True(second.getRead());
 			ppc.setServiceState(news, IService_Fields.SERVICE_STATE_OFF, true);
 			Assert.True(ServerLinkTests.waitFor(() => { lock (r) return r.removed.Exists(e => e.ID == second.ID); }));
+			ppc.setServiceState(news, IService_Fields.SERVICE_STATE_LIGHT, true);
+			service(ppc, 1001, 2);
 			ppc.shutDown();
 		}, freshStorage());
 	}
 
 	[Fact]
-	public void PinnedEventIsStoredAtShutDownAndFoundAfterARestart()
+	public void EventsComeBackAfterARestartAndThePinnedOneStaysPinned()
 	{
 		string storage = freshStorage();
 		Isolated.Run(() =>
@@ -199,6 +200,7 @@ public class ControllerTests : IClassFixture<StandInServer>
 			Recorder r;
 			PushPluginController ppc = start(out r);
 			Assert.True(service(ppc, 1002, 1).Events[0].getPinned());
+			service(ppc, 1001, 2);
 			ppc.shutDown();
 		}, storage);
 	}

@@ -112,6 +112,9 @@ public class SortingTests
 			s.setSortingInvalid();
 			s.positionChanged();
 			Assert.Equal("far,mid,near", order(s));
+			s.Read = true;
+			s.notifyListeners_changed(s.Events[0]);
+			Assert.False(s.Unread);
 			ppc.shutDown();
 		});
 	}

@@ -99,7 +99,8 @@ namespace EvrerioServer
 
 		/// <summary>
 		/// Gives userId the service (a bundle with its children) and sends a connected user the new
-		/// dashboard and the service's events. False when the service is unknown or already had.
+		/// dashboard; its events go when the client synchs the service. False when the service is
+		/// unknown or already had.
 		/// </summary>
 		public bool Subscribe(string userId, long serviceId)
 		{
@@ -167,16 +168,8 @@ namespace EvrerioServer
 				foreach (Session s in sessionsOf(userId))
 				{
 					sendDashboard(s, userId);
-					List<PersonalServiceTransaction> txs = new List<PersonalServiceTransaction>();
-					foreach (ServiceData.Service c in changed)
-					{
-						if (add)
-							txs.Add(transaction(s, c, 0, 0));
-						else if (c.Chat)
-							s.ChatInSync = false;
-					}
-					if (txs.Count > 0)
-						sendContent(s, null, new PersonalServicesDelivery(txs.ToArray()));
+					if (!add && changed.Exists(c => c.Chat))
+						s.ChatInSync = false;
 				}
 				refreshChat(userId);
 			});

@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using System.IO;
 using com.evrerio.me.client_modules.shared.io;
 using com.evrerio.me.client_modules.shared.protocol;
 using com.evrerio.me.shared.constants;
@@ -27,13 +26,11 @@ namespace com.evrerio.me.client_modules.shared
 	/// The app's side of the TraX content delivery, chat and presence. It turns the dashboard into
 	/// services, activation and update state, the personal-service deliveries into user events,
 	/// chat notifications into messages, and status responses into connected states, and hands
-	/// them to the plugin controller. The transaction ids it knows are kept in the storage handler,
-	/// so after a restart only what is new is synchronised.
+	/// them to the plugin controller. The transaction ids it knows live only as long as the run, so
+	/// after a restart every service is synchronised anew.
 	/// </summary>
 	public class Protocol : IProtocol_SAP_PluginController, IContentDeliveryClient, INotificationClient, App_SAP_TraXAPI
 	{
-		private const System.String STORAGE_KEY_STATE = "com.evrerio.me.client_modules.shared.Protocol.pb_transactions";
-		private const long STORAGE_VERSION = 1L;
 		private const System.String STATUS_JOB_PREFIX = "connected-status-";
 		/// <summary> Status given to a chat listener when the message could not be sent at all.</summary>
 		private const sbyte NOT_SENT = - 1;
@@ -52,7 +49,6 @@ namespace com.evrerio.me.client_modules.shared
 		private NonBlockingOrBlockingTraXAPI_SAP_App api;
 		private System.String handleId;
 		private IPluginController_SAP_Protocol controller;
-		private IStorageHandler storage;
 		private SingleCPUThread singleCPUThread;
 		private IContentDeliveryManager manager;
 		private bool synchFromCacheIfNoPosition;
@@ -62,21 +58,19 @@ namespace com.evrerio.me.client_modules.shared
 		private int metaChannelTransactionId;
 		/// <summary> ServiceState by service id.</summary>
 		private Hashtable services = Hashtable.Synchronized(new Hashtable());
-		private bool servicesChanged;
 		private System.String statusJobId;
 		private int statusJobs;
 
 		/// <summary>
-		/// Every TraX callback arrives on singleCPUThread; chat messages are sent from it too.
+		/// Every TraX callback arrives on singleCPUThread; chat messages are sent from it too. The
+		/// storage is not used: the controller's own storage decides what survives a restart.
 		/// </summary>
 		public Protocol(NonBlockingOrBlockingTraXAPI_SAP_App api, System.String handleId, IPluginController_SAP_Protocol controller, IStorageHandler storage, SingleCPUThread singleCPUThread)
 		{
 			this.api = api;
 			this.handleId = handleId;
 			this.controller = controller;
-			this.storage = storage;
 			this.singleCPUThread = singleCPUThread;
-			load();
 		}
 
 		/// <summary> Passed on to the content delivery manager, now or once it is running.</summary>
@@ -120,6 +114,14 @@ namespace com.evrerio.me.client_modules.shared
 		{
 			requiredServices = serviceIDs;
 			requiredScales = scales;
+			// what is known of a service no longer required is dropped, so it is synched anew
+			foreach (long id in new ArrayList(services.Keys))
+			{
+				if (System.Array.IndexOf(serviceIDs, id) < 0)
+				{
+					services.Remove(id);
+				}
+			}
 			if (manager != null)
 			{
 				manager.setRequiredPersonalServices(serviceIDs, scales);
@@ -327,15 +329,13 @@ namespace com.evrerio.me.client_modules.shared
 			dashboard = null;
 			metaChannelTransactionId = 0;
 			services.Clear();
-			store();
 		}
 
 		/// <summary>
-		/// Hands the (merged or stored) dashboard to the controller after each general delivery.
+		/// Hands the merged dashboard to the controller after each general delivery.
 		/// </summary>
 		public virtual void dashboardAndMetaChannelSynchronized()
 		{
-			store();
 			if (dashboard == null || dashboard.Fields == null)
 			{
 				return ;
@@ -355,21 +355,6 @@ namespace com.evrerio.me.client_modules.shared
 			{
 				return ;
 			}
-			// what is known of services the user no longer has is dropped
-			ArrayList known = new ArrayList(services.Keys);
-			for (int i = 0; i < known.Count; i++)
-			{
-				bool subscribed = false;
-				for (int j = 0; j < ps.Services.Length && !subscribed; j++)
-				{
-					subscribed = ps.Services[j].SubscriptionId == (long) known[i];
-				}
-				if (!subscribed)
-				{
-					services.Remove(known[i]);
-					servicesChanged = true;
-				}
-			}
 			controller.Services = ps;
 		}
 
@@ -380,10 +365,6 @@ namespace com.evrerio.me.client_modules.shared
 
 		public virtual void personalServicesSynched()
 		{
-			if (servicesChanged)
-			{
-				store();
-			}
 			controller.SynchingContent = false;
 		}
 
@@ -446,7 +427,6 @@ namespace com.evrerio.me.client_modules.shared
 			state.transactionId = update.TransactionId;
 			state.sourceOfSynch = update.SourceOfSynch;
 			services[serviceId] = state;
-			servicesChanged = true;
 			if (replace)
 			{
 				ClientUserEvent[] all = new ClientUserEvent[events.Count];
@@ -473,101 +453,6 @@ namespace com.evrerio.me.client_modules.shared
 			{
 				TraXLog.log(6, "[Protocol] unreadable event", ex);
 				return null;
-			}
-		}
-
-		// ---- storage
-
-		/// <summary>
-		/// Layout: version, meta channel id, dashboard flag and dashboard, then per service its id,
-		/// transaction id, source of synch and the item ids with their own event ids.
-		/// </summary>
-		private void store()
-		{
-			servicesChanged = false;
-			if (storage == null)
-			{
-				return ;
-			}
-			try
-			{
-				MemoryStream buf = new MemoryStream();
-				BinaryWriter w = new BinaryWriter(buf);
-				Util.writeLong(w, STORAGE_VERSION);
-				Util.writeInt(w, metaChannelTransactionId);
-				bool withDashboard = dashboard != null && dashboard.Fields != null;
-				Util.writeBoolean(w, withDashboard);
-				if (withDashboard)
-				{
-					dashboard.serialize(new ClientSerialisor(null, w));
-				}
-				lock (services.SyncRoot)
-				{
-					Util.writeInt(w, services.Count);
-					foreach (DictionaryEntry entry in services)
-					{
-						ServiceState s = (ServiceState) entry.Value;
-						Util.writeLong(w, (long) entry.Key);
-						Util.writeInt(w, s.transactionId);
-						Util.writeInt(w, s.sourceOfSynch);
-						Util.writeInt(w, s.eventIds.Count);
-						foreach (DictionaryEntry id in s.eventIds)
-						{
-							Util.writeInt(w, (int) id.Key);
-							Util.writeIntLenString(w, (System.String) id.Value);
-						}
-					}
-				}
-				w.Flush();
-				storage.store(STORAGE_KEY_STATE, SupportClass.ToSByteArray(buf.ToArray()));
-			}
-			catch (System.Exception e)
-			{
-				TraXLog.log(6, "[Protocol] storing the transaction ids failed", e);
-			}
-		}
-
-		/// <summary> Reads what store wrote; anything unreadable counts as nothing known.</summary>
-		private void load()
-		{
-			sbyte[] raw = storage == null ? null : storage.read(STORAGE_KEY_STATE);
-			if (raw == null)
-			{
-				return ;
-			}
-			try
-			{
-				BinaryReader r = new BinaryReader(new MemoryStream(SupportClass.ToByteArray(raw)));
-				if (Util.readLong(r) != STORAGE_VERSION)
-				{
-					return ;
-				}
-				metaChannelTransactionId = Util.readInt(r);
-				if (Util.readBoolean(r))
-				{
-					dashboard = new Dashboard();
-					dashboard.deserialize(new ClientSerialisor(r, null));
-				}
-				for (int n = Util.readInt(r); n > 0; n--)
-				{
-					long id = Util.readLong(r);
-					ServiceState s = new ServiceState();
-					s.transactionId = Util.readInt(r);
-					s.sourceOfSynch = Util.readInt(r);
-					for (int m = Util.readInt(r); m > 0; m--)
-					{
-						int itemId = Util.readInt(r);
-						s.eventIds[itemId] = Util.readIntLenString(r);
-					}
-					services[id] = s;
-				}
-			}
-			catch (System.Exception e)
-			{
-				TraXLog.log(6, "[Protocol] stored transaction ids unreadable, synchronising anew", e);
-				dashboard = null;
-				metaChannelTransactionId = 0;
-				services.Clear();
 			}
 		}
 	}

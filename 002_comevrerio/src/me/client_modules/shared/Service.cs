@@ -236,7 +236,7 @@ namespace com.evrerio.me.client_modules.shared
 				else
 					for (int i = 0; i < e.Length; i++)
 					{
-						long current = (long) e[i].getReceptionDate().Ticks;
+						long current = (e[i].getReceptionDate().Ticks - 621355968000000000L) / 10000;
 						if (!e[i].getRead() && current > unreadDate)
 							unreadDate = current;
 					}
