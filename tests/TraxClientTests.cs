@@ -120,7 +120,7 @@ public class TraxClientTests
 	}
 }
 
-public class PositioningTests : IDisposable
+public class PositioningTests : IDisposable, IClassFixture<StandInServer>
 {
 	private class Fixes : PositionListener
 	{
@@ -173,5 +173,28 @@ public class PositioningTests : IDisposable
 		Assert.Equal(10.5, fixes.Last.Position.Y);
 		lock (fixes.all)
 			Assert.True(fixes.all.GetRange(seen, fixes.all.Count - seen).TrueForAll(p => p.Position.X == 47.5));
+	}
+
+	[Fact]
+	public void SwitchingBackToTheCellIdReportsTheCellsPosition()
+	{
+		// The phone stand-in's cell is 232 1 1100 20511, at 48.2082 16.3738 in the stand-in server's table.
+		tc.shutdown(false);
+		tc = new com.evrerio.me.client_modules.dotnet.wm.WMTraXClientFactory(new com.evrerio.trax.client.wm.WMPlatformHandler(), false).createTraXClient();
+		tc.PositionMonitor.addPositionListener(fixes);
+		tc.PositioningControl.configureRandomWaypointSimulator(48.0, 48.1, 11.0, 11.1, 5, 20, 0, 10);
+		Func<int, bool> reports = m => ServerLinkTests.waitFor(() => fixes.Count > 0 && fixes.Last.PositioningMethod == m && tc.Status.CurrentPositionSource == m);
+		tc.PositioningControl.Priorities = new sbyte[] { PositionUpdate.METHOD_LOCAL_CELL_ID };
+		tc.PositioningControl.startPositioning();
+		Assert.True(reports(PositionUpdate.METHOD_LOCAL_CELL_ID));
+		tc.PositioningControl.Priorities = new sbyte[] { PositionUpdate.METHOD_SIMULATOR };
+		Assert.True(reports(PositionUpdate.METHOD_SIMULATOR));
+		tc.PositioningControl.Priorities = new sbyte[] { PositionUpdate.METHOD_MANUAL_OR_UNSPECIFIED, PositionUpdate.METHOD_SIMULATOR };
+		tc.PositioningControl.setManualWGS84Position(47.2692, 11.4041, 0);
+		Assert.True(reports(PositionUpdate.METHOD_MANUAL_OR_UNSPECIFIED));
+		tc.PositioningControl.Priorities = new sbyte[] { PositionUpdate.METHOD_LOCAL_CELL_ID, PositionUpdate.METHOD_SIMULATOR };
+		Assert.True(reports(PositionUpdate.METHOD_LOCAL_CELL_ID));
+		Assert.Equal(48.2082, fixes.Last.Position.X);
+		Assert.Equal(16.3738, fixes.Last.Position.Y);
 	}
 }

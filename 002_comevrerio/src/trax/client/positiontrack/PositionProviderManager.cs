@@ -73,10 +73,12 @@ namespace com.evrerio.trax.client.positiontrack
 		private RandomWaypointConfigurator ranConfig;
 		private RoamingMonitor roaming;
 		/// <summary>
-		/// Providers and whether they are trying, indexed by type; a provider is made once and kept.
+		/// Providers, whether they are trying and their last fix handed on, indexed by type; a
+		/// provider is made once and kept.
 		/// </summary>
 		private PositionProvider[] made = new PositionProvider[ClientConstants.POS_MMGT_MAX_PROVIDERS];
 		private bool[] running = new bool[ClientConstants.POS_MMGT_MAX_PROVIDERS];
+		private PositionUpdate[] fixes = new PositionUpdate[ClientConstants.POS_MMGT_MAX_PROVIDERS];
 		private sbyte[] priorities = new sbyte[0];
 		/// <summary>
 		/// Types of the providers in use, best first.
@@ -170,6 +172,7 @@ namespace com.evrerio.trax.client.positiontrack
 		public virtual void newPositionFix(PositionUpdate pu)
 		{
 			lastFix = pu;
+			fixes[pu.PositioningMethod] = pu;
 			if (pu.PositioningMethod == PositionUpdate.METHOD_LOCAL_CELL_ID)
 				filter.newPositionFix(pu);
 			else
@@ -380,7 +383,13 @@ namespace com.evrerio.trax.client.positiontrack
 				}
 			}
 			if (best >= 0 && best != active)
+			{
 				activate(best);
+				// A provider made active here may send no new fix (a cell id only on a new
+				// reading), so its last fix is handed on again.
+				if (fixes[best] != null)
+					newPositionFix(fixes[best]);
+			}
 			report();
 		}
 
