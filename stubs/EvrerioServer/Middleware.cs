@@ -137,6 +137,8 @@ namespace EvrerioServer
 					b.Append("\nparentId=").Append(s.ParentId);
 				b.Append("\nlogourl=").Append(data.PictureUrl(s.Logo)).Append("\niconurl=").Append(data.PictureUrl(s.Icon));
 				b.Append("\nfeedId=").Append(s.Id).Append("\nremovable=").Append(s.Default ? "false" : "true");
+				if (s.Scopes != null)
+					b.Append("\nscopes=").Append(s.Scopes).Append("\ndefScope=").Append(s.DefScope);
 				if (user != null)
 					b.Append("\nusertoken=").Append(user);
 				if (s.Type == PBConstants.SERVICE_TYPE_HYBRID)

@@ -242,7 +242,7 @@ namespace EvrerioServer
 					{
 						ServiceData.Service service = data.Find(want.ServiceId);
 						if (service != null)
-							txs.Add(transaction(session, service, want.SourceOfSynch, want.TransactionId));
+							txs.Add(transaction(session, service, want));
 					}
 					sendContent(session, null, new PersonalServicesDelivery(txs.ToArray()));
 				}
@@ -250,15 +250,22 @@ namespace EvrerioServer
 		}
 
 		/// <summary>
-		/// The items newer than txId when the client knows the current source of synch, else all
-		/// of them. The chat service's items are the other users present in it.
+		/// The items of the asked scope newer than the client's transaction id when it knows the
+		/// current source of synch (one per scope), else all of them. The chat service's items are
+		/// the other users present in it.
 		/// </summary>
-		private PersonalServiceTransaction transaction(Session to, ServiceData.Service service, int sourceOfSynch, int txId)
+		private PersonalServiceTransaction transaction(Session to, ServiceData.Service service, PersonalServiceSynchronization want)
 		{
+			int sourceOfSynch = want.SourceOfSynch, txId = want.TransactionId;
 			if (!service.Chat)
 			{
-				int known = sourceOfSynch != data.Version || txId > service.LastTransactionId ? 0 : Math.Max(0, txId);
-				return new PersonalServiceTransaction(data.Version, service.Id, service.Events.GetRange(known, service.Events.Count - known).ToArray(), service.LastTransactionId);
+				int source = data.Version ^ want.Scale;
+				int known = sourceOfSynch != source || txId > service.LastTransactionId ? 0 : Math.Max(0, txId);
+				List<ChannelItem> events = new List<ChannelItem>();
+				for (int i = known; i < service.Events.Count; i++)
+					if (service.EventScopes[i] == null || service.EventScopes[i] == want.Scale)
+						events.Add(service.Events[i]);
+				return new PersonalServiceTransaction(source, service.Id, events.ToArray(), service.LastTransactionId);
 			}
 			bool delta = sourceOfSynch == chatSource && txId > 0 && txId <= chatTx;
 			List<ChannelItem> items = new List<ChannelItem>();

@@ -30,6 +30,11 @@ namespace EvrerioServer
 			/// <summary>New users get it; Chat: the chat service, whose events the server makes per user.</summary>
 			public bool Default, Chat;
 			public List<ChannelItem> Events = new List<ChannelItem>();
+			/// <summary>The scope code of each event, null where it belongs to every scope.</summary>
+			public List<sbyte?> EventScopes = new List<sbyte?>();
+			/// <summary>The scopes as the annotation sends them ("code:label;code:label"), or null; DefScope: the default's index.</summary>
+			public string Scopes;
+			public int DefScope;
 			/// <summary>Event i (0-based) belongs to transaction i + 1, so this is the latest.</summary>
 			public int LastTransactionId { get { return Events.Count; } }
 		}
@@ -47,6 +52,7 @@ namespace EvrerioServer
 			public int ItemId;
 			public string Headline, Desc = "";
 			public Coord Place;
+			public sbyte? Scope;
 			public List<ContentBlock> Blocks = new List<ContentBlock>();
 			public List<Action> Actions = new List<Action>();
 		}
@@ -60,8 +66,8 @@ namespace EvrerioServer
 		/// <summary>The newest client version the dashboard announces, 0 for none.</summary>
 		public readonly long NewestVersion;
 		/// <summary>
-		/// Positive stamp of the file content: the file services' source of synch, so a changed
-		/// file makes clients take everything anew.
+		/// Positive stamp of the file content: with the scope code, the file services' source of
+		/// synch, so a changed file makes clients take everything anew.
 		/// </summary>
 		public readonly int Version;
 		private readonly string pictureBase;
@@ -115,6 +121,12 @@ namespace EvrerioServer
 							Services.Add(service);
 							break;
 						case "default": service.Default = true; break;
+						case "scopes":
+							w = words(rest, 2);
+							service.DefScope = int.Parse(w[0], inv);
+							service.Scopes = w[1];
+							break;
+						case "scope": ev.Scope = sbyte.Parse(rest, inv); break;
 						case "chat":
 							if (ev == null)
 							{
@@ -151,8 +163,8 @@ namespace EvrerioServer
 						case "review":
 							w = words(rest, 2);
 							ReviewContentBlock r = new ReviewContentBlock(PictureUrl(service.Logo), "", w[1]);
-							r.Value = sbyte.Parse(w[0], inv);
-							r.MaxValue = 5;
+							r.Value = (sbyte) (sbyte.Parse(w[0], inv) * 2); // half-stars, as the client reads them
+							r.MaxValue = 10;
 							ev.Blocks.Add(r);
 							break;
 						case "call": ev.Actions.Add(new CallAction(rest, "")); break;
@@ -197,8 +209,10 @@ namespace EvrerioServer
 
 		private void finish(Service service, Draft ev)
 		{
-			if (ev != null)
-				service.Events.Add(MakeItem(ev.ItemId, EventIdHelper.createEventId(service.Id, ev.ItemId.ToString(CultureInfo.InvariantCulture)), ev.Headline, ev.Desc, PictureUrl(service.Icon), ev.Place, ev.Blocks.ToArray(), ev.Actions.ToArray()));
+			if (ev == null)
+				return;
+			service.EventScopes.Add(ev.Scope);
+			service.Events.Add(MakeItem(ev.ItemId, EventIdHelper.createEventId(service.Id, ev.ItemId.ToString(CultureInfo.InvariantCulture)), ev.Headline, ev.Desc, PictureUrl(service.Icon), ev.Place, ev.Blocks.ToArray(), ev.Actions.ToArray()));
 		}
 
 		public Service Find(long id)

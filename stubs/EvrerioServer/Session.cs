@@ -121,8 +121,16 @@ namespace EvrerioServer
 		{
 			BinaryReader r = new BinaryReader(new MemoryStream(SupportClass.ToByteArray(data)));
 			sbyte type = Util.readByte(r);
+			if (type == 46)
+			{
+				// the client's ping period counts as its ping: answered with a pong frame (3),
+				// written under the connection's own send lock
+				lock (connection)
+					GenericOpenConnectionClient.writePDU(null, 3, new BinaryWriter(Socket.GetStream()));
+				return;
+			}
 			if (type < CommToServer.PDU_SYNCH_REQ || type > CommToServer.PDU_DELIVERY_SYNCH)
-				return; // 46: the client's ping period, nothing to do here
+				return;
 			int tx = Util.readInt(r);
 			Serialisor s = ApiSerialisorFactory.Instance.createInstance(r, null);
 			try

@@ -8,6 +8,8 @@
 // - Login: first data PDU on the tracking connection, sent from connected():
 //   [22][0][appId][userId][hex signature][bool hasSync][DeliverySynchronization].
 //   Answer [23][0][bool ok]. A refusal stops the connection until startConnecting.
+// - The client's ping-period PDU [46][int period][piggy-backed data] counts as
+//   its ping: the server answers it with a pong frame 3, as it answers a ping 2.
 // - 40 SYNCH_REQ, 41 SYNCH_RESP (the request's txId), 42 ASYNCH_REQ,
 //   43 ASYNCH_REMOVE, 44 ASYNCH_RESP go both ways; 45 DELIVERY_SYNCH to the server.
 // - A notification from the server (40) goes by Msg.NextHandler: 1 to the
