@@ -244,10 +244,14 @@ public class ControllerTests : IClassFixture<StandInServer>
 			peer.setUser("evrerio-me", peerUser[0]);
 			Inbox inbox = new Inbox();
 			peer.ConnectionControl.NotificationClient = inbox;
+			com.evrerio.trax.shared.constants.Constants.LookupHost = "127.0.0.1";
+			com.evrerio.trax.shared.constants.Constants.LookupPort = 31005;
 			peer.ConnectionControl.startConnecting(new com.evrerio.trax.client.saps.ConnectionParameters(peerUser[1]));
+			Assert.True(ServerLinkTests.waitFor(() => peer.Status.Connected));
 
+			// the peer is connected from this address too, so the controller's device names its user to the server
 			Recorder r;
-			PushPluginController ppc = start(out r);
+			PushPluginController ppc = start(out r, new com.evrerio.me.client_modules.dotnet.wm.WMTraXClientFactory(new com.evrerio.trax.client.wm.WMPlatformHandler(), true));
 			string peerEvent = "1020|1020|" + peerUser[0];
 			IPushEvent chat = r.waitForEvent(e => e.ID == peerEvent);
 			Assert.NotNull(chat);

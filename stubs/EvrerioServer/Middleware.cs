@@ -29,6 +29,8 @@ namespace EvrerioServer
 		private readonly Dictionary<string, string> nonces = new Dictionary<string, string>();
 		/// <summary>Sign-in accounts: password by e-mail (under sync).</summary>
 		private readonly Dictionary<string, string> accounts = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+		/// <summary>The user last made for each device that asked for credentials (under sync).</summary>
+		private readonly Dictionary<string, string> devices = new Dictionary<string, string>();
 
 		/// <summary>The body for a GET (content type in type), or null for 404. Runs of slashes count as one.</summary>
 		private byte[] answer(HttpListenerRequest req, out string type)
@@ -40,7 +42,7 @@ namespace EvrerioServer
 				return null;
 			switch (path)
 			{
-				case "/client/createCredentials": text = credentials(); break;
+				case "/client/createCredentials": text = credentials(q["device"]); break;
 				case "/client/generateNonce": text = nonce(); break;
 				case "/client/subscription": text = annotations(q, req.RemoteEndPoint.Address); break;
 				case "/servlets-war/xcode": text = xcode(q); break;
@@ -61,14 +63,16 @@ namespace EvrerioServer
 			return text == null ? null : Encoding.UTF8.GetBytes(text);
 		}
 
-		/// <summary>A new TraX user name and password, one a line.</summary>
-		private string credentials()
+		/// <summary>A new TraX user name and password, one a line; the user of device from now on, if given.</summary>
+		private string credentials(string device)
 		{
 			string user, password = randomHex(8);
 			lock (sync)
 			{
 				user = "user" + (++userCount) + randomHex(2);
 				passwords[user] = password;
+				if (device != null)
+					devices[device] = user;
 			}
 			return user + "\n" + password + "\n";
 		}
@@ -105,15 +109,17 @@ namespace EvrerioServer
 
 		/// <summary>
 		/// key=value lines per known service of id (ids joined by '|'), each entry ended by a
-		/// &lt;snip&gt; line; null when none is known. usertoken is the asking user: a traxUser or
-		/// traxUsername parameter, else the one user connected from the asking address.
+		/// &lt;snip&gt; line; null when none is known. usertoken is the asking user: the user of the
+		/// device parameter, else the one user connected from the asking address.
 		/// </summary>
 		private string annotations(NameValueCollection q, IPAddress from)
 		{
-			string user = q["traxUser"] ?? q["traxUsername"];
-			if (user == null)
+			string user = null;
+			lock (sync)
 			{
-				lock (sync)
+				if (q["device"] != null)
+					devices.TryGetValue(q["device"], out user);
+				if (user == null)
 					foreach (Session s in sessions.Values)
 						if (((IPEndPoint) s.Socket.Client.RemoteEndPoint).Address.Equals(from))
 						{

@@ -403,8 +403,6 @@ namespace com.evrerio.me.client_modules.shared {
                         urlString += "device=";
                         urlString += deviceString;
                     }
-                    // The user token in the answer is the asking user's, as in the other middleware calls.
-                    urlString += "&traxUser=" + ((PushPluginController)PushPluginController.instance()).UserName;
                     response = Enclosing_Instance.httpRequestor.httpRequestGET(urlString);
                     if (response == null) {
                         throw new IOException("HTTP Request Error !");
@@ -524,7 +522,6 @@ namespace com.evrerio.me.client_modules.shared {
                     urlString += "device=";
                     urlString += deviceString;
                 }
-                urlString += "&traxUser=" + ((PushPluginController)PushPluginController.instance()).UserName;
                 String[] response = null;
                 try {
                     response = Enclosing_Instance.httpRequestor.httpRequestGET(urlString);
