@@ -6,6 +6,8 @@ using com.evrerio.me.client_modules.shared;
 using com.evrerio.me.client_modules.shared.gui;
 using Evrerio_DOTNET_WM.wm.com.evrerio.trax.client.dotnet.wm;
 using UI = RensaRix.UI;
+using Frames = Evrerio.Frames;
+using Properties = Evrerio.Properties;
 using com.evrerio.trax.client.dotnet.storage;
 using System.Threading;
 

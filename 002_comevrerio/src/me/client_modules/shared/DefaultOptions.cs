@@ -1,5 +1,8 @@
 using System;
 
+using com.evrerio.trax.shared.io.logging;
+using com.evrerio.trax.client.dotnet;
+
 namespace com.evrerio.me.client_modules.shared
 {
 	public partial class DefaultOptions

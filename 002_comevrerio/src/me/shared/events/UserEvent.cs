@@ -1,5 +1,6 @@
 using System;
 using com.evrerio.trax.client.content;
+using com.evrerio.trax.client.content.personal;
 using com.evrerio.trax.shared.content;
 using com.evrerio.trax.shared.fields;
 using com.evrerio.trax.shared.saps;

@@ -1,4 +1,5 @@
 using System;
+using com.evrerio.trax.client.io;
 using com.evrerio.trax.shared.io;
 using com.evrerio.trax.shared.io.logging;
 

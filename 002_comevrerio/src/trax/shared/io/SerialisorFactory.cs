@@ -1,5 +1,7 @@
 using System.IO;
 
+using com.evrerio.me.shared.events;
+using com.evrerio.me.client_modules.shared.gui;
 
 namespace com.evrerio.trax.shared.io
 {

@@ -1,6 +1,8 @@
 namespace com.evrerio.trax.shared.test
 {
 	
+	using com.evrerio.trax.shared.test.interfaces;
+	
 	/// <summary>
 	/// Holds a plain satisfied flag that subclasses set; it starts false.
 	/// </summary>

@@ -212,7 +212,7 @@ namespace com.evrerio.me.client_modules.shared.shop
 					JSONObject updateJson = null;
 					job.setLoadingState(ShopJob.CURRENTLY_PROCESSED);
 					// Trials are counted before the check. A job that has used up its tries is
-					// dropped without loading and is left in the LOADING state.
+					// dropped without loading and is left in the CURRENTLY_PROCESSED state.
 					job.incrementTrials();
 					if (!job.shouldTryLoading())
 					{
@@ -240,9 +240,9 @@ namespace com.evrerio.me.client_modules.shared.shop
 						{
 							lock (Enclosing_Instance.jobs.SyncRoot)
 							{
-								// The job is requeued at the back without being set to WAITING
-								// again. The trial count checked by shouldTryLoading limits how
-								// often it retries.
+								// The job is requeued at the back without being set to
+								// SCHEDULED_FOR_PROCESSING again. The trial count checked by
+								// shouldTryLoading limits how often it retries.
 								Enclosing_Instance.jobs.Add(job);
 							}
 						}

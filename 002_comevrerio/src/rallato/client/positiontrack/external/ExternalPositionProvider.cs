@@ -1,5 +1,4 @@
 using com.evrerio.trax.client.threadpool;
-using com.evrerio.trax.client.positiontrack;
 using com.evrerio.trax.shared.coordref;
 using com.evrerio.trax.shared.positiontrack;
 using com.evrerio.trax.shared.shape;

@@ -1,5 +1,4 @@
 using com.evrerio.trax.shared.shape;
-using com.evrerio.trax.client.positiontrack;
 using System;
 namespace com.evrerio.trax.client.positiontrack.simulator {
 

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using com.evrerio.trax.shared.io;
 using com.evrerio.trax.shared.threadpool;
 using RallaToLog = com.evrerio.trax.shared.io.logging.TraXLog;
 
