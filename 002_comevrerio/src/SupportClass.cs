@@ -176,7 +176,6 @@ public class SupportClass
 
 		public ThreadPriority Priority
 		{
-			get { return threadField.Priority; }
 			set { threadField.Priority = value; }
 		}
 	}

@@ -1,4 +1,4 @@
-// Stand-in backend: what the app's Protocol gets over TraX (/tmp/content.md): the dashboard
+// Stand-in backend: what the app's Protocol gets over TraX: the dashboard
 // with the services a user has, the services' events, the chat service's partners (one event per
 // other connected user who has it) and the connected status of observed users. One worker
 // thread sends all of it, so each client gets its deliveries in order and no socket is written

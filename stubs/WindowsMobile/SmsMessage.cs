@@ -20,7 +20,6 @@ namespace Microsoft.WindowsMobile.PocketOutlook
         public string Body
         {
             get { return body; }
-            set { body = value; }
         }
     }
 }

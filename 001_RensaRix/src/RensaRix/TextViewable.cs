@@ -73,19 +73,16 @@ namespace RensaRix
 
         public Color Color
         {
-            get { return this.brush.Color; }
             set { this.brush.Color = value; }
         }
 
         public Align Alignment
         {
-            get { return this.alignment; }
             set { this.alignment = value; }
         }
 
         public VAlign VerticalAlignment
         {
-            get { return this.verticalAlignment; }
             set { this.verticalAlignment = value; }
         }
 
@@ -94,7 +91,6 @@ namespace RensaRix
         /// </summary>
         public bool Shorten
         {
-            get { return this.shorten; }
             set
             {
                 this.shorten = value;
@@ -104,7 +100,6 @@ namespace RensaRix
 
         public bool MultiLine
         {
-            get { return this.multiLine; }
             set
             {
                 this.multiLine = value;
@@ -114,7 +109,6 @@ namespace RensaRix
 
         public bool Adapt
         {
-            get { return this.adapt; }
             set
             {
                 this.adapt = value;

@@ -33,7 +33,6 @@ namespace RensaRix.UI
         /// </summary>
         public int Position
         {
-            get { return this.position; }
             set { this.position = value; }
         }
 

@@ -1,10 +1,9 @@
 namespace javax.microedition.io
 {
 	/// <summary>
-	/// A generic connection; close releases it.
+	/// A generic connection.
 	/// </summary>
 	public interface Connection
 	{
-		void  close();
 	}
 }

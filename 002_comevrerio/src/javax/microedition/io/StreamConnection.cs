@@ -1,5 +1,3 @@
-using System.IO;
-
 namespace javax.microedition.io
 {
 	/// <summary>
@@ -7,12 +5,5 @@ namespace javax.microedition.io
 	/// </summary>
 	public interface StreamConnection:Connection
 	{
-		Stream openInputStream();
-		
-		BinaryReader openDataInputStream();
-		
-		Stream openOutputStream();
-		
-		BinaryWriter openDataOutputStream();
 	}
 }

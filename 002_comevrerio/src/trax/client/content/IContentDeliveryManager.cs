@@ -17,12 +17,5 @@ namespace com.evrerio.trax.client.content
 		/// scales runs parallel to the ids. Returns the ids that were not required before.
 		/// </summary>
 		long[] setRequiredPersonalServices(long[] requiredPersonalserviceIDs, sbyte[] scales);
-
-		long[] getRequiredPersonalServices();
-
-		/// <summary>
-		/// Sends the dashboard and meta channel transaction ids the client knows to the server.
-		/// </summary>
-		void sendInitialDeliverySynchronization();
 	}
 }

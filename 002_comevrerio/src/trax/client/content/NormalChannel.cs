@@ -3,8 +3,8 @@ using com.evrerio.trax.shared.content;
 
 namespace com.evrerio.trax.client.content
 {
-	/// <summary> A channel whose items are not bound to a place. It keeps the id of the last
-	/// transaction merged into it.
+	/// <summary> A channel whose items are not bound to a place. It stores a last transaction id
+	/// with its items.
 	/// </summary>
 	public class NormalChannel : Channel
 	{
@@ -35,13 +35,6 @@ namespace com.evrerio.trax.client.content
 
 		public NormalChannel()
 		{
-		}
-
-		/// <summary>The transaction id is recorded even when the merge changes no item. </summary>
-		protected internal override void mergeUpdate(ChannelItem[] delta, MergeUpdateListener updateListener, int transactionId)
-		{
-			lastTransactionId = transactionId;
-			base.mergeUpdate(delta, updateListener, transactionId);
 		}
 
 		/// <summary>Nothing is derived from the items, so there is nothing to rebuild. </summary>

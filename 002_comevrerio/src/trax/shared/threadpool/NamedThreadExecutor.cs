@@ -7,8 +7,5 @@ namespace com.evrerio.trax.shared.threadpool
 	/// </summary>
 	public interface NamedThreadExecutor
 	{
-		void  execute(IThreadRunnable run, System.String threadName);
-		
-		void  execute(IThreadRunnable run, int threadPriority);
 	}
 }

@@ -7,12 +7,5 @@ namespace com.evrerio.trax.shared.threadpool
 	/// </summary>
 	public interface ThreadScheduler
 	{
-		void  executeLater(IThreadRunnable task, int millisInFuture);
-		
-		void  addPeriodicTask(IThreadRunnable task, int periodicity);
-		
-		void  updatePeriodicity(IThreadRunnable task, int periodicity);
-		
-		void  die();
 	}
 }

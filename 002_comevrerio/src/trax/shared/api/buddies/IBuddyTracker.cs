@@ -5,9 +5,5 @@ namespace com.evrerio.trax.shared.api.buddies
 	/// </summary>
 	public interface IBuddyTracker
 	{
-		System.String[] TrackedBuddies
-		{
-			set;
-		}
 	}
 }
