@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Net;
 using com.evrerio.me.client_modules.shared;
 using com.evrerio.trax.client;
 using com.evrerio.trax.client.dotnet.io;
@@ -10,14 +9,14 @@ using com.evrerio.trax.shared.api.buddies;
 using com.evrerio.trax.shared.api.io;
 using com.evrerio.trax.shared.api.saps.asynch;
 using com.evrerio.trax.shared.api.saps.synch;
-using com.evrerio.trax.shared.constants;
+using com.evrerio.trax.shared.positiontrack;
 using com.evrerio.trax.shared.saps;
 using com.evrerio.trax.shared.security;
 using com.evrerio.trax.shared.shape;
 using Xunit;
 
 /// <summary>The api requests about other users, from TraXClients through the stand-in server.</summary>
-public class ApiTests : IDisposable
+public class ApiTests : LoopbackServerTest
 {
 	private class Buddies : IBuddyListener
 	{
@@ -33,29 +32,18 @@ public class ApiTests : IDisposable
 		public void update(string jobId, AsynchronousResponse res) { last = (KNNResponse) res; }
 	}
 
-	private EvrerioServer.Server server;
-	private int httpPort = ServerLinkTests.freePort();
-	private List<TraXClient> clients = new List<TraXClient>();
-
-	public ApiTests()
+	/// <summary>The last zone change reported of each user.</summary>
+	private class Zone : App_SAP_TraXAPI
 	{
-		server = new EvrerioServer.Server(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "services.txt"), httpPort, 0, "127.0.0.1");
-		server.Start();
-		Constants.LookupHost = "127.0.0.1";
-		Constants.LookupPort = server.TrackingPort;
-	}
-
-	public void Dispose()
-	{
-		foreach (TraXClient tc in clients)
-			tc.shutdown(false);
-		server.Stop();
+		private Dictionary<string, sbyte> last = new Dictionary<string, sbyte>();
+		public void update(string jobId, AsynchronousResponse res) { RangeTriggerResponse r = (RangeTriggerResponse) res; lock (last) last[r.getMT()] = r.PositionUpdate.Cause; }
+		public sbyte of(string user) { sbyte c; lock (last) return last.TryGetValue(user, out c) ? c : (sbyte) 0; }
 	}
 
 	/// <summary>A new user at (lat, lon), reading the api types; its client goes to tc.</summary>
 	private string user(double lat, double lon, out TraXClient tc)
 	{
-		string[] u = new WebClient().DownloadString("http://127.0.0.1:" + httpPort + "/client/createCredentials").Split(new char[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
+		string[] u = credentials();
 		tc = new TraXClient(new DotNetConnectionFactory(), new PositionProviderFactoryFactory(), ApiSerialisorFactory.Instance, BaseSecurityFunctions.Instance, StringProvider.instance().getURL(19));
 		clients.Add(tc);
 		tc.setUser("evrerio-me", u[0]);
@@ -113,5 +101,25 @@ public class ApiTests : IDisposable
 		};
 		Assert.True(ServerLinkTests.waitFor(() => names(2000) == me + " " + inside + " " + outside));
 		Assert.Equal(me + " " + inside, names(500));
+	}
+
+	[Fact]
+	public void RangeTriggerReportsAUserEnteringAndLeavingTheZone()
+	{
+		TraXClient a, b;
+		string me = user(48.2, 16.37, out a), other = user(48.21, 16.37, out b);
+		TraXHandle h = a.HandleManager.createHandle();
+		Zone zone = new Zone();
+		h.App = zone;
+		ZoneJob job = new ZoneJob();
+		Coord centre = new Coord(48.2, 16.37);
+		job.ZoneTrigger = new GenericZoneTrigger(GenericShape.createByCircle(new Circle(centre, 300)), GenericShape.createByCircle(new Circle(centre, 400)));
+		job.Mode = 3;
+		a.NonBlockingOrBlockingTraXAPI_SAP_App.addObservation(new RangeTriggerRequest("zone", h.Id, job));
+		Assert.True(ServerLinkTests.waitFor(() => zone.of(me) == PositionUpdate.CAUSE_ZONE_ENTERED));
+		b.PositioningControl.setManualWGS84Position(48.201, 16.37, 0);
+		Assert.True(ServerLinkTests.waitFor(() => zone.of(other) == PositionUpdate.CAUSE_ZONE_ENTERED));
+		b.PositioningControl.setManualWGS84Position(48.21, 16.37, 0);
+		Assert.True(ServerLinkTests.waitFor(() => zone.of(other) == PositionUpdate.CAUSE_ZONE_LEFT));
 	}
 }

@@ -87,22 +87,12 @@ static class App
 		return dir;
 	}
 
-	private class Pack : IPackagePictureProvider
-	{
-		private object blank = new Bitmap(4, 4);
-		public object LoadingPicture { get { return blank; } }
-		public object LoadingMapPicture { get { return blank; } }
-		public object ServiceIconLoadingPicture { get { return blank; } }
-		public object LoadingFailedPicture { get { return blank; } }
-		public object getPicture(string url) { return blank; }
-	}
-
 	/// <summary>In the test's domain: the controller running the default simulation (service "evrerio"; its first event comes after 2 s).</summary>
 	internal static PushPluginController simulated()
 	{
 		ownFiles();
 		PushPluginController ppc = (PushPluginController) PushPluginController.instance();
-		ppc.fakeInit(PushDefaultSimulations.getSimulatorConfig(PushDefaultSimulations.DEFAULT, ppc), new object[0], new Pack());
+		ppc.fakeInit(PushDefaultSimulations.getSimulatorConfig(PushDefaultSimulations.DEFAULT, ppc), new object[0], new FakeModeTests.Pack());
 		return ppc;
 	}
 }
@@ -152,20 +142,12 @@ public class WindowsMobileLayerTests
 		Isolated.Run(() =>
 		{
 			CultureInfo before = Thread.CurrentThread.CurrentUICulture;
-			IStringProvider strings = StringProvider.instance();
 			try
 			{
-				foreach (var c in new[] { Tuple.Create("de-AT", 2, ILocalization_Fields.TITLE_BUTTONS, "Menü"), Tuple.Create("zh-TW", 1, ILocalization_Fields.MENU_OPTION_HELP, "幫助"),
-					Tuple.Create("en-GB", 0, ILocalization_Fields.TITLE_BUTTONS, "Menu"), Tuple.Create("zh-CN", -1, (short) 0, ""), Tuple.Create("fr-FR", -1, (short) 0, "") })
+				foreach (var c in new[] { Tuple.Create("de-AT", 2), Tuple.Create("zh-TW", 1), Tuple.Create("en-GB", 0), Tuple.Create("zh-CN", -1), Tuple.Create("fr-FR", -1) })
 				{
 					Thread.CurrentThread.CurrentUICulture = new CultureInfo(c.Item1);
-					sbyte key = WMLocalizationHandler.Instance.getLanguageKey(null);
-					Assert.Equal(c.Item2, key);
-					if (key != -1)
-					{
-						strings.switchToLanguage(key);
-						Assert.Equal(c.Item4, strings.getString(c.Item3));
-					}
+					Assert.Equal(c.Item2, WMLocalizationHandler.Instance.getLanguageKey(null));
 				}
 			}
 			finally

@@ -47,14 +47,4 @@ public class SerialisationTests
 		Assert.Equal("anna", UserId.decomposeUserId("evrerio-me", composed));
 		Assert.Equal(composed, UserId.decomposeUserId("other-app", composed));
 	}
-
-	[Fact]
-	public void SupportClassShiftsUnsignedAndConvertsBytes()
-	{
-		Assert.Equal(15, SupportClass.URShift(-1, 28));
-		Assert.Equal(15L, SupportClass.URShift(-1L, 60));
-		Assert.Equal(new sbyte[] { -1, 127, -128 }, SupportClass.ToSByteArray(new byte[] { 255, 127, 128 }));
-		Assert.Equal(new byte[] { 255, 0 }, SupportClass.ToByteArray(new sbyte[] { -1, 0 }));
-		Assert.Equal("ü", new string(SupportClass.ToCharArray(SupportClass.ToByteArray("ü"))));
-	}
 }

@@ -12,23 +12,53 @@ using com.evrerio.trax.shared.content.personal;
 using com.evrerio.trax.shared.constants;
 using Xunit;
 
-/// <summary>A TraXClient as the app builds it, against the stand-in server on loopback.</summary>
-public class ServerLinkTests : IDisposable
+/// <summary>A stand-in server of the test's own on free loopback ports; the test's TraXClients end with it.</summary>
+public abstract class LoopbackServerTest : IDisposable
 {
-	internal static bool waitFor(Func<bool> condition)
-	{
-		for (int i = 0; i < 400 && !condition(); i++)
-			Thread.Sleep(25);
-		return condition();
-	}
+	protected EvrerioServer.Server server;
+	protected int httpPort = freePort();
+	protected List<TraXClient> clients = new List<TraXClient>();
 
-	internal static int freePort()
+	private static int freePort()
 	{
 		TcpListener l = new TcpListener(IPAddress.Loopback, 0);
 		l.Start();
 		int port = ((IPEndPoint) l.LocalEndpoint).Port;
 		l.Stop();
 		return port;
+	}
+
+	protected LoopbackServerTest()
+	{
+		server = new EvrerioServer.Server(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "services.txt"), httpPort, 0, "127.0.0.1");
+		server.Start();
+		Constants.LookupHost = "127.0.0.1";
+		Constants.LookupPort = server.TrackingPort;
+	}
+
+	public void Dispose()
+	{
+		foreach (TraXClient tc in clients)
+			tc.shutdown(false);
+		server.Stop();
+	}
+
+	/// <summary>A new user from the credentials endpoint: user name and password.</summary>
+	internal string[] credentials()
+	{
+		string reply = new WebClient().DownloadString("http://127.0.0.1:" + httpPort + "/client/createCredentials?clientVersion=51&branding=evrerio&latitude=48.2&longitude=16.37");
+		return reply.Split(new char[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
+	}
+}
+
+/// <summary>A TraXClient as the app builds it, against the stand-in server on loopback.</summary>
+public class ServerLinkTests : LoopbackServerTest
+{
+	internal static bool waitFor(Func<bool> condition)
+	{
+		for (int i = 0; i < 400 && !condition(); i++)
+			Thread.Sleep(25);
+		return condition();
 	}
 
 	private class Status : TraXStatusListener
@@ -68,32 +98,6 @@ public class ServerLinkTests : IDisposable
 		public void personalServicesSynched() { }
 		public void relevantCellIdsOfGeographicChannelChanged(int channelId, int[] cellIds) { }
 		public void deleteChannelItemsNotUpdatedSince(int channelId, int transactionId) { }
-	}
-
-	private EvrerioServer.Server server;
-	private int httpPort = freePort();
-	private List<TraXClient> clients = new List<TraXClient>();
-
-	public ServerLinkTests()
-	{
-		server = new EvrerioServer.Server(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "services.txt"), httpPort, 0, "127.0.0.1");
-		server.Start();
-		Constants.LookupHost = "127.0.0.1";
-		Constants.LookupPort = server.TrackingPort;
-	}
-
-	public void Dispose()
-	{
-		foreach (TraXClient tc in clients)
-			tc.shutdown(false);
-		server.Stop();
-	}
-
-	/// <summary>A new user from the credentials endpoint: user name and password.</summary>
-	internal string[] credentials()
-	{
-		string reply = new WebClient().DownloadString("http://127.0.0.1:" + httpPort + "/client/createCredentials?clientVersion=51&branding=evrerio&latitude=48.2&longitude=16.37");
-		return reply.Split(new char[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
 	}
 
 	private TraXClient connect(string user, string password, Status status, Content content)
