@@ -121,6 +121,10 @@ namespace RensaRix
 
             arrowLeft.Size = new System.Drawing.Size(DETAILS_ARROWS_WIDTH, RensaRix.UI.Sizes.DETAILS_ARROW_MAX_HEIGHT);
             arrowRight.Size = new System.Drawing.Size(DETAILS_ARROWS_WIDTH, RensaRix.UI.Sizes.DETAILS_ARROW_MAX_HEIGHT);
+            arrowLeft.TOUCHED += new TOUCH_EVENT(arrowLeft_TOUCHED);
+            arrowLeft.RELEASED += new TOUCH_EVENT(arrowLeft_RELEASED);
+            arrowRight.TOUCHED += new TOUCH_EVENT(arrowRight_TOUCHED);
+            arrowRight.RELEASED += new TOUCH_EVENT(arrowRight_RELEASED);
 
             ViewableMenuItem backMenu = new ViewableMenuItem();
             backMenu.Title = StringProvider.instance().getString(51);
@@ -217,6 +221,13 @@ namespace RensaRix
             this.time = DateTime2.Now;
         }
 
+        public override void OnTouch(System.Drawing.Point p)
+        {
+            // Only the touch that closes the on-screen menu keeps ignoreNextRelease set.
+            ignoreNextRelease = false;
+            base.OnTouch(p);
+        }
+
         public override void OnRelease(System.Drawing.Point p)
         {
             // Set when the on-screen menu closes; the release that follows is dropped so it does
@@ -255,8 +266,9 @@ namespace RensaRix
                 {
                     precache(p);
                     // A tap moves at most a third of MIN_DIST in both directions and lasts under
-                    // 400 ms.
-                    if ((Math.Abs(dx) <= MIN_DIST/3) && (Math.Abs(dy) <= MIN_DIST/3) && (ts.TotalMilliseconds < 400))
+                    // 400 ms. A tap on a shown arrow only flips.
+                    if ((Math.Abs(dx) <= MIN_DIST/3) && (Math.Abs(dy) <= MIN_DIST/3) && (ts.TotalMilliseconds < 400)
+                        && !(Items.Contains(arrowLeft) && arrowLeft.Bounds.Contains(p)) && !(Items.Contains(arrowRight) && arrowRight.Bounds.Contains(p)))
                     {
                         showOnscreenMenu(p);
                     }

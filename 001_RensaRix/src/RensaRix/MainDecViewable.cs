@@ -27,6 +27,7 @@ namespace RensaRix {
 		private Thread mainThread = null;
 		private bool firstStart = false;
         private AutoResetEvent waitWlanAccept;
+		private int updateAsked = 0;
 		
 
 
@@ -307,16 +308,20 @@ namespace RensaRix {
 				Viewer.rebuildMenu();
 			}
 			
-			if(newStatus.isUpdateAvailable() && MessageBox.Show(
+			// Asked once by this deck: every status thread comes here, and each would ask again.
+			if(newStatus.isUpdateAvailable() && Interlocked.Exchange(ref updateAsked, 1) == 0 && MessageBox.Show(
 				StringProvider.instance().getString(11),
 				"",  MessageBoxButtons.YesNo, 
 				MessageBoxIcon.Asterisk,
 				MessageBoxDefaultButton.Button1) == DialogResult.Yes) {
 				
-				// Opens the update URL in the browser and then shuts this client down.
+				// Opens the update URL in the browser and then shuts this client down as Off does, on
+				// the UI thread: the shutdown waits for a status this thread may have to deliver, so
+				// this deck stops taking statuses (the splash screen would wait for the UI thread).
 				Native.CreateProcess("iexplore", PushPluginController.instance().UpdateURL, IntPtr.Zero, IntPtr.Zero, false, 0, 
 					IntPtr.Zero, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero);
-				Program.shutdown();
+				PushPluginController.instance().removePluginStatusListener(this);
+				((FormsViewer)Viewer).Control.BeginInvoke(new VOID_HANDLER(Viewer.OnQuit));
 			}
         }
 

@@ -545,7 +545,8 @@ namespace Evrerio.Frames.Web
                 }
                 System.Windows.Forms.MessageBox.Show(StringProvider.instance().getString(119), StringProvider.instance().getString(118));
                 this.stopWait(); // before the swap: the panel disabled while waiting cannot take back the focus the form's fields had, so the arrow keys were lost
-                this.viewer.Viewable = new MainDecViewable();
+                // Built on the UI thread: the deck keeps the thread it is made on and sets its priority later.
+                NativeWrapper.useEventThread(delegate { this.viewer.Viewable = new MainDecViewable(); }, this.viewer);
             }
             public void stopWait()
             {
