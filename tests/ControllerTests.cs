@@ -176,12 +176,11 @@ public class ControllerTests : IClassFixture<StandInServer>
 			Assert.True(first.getPinned());
 			ppc.EventRead = second;
 			Assert.True(second.getRead());
+			Assert.Equal(2, news.getScopes().Length);
+			ppc.changeServiceScope(news, 1);
 			ppc.setServiceState(news, IService_Fields.SERVICE_STATE_OFF, true);
 			Assert.True(ServerLinkTests.waitFor(() => { lock (r) return r.removed.Exists(e => e.ID == second.ID); }));
 			ppc.setServiceState(news, IService_Fields.SERVICE_STATE_LIGHT, true);
-			service(ppc, 1001, 2);
-			Assert.Equal(2, news.getScopes().Length);
-			ppc.changeServiceScope(news, 1);
 			Assert.True(ServerLinkTests.waitFor(() => Array.Exists(news.Events, e => e.ID == "1001|3") && !Array.Exists(news.Events, e => e.ID == second.ID)));
 			ppc.changeServiceScope(news, 2);
 			Assert.Equal(1, news.CurrentScopeIndex);

@@ -371,10 +371,15 @@ namespace com.evrerio.me.client_modules.shared
 		/// <summary>
 		/// A transaction from another source of synch than the known one (or the first one) replaces
 		/// all events of the service; otherwise each item is posted, or deleted when so marked.
+		/// A service not required (any more) is left out, so its next synch starts from nothing.
 		/// </summary>
 		public virtual void handlePersonalServiceUpdate(PersonalServiceTransaction update)
 		{
 			long serviceId = update.ServiceId;
+			if (requiredServices == null || System.Array.IndexOf(requiredServices, serviceId) < 0)
+			{
+				return ;
+			}
 			ServiceState state = (ServiceState) services[serviceId];
 			bool replace = state == null || state.sourceOfSynch != update.SourceOfSynch;
 			if (replace)
