@@ -2,8 +2,6 @@ using com.evrerio.me.client_modules.shared;
 using com.evrerio.me.client_modules.shared.gui;
 using com.evrerio.trax.client;
 using com.evrerio.trax.client.dotnet.io;
-using com.evrerio.trax.client.dotnet.storage;
-using com.evrerio.trax.client.io;
 using com.evrerio.trax.client.positiontrack;
 using com.evrerio.trax.client.wm;
 using com.evrerio.trax.shared.io;
@@ -14,51 +12,33 @@ namespace com.evrerio.me.client_modules.dotnet.wm
 {
     /// <summary>
     /// Builds the client parts of the Windows Mobile client: the desktop connection and storage,
-    /// plus the phone's platform handler (cell positioning, device id) and language.
+    /// plus the phone's platform handler (cell positioning, device id) and language. Every
+    /// storage key gets the one shared store, the one Program reads pb_use_pos through.
     /// </summary>
-    public class WMTraXClientFactory : ITraXClientFactory
+    public class WMTraXClientFactory : DotNetTraXClientFactory
     {
         private WMPlatformHandler platformHandler;
 
-        /// <summary>
-        /// If false, createStorageHandler returns null.
-        /// </summary>
-        private bool doStorage;
-
-        public WMTraXClientFactory(WMPlatformHandler platformHandler, bool doStorage)
+        public WMTraXClientFactory(WMPlatformHandler platformHandler, bool doStorage) : base(doStorage)
         {
             this.platformHandler = platformHandler;
-            this.doStorage = doStorage;
         }
 
-        public virtual IConnectionFactory createConnectionFactory()
-        {
-            return new DotNetConnectionFactory();
-        }
-
-        public virtual IPictureFactory createPictureFactory()
+        public override IPictureFactory createPictureFactory()
         {
             return new WMPictureFactory();
-        }
-
-        /// <summary>
-        /// Every key gets the one shared store, the one Program reads pb_use_pos through.
-        /// </summary>
-        public virtual IStorageHandler createStorageHandler(string instanceKey)
-        {
-            return doStorage ? DotNetStorageHandler.Instance : null;
         }
 
         /// <summary>
         /// The client gets the platform handler and the store, so it can position by cell and
         /// keep its cell cache and analytics queue.
         /// </summary>
-        public virtual TraXClient createTraXClient()
+        public override TraXClient createTraXClient()
         {
             return new TraXClient(new DotNetConnectionFactory(), new PositionProviderFactoryFactory(), SerialisorFactoryFactory.Instance, BaseSecurityFunctions.Instance, platformHandler, createStorageHandler(null), StringProvider.instance().getURL(IStringProvider_Fields.URL_CELLID_CODE));
         }
 
-        public virtual ILocalizationHandler createLocalizationHandler()
+        public override ILocalizationHandler createLocalizationHandler()
         {
             return WMLocalizationHandler.Instance;
         }
