@@ -818,7 +818,7 @@ namespace RensaRix
 
                 // All slots are laid out again for the new size, then the strip snaps back to the
                 // current item.
-                item.Location = new Point(r == Rectangle.Empty ? 0 : r.Right + (r.X != 0 ? 2 : 1) * DETAILS_ARROWS_WIDTH, r.Y);
+                item.Location = new Point(r.Right + (r.X != 0 ? 2 : 1) * DETAILS_ARROWS_WIDTH, r.Y);
                 item.Size = new Size(s.Width - 2 * DETAILS_ARROWS_WIDTH, s.Height - barBounds.Bottom - DETAILS_VIEWABLE_V_PADDING);
                 Rectangle r2 = item.Bounds;
                 r = r2;
