@@ -238,13 +238,15 @@ namespace RensaRix
         public void update(IPushEvent e)
         {
             loadedPicture.removePictureChangedListener(this);
-            loadedIcon.removePictureChangedListener(this);
+            if (loadedIcon != null)
+                loadedIcon.removePictureChangedListener(this);
             this.e = e;
 
             IPictureController picCtrl = PushPluginController.instance().PictureController;
 
             this.loadedPicture = picCtrl.getPicture(e.IconUrl);
-            this.loadedIcon = picCtrl.getPicture(PushPluginController.instance().getServiceToId(e.getSubscriptionId()).IconUrl);
+            IService service = PushPluginController.instance().getServiceToId(e.getSubscriptionId());
+            this.loadedIcon = service != null ? picCtrl.getPicture(service.IconUrl) : null;
 
             if (e.getContentSnippet().ContentSnippetType == REVIEW_SNIPPET_TYPE)
             {
@@ -266,11 +268,15 @@ namespace RensaRix
                 stars = null;
             }
 
+            readUnreadMarker.Read = e.getRead();
+            readUnreadMarker.Pinned = e.getPinned();
+
             this.refresh();
             this.resize();
 
             loadedPicture.addPictureChangedListener(this);
-            loadedIcon.addPictureChangedListener(this);
+            if (loadedIcon != null)
+                loadedIcon.addPictureChangedListener(this);
         }
 
         /// <summary>
