@@ -78,9 +78,12 @@ namespace RensaRix {
                     if (this.lastSelected < 0) {
                         this.lastSelected = 0;
                     }
+                    else if (this.lastSelected >= items.Count) {
+                        this.lastSelected = items.Count - 1;
+                    }
 
                     // If items were removed since the last key, lastSelected can be past the end
-                    // here; only the negative case is clamped.
+                    // here; it is clamped to the last item.
                     selected = items[this.lastSelected];
 
                     selected.OnFocus();
@@ -109,7 +112,7 @@ namespace RensaRix {
             Keys keycode = (Keys)o;
             // Return acts only on release and only after an arrow key has picked an item; the
             // selection is then cleared, so the next arrow starts again from the ends.
-            if (keycode == Keys.Return && this.lastSelected != NO_ITEM_SELECTED && this.ScrollableContainer.Items.Count > 0) {
+            if (keycode == Keys.Return && this.lastSelected != NO_ITEM_SELECTED && this.ScrollableContainer.Items.Count > 0 && this.lastSelected < this.ScrollableContainer.Items.Count) {
                 IViewable selected = this.ScrollableContainer.Items[lastSelected];
                 selected.OnRelease(new Point());
                 this.lastSelected = NO_ITEM_SELECTED;
