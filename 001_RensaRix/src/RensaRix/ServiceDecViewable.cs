@@ -125,7 +125,7 @@ namespace RensaRix
             // Return releases the selected item as if tapped, then clears the selection.
             if (key == Keys.Return && lastSelected != NO_ITEM_SELECTED)
             {
-                if (ScrollableContainer.Items.Count > 0)
+                if (lastSelected < ScrollableContainer.Items.Count)
                 {
                     IViewable item = ScrollableContainer.Items[lastSelected];
                     item.OnRelease(new Point());
@@ -169,7 +169,7 @@ namespace RensaRix
             // Column count is the number of whole items fitting the width; the leftover width is
             // split into equal left/right padding per column. Example: width 240, item 70 gives 3
             // columns and padX = 30/6 = 5.
-            cols = clientWith / w;
+            cols = Math.Max(1, clientWith / w);
             int padX = (int)((clientWith % w) / (double)(cols * 2));
 
             int pos = items.IndexOf(chItem);
@@ -315,7 +315,8 @@ namespace RensaRix
             bool reorder = false;
 
             // Items after the removed one shift one index down, so only they are rearranged. After
-            // a removal the loop index skips the item that moved into the removed slot.
+            // a removal the loop index steps back so the item that moved into the removed slot is
+            // visited too.
             for (int i = 0; i < items.Count; i++)
             {
                 IViewable cur = items[i];
@@ -325,6 +326,7 @@ namespace RensaRix
                 {
                     ScrollableContainer.Items.Remove(item);
                     reorder = true;
+                    i--;
                 }
                 else
                 {
