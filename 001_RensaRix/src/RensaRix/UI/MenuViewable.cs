@@ -114,9 +114,9 @@ namespace RensaRix.UI
 
         public override void OnKeyPressed(Keys keycode)
         {
-            // Down is ignored on an empty list. Left and Right do not move the selection; they
+            // Arrow keys are ignored on an empty list. Left and Right do not move the selection; they
             // re-scroll to it and refocus it, or pick the first item if none is selected.
-            if(keycode == Keys.Left || keycode == Keys.Right ||keycode == Keys.Up || (keycode == Keys.Down && menuItems.ScrollableContainer.Items.Count > 0)){
+            if((keycode == Keys.Left || keycode == Keys.Right ||keycode == Keys.Up || keycode == Keys.Down) && menuItems.ScrollableContainer.Items.Count > 0){
             	
 	            menuItems.clearTouched(false);
 			    IViewable it = null;
