@@ -181,6 +181,8 @@ namespace RensaRix
                 // Content width follows the container width minus the scroller; content height
                 // stays as it was.
                 this.ClientSize = new Size(value.Width - Sizes.SCROLLER_WIDTH, ClientSize.Height);
+                this.scroller.MAX = ClientSize.Height - value.Height;
+                this.scroller.VIEWABLE_RATION = (double)value.Height / (double)ClientSize.Height;
                
                 this.scroller.Location = new Point(value.Width - Sizes.SCROLLER_WIDTH, 0);
                 this.scroller.Size = new Size(Sizes.SCROLLER_WIDTH, value.Height);
