@@ -251,7 +251,10 @@ namespace RensaRix
 					// Alpha is compared exactly, so only 1.0f takes the plain Clear path.
 					if (alpha == 1.0f)
 					{
-						gxOff.Clear(this.bgColor);
+						using (SolidBrush bgBrush = new SolidBrush(this.bgColor))
+						{
+							gxOff.FillRectangle(bgBrush, currentRect);
+						}
 					}
 					else
 					{
@@ -468,6 +471,7 @@ namespace RensaRix
             set
             {
                 this.clearBackground = value;
+                checkAlpha();
             }
         }
         #endregion
