@@ -335,7 +335,13 @@ namespace RensaRix
             public void Dispose()
             {
                 // Dispose only rewinds the wrapped enumerator; there is nothing else to release.
-                enumerator.Reset();
+                try
+                {
+                    enumerator.Reset();
+                }
+                catch (InvalidOperationException)
+                {
+                }
             }
 
             object IEnumerator.Current
