@@ -26,10 +26,11 @@ namespace msClock
             get 
             {
                 // milliseconds since OS start
-                var ms = Environment.TickCount % 1000;
+                var ms = ((Environment.TickCount % 1000) + 1000) % 1000;
+                var offset = ((m_offset % 1000) + 1000) % 1000;
                 // Shifts the tick phase by the offset, wrapping below zero; e.g. offset 700, ms
                 // 200 gives 1000 - 500 = 500.
-                var ms2 = (ms >= m_offset) ? ms - m_offset : 1000 - (m_offset - ms);
+                var ms2 = (ms >= offset) ? ms - offset : 1000 - (offset - ms);
 
                 var now = DateTime.Now;
                 // DateTime.Now supplies whole seconds; the millisecond part always comes from the
