@@ -34,7 +34,9 @@ namespace com.evrerio.me.client_modules.dotnet
 			// An IOException while decoding gives null; other exceptions propagate.
 			try
 			{
-				img = new System.Drawing.Bitmap(st);
+				System.Drawing.Bitmap decoded = new System.Drawing.Bitmap(st);
+				img = new System.Drawing.Bitmap(decoded);
+				decoded.Dispose();
 				st.Close();
 			}
 			catch (System.IO.IOException ioe)
