@@ -52,7 +52,7 @@ namespace com.evrerio.me.client_modules.shared
 			
 			// Timestamp in milliseconds since 1970, taken when the event is reported, not when it
 			// is flushed.
-			event_Renamed.Time = (System.DateTime.Now.Ticks - 621355968000000000L) / 10000;
+			event_Renamed.Time = (System.DateTime.UtcNow.Ticks - 621355968000000000L) / 10000;
 			event_Renamed.FirstTimeUsage = firstTimeUsage;
 			// Before doInit the queue is null, so events must wait in the buffer.
 			if (!initiated)
