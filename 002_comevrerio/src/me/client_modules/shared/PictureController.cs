@@ -978,6 +978,7 @@ namespace com.evrerio.me.client_modules.shared {
 							trials--;
 							Enclosing_Instance.ppc.log( ILogger_Fields.INFO, "[PictureController] no connection available, waiting..." );
                             Enclosing_Instance.loaderThread.executeLater( this, NO_CONNECTION_DELAY );
+							return;
 						}
 
 						if ( !loadFromWeb() ) {
