@@ -161,7 +161,7 @@ namespace com.evrerio.me.client_modules.shared
 						com.evrerio.me.shared.events.ContentBlock[] blocks = new com.evrerio.me.shared.events.ContentBlock[hasChat ? 2 : 1];
 						if (hasChat)
 							blocks[0] = new ChatBlock(this);
-						if ((Presentation.Layout & 1) != 0)
+						if ((Layout & 1) != 0)
 							blocks[blocks.Length - 1] = new ReferenceTranslatorPictureDominatedContentBlock(this, new com.evrerio.me.shared.events.ReferenceContentBlock());
 						else
 							blocks[blocks.Length - 1] = new ReferenceTranslatorTextDominatedContentBlock(this, new com.evrerio.me.shared.events.ReferenceContentBlock());
@@ -190,7 +190,7 @@ namespace com.evrerio.me.client_modules.shared
 							// render against this event.
 							if (sourceBlocks[i].ContentBlockType == 0)
 							{
-								bool pictureDominated = (Presentation.Layout & 1) != 0 && Presentation.IconUrl != null;
+								bool pictureDominated = (Layout & 1) != 0 && IconUrl != null;
 								if (pictureDominated)
 									blocks[target] = new ReferenceTranslatorPictureDominatedContentBlock(this, (com.evrerio.me.shared.events.ReferenceContentBlock) sourceBlocks[i]);
 								else
@@ -370,8 +370,8 @@ namespace com.evrerio.me.client_modules.shared
 		}
 
 		/// <summary>
-		/// Equality follows the hash saved from the source event. GetHashCode uses the base hash,
-		/// so the two may disagree.
+		/// Equality follows the hash saved from the source event. GetHashCode returns the same
+		/// saved hash, so the two agree.
 		/// </summary>
 		public override bool Equals(object anotherPushEvent)
 		{
@@ -533,7 +533,7 @@ namespace com.evrerio.me.client_modules.shared
 
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			return baseHashCode;
 		}
 	}
 }
