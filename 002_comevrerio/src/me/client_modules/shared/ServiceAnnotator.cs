@@ -114,11 +114,11 @@ namespace com.evrerio.me.client_modules.shared {
         /// <param name="targetTransactionID">the ID that is sent to the server</param>
         public virtual void addServiceToAnnotate(Service toAnnotate, int targetTransactionID) {
             long parentServiceID = toAnnotate.getID();
-            // Before init the job is stored for replay, but execution continues below and uses
-            // annotationThread.
+            // Before init the job is stored for replay and nothing else is done.
             if (!initiated) {
                 // backup for preinit-failures of eventrefringence
                 preInitJobs.Add(new PreInitJob(targetTransactionID, toAnnotate));
+                return;
             }
             // One pending agent per service id. A duplicate request with the same id is dropped,
             // and one with a new id retargets the agent unless it has already started.
@@ -445,7 +445,7 @@ namespace com.evrerio.me.client_modules.shared {
                     if (!foundService) {
                         Enclosing_Instance.ppc.log(ILogger_Fields.ERROR, "[ServiceAnnotator] Got a BULK-response for a an unknown service: " + serviceID + ". ignored.");
                         //skip response in repsonse-array
-                        parserStep += Enclosing_Instance.processServerResponse(response, parserStep, new Service(-1234567890L, Enclosing_Instance.ppc)) + 1;
+                        parserStep += Math.Max(Enclosing_Instance.processServerResponse(response, parserStep, new Service(-1234567890L, Enclosing_Instance.ppc)), 0) + 1;
                     }
                 }
                 // Bulk agents never touch pendings. Only the last completion passes whether single
