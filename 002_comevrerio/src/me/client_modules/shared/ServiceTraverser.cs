@@ -5,7 +5,7 @@ namespace com.evrerio.me.client_modules.shared
 
 	/// <summary>
 	/// Breadth-first walks over a service tree. The traversal lists and the processor instances are
-	/// reused between calls, so concurrent calls share state. Only traverseServices takes the lock.
+	/// reused between calls, so concurrent calls share state. The public walks take the lock.
 	/// </summary>
 	public class ServiceTraverser
 	{
@@ -314,11 +314,13 @@ namespace com.evrerio.me.client_modules.shared
 
 		/// <summary>
 		/// Unlike traverseServices, the root is checked too. The first match by subscription id in
-		/// breadth-first order wins, and null is returned when nothing matches. This walk does not
-		/// take the lock.
+		/// breadth-first order wins, and null is returned when nothing matches. This walk takes
+		/// the lock.
 		/// </summary>
 		public virtual Service findParentService(Service rootService, IPushEvent newPushEvent)
 		{
+			lock (this)
+			{
 			tmpThisRound.Clear();
 			tmpThisRound.Add(rootService);
 			long searchedSubsriptionId = newPushEvent.getSubscriptionId();
@@ -346,6 +348,7 @@ namespace com.evrerio.me.client_modules.shared
 				tmpNextRound = (ArrayList) swap;
 			}
 			return null;
+			}
 		}
 
 		/// <summary>
@@ -354,6 +357,8 @@ namespace com.evrerio.me.client_modules.shared
 		/// </summary>
 		public virtual ArrayList collectParaServicesWithReference(Service root, string eventID)
 		{
+			lock (this)
+			{
 			affectedServices.Clear();
 			tmpThisRound.Clear();
 			tmpThisRound.Add(root);
@@ -384,10 +389,13 @@ namespace com.evrerio.me.client_modules.shared
 				tmpNextRound = (ArrayList) swap;
 			}
 			return affectedServices;
+			}
 		}
 
 		public virtual ArrayList collectRequiredServices(Service root, bool sleeping)
 		{
+			lock (this)
+			{
 			if (requiredServiceCollector == null)
 			{
 				requiredServiceCollector = new RequiredServiceCollector(this);
@@ -397,18 +405,22 @@ namespace com.evrerio.me.client_modules.shared
 			traverseServices(root, requiredServiceCollector);
 			// The returned list belongs to the collector and is cleared on the next collection.
 			return requiredServiceCollector.CollectedServices;
+			}
 		}
 
 		public virtual void notifyEventChanged(Service root, IPushEvent changedEvent)
 		{
+			lock (this)
+			{
 			if (eventChangedNotifier == null)
 			{
 				eventChangedNotifier = new EventChangedNotifier(this);
 			}
-			// The target is stored in the shared notifier before the walk, so a call that overlaps
-			// this one can change it mid-walk.
+			// The target is stored in the shared notifier before the walk, under the same lock as
+			// the walk, so an overlapping call cannot change it mid-walk.
 			eventChangedNotifier.ToNotify = changedEvent;
 			traverseServices(root, eventChangedNotifier);
+			}
 		}
 
 		public virtual void removeEventListener(Service root, IEventListener toRemove)
