@@ -793,6 +793,10 @@ namespace com.evrerio.me.client_modules.shared
 		
 		private void  storeQueue(LruQueue toStore, System.String key)
 		{
+			if (storageHandler == null)
+			{
+				return ;
+			}
 			System.IO.MemoryStream result = new System.IO.MemoryStream(((int)(toStore.size() * 8)));
 			try
 			{
