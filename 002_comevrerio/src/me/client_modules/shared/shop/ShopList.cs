@@ -151,9 +151,14 @@ namespace com.evrerio.me.client_modules.shared.shop
 		{
 			// Listeners are called without holding the list lock, so a listener may remove itself
 			// without a deadlock.
-			for (int i = 0; i < listeners.Count; i++)
+			System.Object[] snapshot;
+			lock (listeners.SyncRoot)
 			{
-				((IShopListListener) listeners[i]).handleShopListChanged(this);
+				snapshot = listeners.ToArray();
+			}
+			for (int i = 0; i < snapshot.Length; i++)
+			{
+				((IShopListListener) snapshot[i]).handleShopListChanged(this);
 			}
 		}
 		
