@@ -45,7 +45,7 @@ namespace com.evrerio.me.client_modules.shared.shop
 			if (failed)
 			{
 				//reset this state
-				toSubscribe.setLoadingState(IShopChannel_Fields.CHANNEL_UP_TO_DATE);
+				toSubscribe.setProcessingState(IShopChannel_Fields.CHANNEL_UP_TO_DATE);
 			}
 			
 			if (failed && errorHandler != null)
