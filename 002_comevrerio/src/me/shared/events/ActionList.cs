@@ -164,6 +164,8 @@ public class ActionList : Action
     {
         if (this == obj)
             return true;
+        if (obj == null)
+            return false;
         if (!base.Equals(obj))
             return false;
         if (GetType() != obj.GetType())
