@@ -84,7 +84,7 @@ namespace com.evrerio.me.shared.events
 				return true;
 			}
 			// Base equality is checked first, and whatever it requires applies here too.
-			if (!base.Equals(obj))
+			if (obj == null || !base.Equals(obj))
 			{
 				return false;
 			}
