@@ -56,7 +56,7 @@ namespace com.evrerio.me.shared.events
 		
 		public override int GetHashCode()
 		{
-			// The hash ignores the index and is always 31, matching Equals, which also ignores it.
+			// The hash ignores the index and is always 31, which stays consistent with Equals.
 			int prime = 31;
 			int result = 1;
 			result = prime * result;
@@ -72,7 +72,7 @@ namespace com.evrerio.me.shared.events
 			if (GetType() != obj.GetType())
 				return false;
 			com.evrerio.me.shared.events.EMailAction other = (com.evrerio.me.shared.events.EMailAction) obj;
-			return true;
+			return referencedWebActionIndex == other.referencedWebActionIndex;
 		}
 
 		public override string ToString() {
