@@ -374,9 +374,8 @@ namespace com.evrerio.me.shared.events
 		virtual public void  setEasterEgg(bool easterEgg)
 		{
 			this.easterEgg = easterEgg;
-			// This stores MaxValue, not the MinValue marker, so deepHash does not recompute and
-			// returns MaxValue until something calls invalidateDeepHash.
-			this.deepHash_Renamed_Field = System.Int32.MaxValue;
+			// This stores the MinValue marker, so deepHash recomputes on its next call.
+			this.deepHash_Renamed_Field = System.Int32.MinValue;
 		}
 		
 		virtual public bool isEasterEgg()
@@ -393,9 +392,11 @@ namespace com.evrerio.me.shared.events
 			if (GetType() != obj.GetType())
 				return false;
 			UserEvent other = (UserEvent) obj;
-			// Arrays that are unequal but where neither side is null still pass this check.
+			// A null array and an empty array are treated as equal here.
 			if (!ArraysHelper.equals(additionalSortingIndices, other.additionalSortingIndices))
 			{
+				if (additionalSortingIndices != null && other.additionalSortingIndices != null)
+					return false;
 				if (!(additionalSortingIndices == null || additionalSortingIndices.Length == 0) && other.additionalSortingIndices == null)
 					return false;
 				if (!(other.additionalSortingIndices == null || other.additionalSortingIndices.Length == 0) && additionalSortingIndices == null)
@@ -407,10 +408,6 @@ namespace com.evrerio.me.shared.events
 					return false;
 			}
 			else if (!anchor.Equals(other.anchor))
-				return false;
-			// The cached deep hash takes part in equality, so two events with identical fields
-			// differ if only one has computed or invalidated it.
-			if (deepHash_Renamed_Field != other.deepHash_Renamed_Field)
 				return false;
 			if (easterEgg != other.easterEgg)
 				return false;
