@@ -496,16 +496,29 @@ namespace com.evrerio.trax.shared.io.openConnection
 						// sleeps and checks again.
 						if (!Enclosing_Instance.maintainer.ImpossibleToConnect)
 						{
-							Enclosing_Instance.con = Enclosing_Instance.maintainer.reOpenConnection(outer);
-							if (Enclosing_Instance.con == null)
+							Connection opened = Enclosing_Instance.maintainer.reOpenConnection(outer);
+							lock (Enclosing_Instance)
 							{
-								Enclosing_Instance.reconnectionStatus.addProblem();
-							}
-							else
-							{
-								Enclosing_Instance.reconnectionStatus.addSuccess();
-								Enclosing_Instance.setConnected(true, true);
-								readerConnected = true;
+								// die() may have run while the connection was being opened.
+								if (Enclosing_Instance.killed)
+								{
+									if (opened != null)
+									{
+										opened.close();
+									}
+									return ;
+								}
+								Enclosing_Instance.con = opened;
+								if (Enclosing_Instance.con == null)
+								{
+									Enclosing_Instance.reconnectionStatus.addProblem();
+								}
+								else
+								{
+									Enclosing_Instance.reconnectionStatus.addSuccess();
+									Enclosing_Instance.setConnected(true, true);
+									readerConnected = true;
+								}
 							}
 						}
 						else
