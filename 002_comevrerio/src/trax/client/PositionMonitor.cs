@@ -161,12 +161,21 @@ namespace com.evrerio.trax.client
 			// The minimums are rebuilt from scratch for each fix, so jobs removed since the last
 			// fix no longer limit the sleep.
 			resetMins();
-			System.Collections.IEnumerator it = jobs.Keys.GetEnumerator();
+			System.Collections.ArrayList keys;
+			lock (jobs.SyncRoot)
+			{
+				keys = new System.Collections.ArrayList(jobs.Keys);
+			}
+			System.Collections.IEnumerator it = keys.GetEnumerator();
 			while (it.MoveNext())
 			{
 				// interface id (string)
 				System.String inte = (System.String) it.Current;
 				PositionUpdateJob j = (PositionUpdateJob) jobs[inte];
+				if (j == null)
+				{
+					continue;
+				}
 				
 				bool upd = triggerSingleJob(j, inte, up);
 				
@@ -281,10 +290,23 @@ namespace com.evrerio.trax.client
 			return firstFix;
 		}
 		
-		/// <summary>Removes all PositionUpdate jobs</summary>
+		/// <summary>Removes all PositionUpdate jobs of the handle handleId</summary>
 		public virtual void  removeAll(System.String handleId)
 		{
-			jobs.Clear();
+			System.Collections.ArrayList keys;
+			lock (jobs.SyncRoot)
+			{
+				keys = new System.Collections.ArrayList(jobs.Keys);
+			}
+			foreach (System.String inte in keys)
+			{
+				BunchOfIds ids = idmapper.reverseLookup(inte);
+				if (ids != null && System.String.Equals(handleId, ids.ids[0]))
+				{
+					idmapper.removeString(ids);
+					jobs.Remove(inte);
+				}
+			}
 		}
 		
 		/// <summary>Adds a PositionUpdate job</summary>
@@ -375,7 +397,7 @@ namespace com.evrerio.trax.client
 					System.DateTime currentTimestamp = System.DateTime.Now;
 					// Turns DateTime ticks into milliseconds since 1970: 621355968000000000 is the
 					// tick count at 1970-01-01, and 10000 ticks make one millisecond.
-					if((currentTimestamp.Ticks - 621355968000000000L) / 10000L - lastKnown.Time.Ticks <= maxHotAgeMillis)
+					if((currentTimestamp.Ticks - 621355968000000000L) / 10000L - (lastKnown.Time.Ticks - 621355968000000000L) / 10000L <= maxHotAgeMillis)
 					{
 						return lastKnown;
 					}
