@@ -369,10 +369,10 @@ namespace com.evrerio.trax.client.content
 				{
 					// The table is keyed by the channel object itself. A channel seen for the
 					// first time has no entry yet.
-					int lastCleanUpOp = (int) lastCleanUpOperations[channel];
+					int? lastCleanUpOp = (int?) lastCleanUpOperations[channel];
 					// Deletion runs only when field 2 has grown since the last cleanup, so each
 					// mandatory-content mark triggers one deletion per channel.
-					if (lastCleanUpOp < mandContentField.Value)
+					if (lastCleanUpOp == null || lastCleanUpOp.Value < mandContentField.Value)
 					{
 						client.deleteChannelItemsNotUpdatedSince(channel.Id, mandContentField.Value);
 						lastCleanUpOperations[channel] = (int?) mandContentField.Value;
