@@ -41,9 +41,10 @@ namespace com.evrerio.trax.client.lruqueue
 		{
             set
             {
-                // Only the map is cleared; head and tail keep their old entries, and re-adding
-                // links the new ones in front of them.
+                // The map and the linked list are cleared before the entries are re-added.
                 map.Clear();
+                head = null;
+                tail = null;
 
                 for (int i = 0; i < value.Length; i++)
                 {
@@ -110,7 +111,7 @@ namespace com.evrerio.trax.client.lruqueue
 			int ttl = systemMillisToMinutes(storeTime) + timeToLiveMinutes;
 			
 			// remove the last if the queue is full
-			if (map.Count >= maxSize)
+			if (map.Count >= maxSize && !map.ContainsKey(key))
 			{
 				int toDelete = tail.obj;
 				remove(ref toDelete, tail);
