@@ -266,6 +266,8 @@ namespace com.evrerio.trax.shared.api.shape.rtree
 			if (newNode != null)
 			{
 				// A new node had to be created, therefore bestNode has to be replaced and the new node has to be added
+				spanningRect = Rectangle.union(spanningRect, child.SpanningRect);
+				spanningArea = spanningRect.Area;
 				return addElement(newNode, settings);
 			}
 			else
@@ -377,7 +379,7 @@ namespace com.evrerio.trax.shared.api.shape.rtree
 						if (numberOfChildren + mu == settings.MinimalNodeElements)
 						{
 							// if this one needs all mu remaining at all
-							for (int addMe = thisone + mu, lastOne = thisone; lastOne < addMe; lastOne++)
+							for (int lastOne = thisone; mu > 0; lastOne++)
 							{
 								while (oldChildElements[lastOne] == null)
 								{
@@ -391,7 +393,7 @@ namespace com.evrerio.trax.shared.api.shape.rtree
 						else if (newNode.numberOfChildren + mu == settings.MinimalNodeElements)
 						{
 							// if newNode needs all mu remaining at all
-							for (int addMe = thisone + mu, lastOne = thisone; lastOne < addMe; lastOne++)
+							for (int lastOne = thisone; mu > 0; lastOne++)
 							{
 								while (oldChildElements[lastOne] == null)
 								{
