@@ -412,6 +412,7 @@ namespace com.evrerio.trax.shared.api.shape.rtree
 			if (node.removeChildAt(removeAt, settings, firstLeaf, remove))
 			{
 				count--;
+				lastSearchedLeaf = null;
 				
 				if (remove.Count != 0)
 				{
