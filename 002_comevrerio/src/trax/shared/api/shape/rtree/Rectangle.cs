@@ -250,12 +250,12 @@ namespace com.evrerio.trax.shared.api.shape.rtree
         /// <summary>  Shrink the bounding rectangle  </summary>
         public virtual Rectangle shrink(int radius)
         {
-            // A side shorter than radius collapses to its midpoint on that axis.
-            if (Xmax - Xmin < radius)
+            // A side shorter than 2 * radius collapses to its midpoint on that axis.
+            if (Xmax - Xmin < 2d * radius)
             {
-                // Width is smaller than radius
+                // Width is smaller than 2 * radius
                 double xmid = Xmin + (Xmax - Xmin) / 2d;
-                if (Ymax - Ymin < radius)
+                if (Ymax - Ymin < 2d * radius)
                 {
                     // Height is also smaller - so return point
                     double ymid = Ymin + (Ymax - Ymin) / 2d;
@@ -263,17 +263,15 @@ namespace com.evrerio.trax.shared.api.shape.rtree
                 }
                 else
                 {
-                    // A height that is at least radius but less than 2 * radius still gives Ymin +
-                    // radius > Ymax - radius, so the result can be inverted with a negative
-                    // height.
+                    // Height is at least 2 * radius, so Ymin + radius does not pass Ymax - radius.
                     return new Rectangle(xmid, Ymin + radius, xmid, Ymax - radius);
                 }
             }
             else
             {
-                if (Ymax - Ymin < radius)
+                if (Ymax - Ymin < 2d * radius)
                 {
-                    // Height is smaller then radius, width is not
+                    // Height is smaller then 2 * radius, width is not
                     double ymid = Ymin + (Ymax - Ymin) / 2d;
                     return new Rectangle(Xmin + radius, ymid, Xmax - radius, ymid);
                 }
