@@ -105,12 +105,12 @@ namespace com.evrerio.trax.shared.content
 		}
 		
 		/// <summary>
-		/// Keeps the reference-based hash even though Equals compares values, so equal transactions
-		/// can hash differently.
+		/// Hashes the channel id and transaction id, which Equals also compares, so equal transactions
+		/// hash alike.
 		/// </summary>
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			return unchecked(channelId * 31 + TransactionId.GetHashCode());
 		}
 	}
 }
