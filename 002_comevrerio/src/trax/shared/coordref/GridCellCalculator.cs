@@ -347,9 +347,8 @@ namespace com.evrerio.trax.shared.coordref
 
 			double gridLength = getGridLengthKM(cellScale);
 			double gridLengthLat = gridLength / 111;
-			// Truncates toward zero with no adjustment for negatives, so raw values between -1 and
-			// 1 all give id 0.
-			return (short) (lat / gridLengthLat);
+			// Negative raw ids are lowered by one, as in the point lookup.
+			return getLatId(lat, gridLength);
 		}
 
 		private short getLngId(double lat, double lng, sbyte cellScale)
@@ -368,13 +367,15 @@ namespace com.evrerio.trax.shared.coordref
 
 			double mutationLat_id = lat / gridLengthLat;
 			// the longitude is factually dependend on the latitude
-			short next_lat_id = (short) mutationLat_id;
+			short next_lat_id = getLatId(lat, gridLength);
 			double next_lat_id_in_degrees = next_lat_id * gridLengthLat;
 			double gridLengthLng = gridLength / WGS84.getKmPerLong(next_lat_id_in_degrees);
 
 			/// getting coordinates at a mutation
 			var mutationLng_id = lng / gridLengthLng;
-			return (short) mutationLng_id;
+			short lng_id = (short) mutationLng_id;
+			if (mutationLng_id < 0) lng_id--;
+			return lng_id;
 		}
 		
 		private int toInt(short lat_id, short lng_id)
