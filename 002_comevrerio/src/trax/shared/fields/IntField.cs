@@ -81,9 +81,9 @@ namespace com.evrerio.trax.shared.fields
 		
 		public override int valueCompareTo(Field other)
 		{
-			// The subtraction can overflow. For example, int.MinValue minus 1 wraps to a positive
-			// number and reverses the order.
-			return this.value_Renamed - ((IntField) other).value_Renamed;
+			// CompareTo keeps the order correct across the whole int range, including
+			// int.MinValue against 1.
+			return this.value_Renamed.CompareTo(((IntField) other).value_Renamed);
 		}
 		
 		public override Field cloneField()
