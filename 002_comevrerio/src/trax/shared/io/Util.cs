@@ -167,8 +167,12 @@ namespace com.evrerio.trax.shared.io
         public static void writeByteLenString(BinaryWriter dout, string s)
         {
             sbyte[] sBytes = SupportClass.ToSByteArray(System.Text.Encoding.GetEncoding("UTF-8").GetBytes(s));
-            // The length is stored as one signed byte, so strings over 127 UTF-8 bytes do not
-            // round-trip through readByteLenString.
+            // The length is stored as one signed byte, so strings over 127 UTF-8 bytes are
+            // rejected before anything is written.
+            if (sBytes.Length > sbyte.MaxValue)
+            {
+                throw new IOException("string too long: " + sBytes.Length + " bytes. Allowed are only " + sbyte.MaxValue);
+            }
             writeByte(dout, (sbyte)sBytes.Length);
             dout.Write(SupportClass.ToByteArray(sBytes));
         }
