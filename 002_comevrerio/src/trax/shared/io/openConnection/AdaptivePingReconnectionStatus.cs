@@ -33,6 +33,7 @@ namespace com.evrerio.trax.shared.io.openConnection
 				
 				ac.CurrentBin = 0;
 			}
+			nextBin = ac.CurrentBin;
 		}
 		
 		private int windowSize()
