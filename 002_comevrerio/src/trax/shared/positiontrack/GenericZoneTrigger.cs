@@ -148,7 +148,10 @@ namespace com.evrerio.trax.shared.positiontrack
 		
 		public  override int GetHashCode()
 		{
-			return base.GetHashCode();
+			unchecked
+			{
+				return (innerShape == null ? 0 : innerShape.GetHashCode()) * 31 + (outerShape == null ? 0 : outerShape.GetHashCode());
+			}
 		}
 	}
 }
