@@ -49,7 +49,7 @@ namespace com.evrerio.trax.shared.positiontrack
                 pu.Cause = PositionUpdate.CAUSE_PERIODIC;
                 // Ticks since 0001 minus the ticks up to 1970-01-01, divided by 10000 ticks per
                 // millisecond, gives Unix time in milliseconds.
-                lastSend = (DateTime.Now.Ticks - 621355968000000000L)/ 10000;
+                lastSend = (DateTime.UtcNow.Ticks - 621355968000000000L)/ 10000;
                 return pu;
             }
 
@@ -81,7 +81,7 @@ namespace com.evrerio.trax.shared.positiontrack
             {
                 // With lastSend at -1 this is strongly negative, so an update is due at once.
                 // Example: millis 60000, 15000 ms since the last send gives 45000.
-                long millisToNextUpdate = millis - ((DateTime.Now.Ticks - 621355968000000000L)/10000 - lastSend);
+                long millisToNextUpdate = millis - ((DateTime.UtcNow.Ticks - 621355968000000000L)/10000 - lastSend);
 
                 // Clamped at zero so callers never see a negative wait.
                 if (millisToNextUpdate <= 0)
