@@ -41,11 +41,11 @@ namespace com.evrerio.trax.shared.saps.asynch
 		}
 		
 		/// <summary>
-		/// Returns a copy holding the current MTs and events; the newMTs argument is not used.
+		/// Returns a copy holding the given newMTs and the current events.
 		/// </summary>
 		public virtual MultiTarget copyFlat(System.String[] newMTs)
 		{
-			return new StatusResponse(MTs, events);
+			return new StatusResponse(newMTs, events);
 		}
 		
 		public virtual void stripOffAppId(System.String appId)
