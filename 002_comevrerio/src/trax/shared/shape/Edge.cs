@@ -65,7 +65,11 @@ namespace com.evrerio.trax.shared.shape
 		
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			unchecked
+			{
+				int h = (start == null) ? 0 : start.GetHashCode();
+				return h * 31 + ((end == null) ? 0 : end.GetHashCode());
+			}
 		}
 	}
 }
