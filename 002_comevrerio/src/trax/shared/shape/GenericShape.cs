@@ -325,7 +325,7 @@ namespace com.evrerio.trax.shared.shape
 			{
 				if (excludedCircles != null && excludedCircles.Length > 0)
 				{
-					localMin = calcMinDistance(false, excludedCircles, refSys, p);
+					localMin = calcMaxDistanceToLeave(excludedCircles, refSys, p);
 					if (localMin > 0)
 					{
 						return localMin;
@@ -333,7 +333,7 @@ namespace com.evrerio.trax.shared.shape
 				}
 				if (excludedPolygons != null && excludedPolygons.Length > 0)
 				{
-					int localMin2 = calcMinDistance(false, excludedPolygons, refSys, p);
+					int localMin2 = calcMaxDistanceToLeave(excludedPolygons, refSys, p);
 					if (localMin2 > 0)
 					{
 						return localMin2;
@@ -429,6 +429,20 @@ namespace com.evrerio.trax.shared.shape
 				}
 			}
 			return minSoFar;
+		}
+
+		private int calcMaxDistanceToLeave(Shape[] shapes, CoordinateReferenceSystem refSys, Coord p)
+		{
+			int maxSoFar = 0;
+			for (int i = 0; i < shapes.Length; i++)
+			{
+				int localDist = shapes[i].getMinDistanceToLeave(refSys, p);
+				if (localDist > maxSoFar)
+				{
+					maxSoFar = localDist;
+				}
+			}
+			return maxSoFar;
 		}
 	}
 }
