@@ -192,7 +192,16 @@ namespace com.evrerio.trax.shared.shape
 		
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			unchecked
+			{
+				// Adding 0.0 turns -0.0 into 0.0, which Equals treats as the same value.
+				int hash = 17;
+				hash = hash * 31 + (this.xmin + 0.0).GetHashCode();
+				hash = hash * 31 + (this.ymin + 0.0).GetHashCode();
+				hash = hash * 31 + (this.xmax + 0.0).GetHashCode();
+				hash = hash * 31 + (this.ymax + 0.0).GetHashCode();
+				return hash;
+			}
 		}
 	}
 }
