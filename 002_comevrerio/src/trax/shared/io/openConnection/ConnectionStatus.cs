@@ -4,7 +4,7 @@ namespace com.evrerio.trax.shared.io.openConnection
 {
 	/// <summary>
 	/// Ping timing and liveness of one connection. Times are milliseconds since 1970, taken from
-	/// DateTime.Now like the rest of the library.
+	/// DateTime.UtcNow, so local clock shifts do not change the intervals.
 	/// </summary>
 	public class ConnectionStatus
 	{
@@ -57,7 +57,7 @@ namespace com.evrerio.trax.shared.io.openConnection
 		
 		internal static long currentTimeMillis()
 		{
-			return (System.DateTime.Now.Ticks - 621355968000000000L) / 10000L;
+			return (System.DateTime.UtcNow.Ticks - 621355968000000000L) / 10000L;
 		}
 		
 		/// <summary>
