@@ -116,7 +116,7 @@ namespace com.evrerio.trax.client.positiontrack
 			}
 			// Milliseconds since 1970: DateTime ticks are 100 ns from year 1, and
 			// 621355968000000000 is the tick count at 1970.
-			lastPos = (System.DateTime.Now.Ticks - 621355968000000000L) / 10000;
+			lastPos = (System.DateTime.UtcNow.Ticks - 621355968000000000L) / 10000;
 			no_success = false;
 			// While not reporting, a fix still marks the provider as hot but is neither forwarded
 			// nor kept as last position.
@@ -157,7 +157,7 @@ namespace com.evrerio.trax.client.positiontrack
 		{
 			// True when the last fix is at most maxAge milliseconds old; with no fix yet, lastPos
 			// is 0 and this is false for any realistic maxAge.
-			return ((System.DateTime.Now.Ticks - 621355968000000000L) / 10000 - lastPos <= maxAge);
+			return ((System.DateTime.UtcNow.Ticks - 621355968000000000L) / 10000 - lastPos <= maxAge);
 		}
 		
 		/// <summary> {@inheritDoc}
