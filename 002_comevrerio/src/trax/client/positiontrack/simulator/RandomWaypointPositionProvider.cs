@@ -93,7 +93,7 @@ namespace com.evrerio.trax.client.positiontrack.simulator
 		{
 			// Converts DateTime ticks to milliseconds since 1970-01-01, the same clock as
 			// walkTime; the start value of -1 means there is no initial wait.
-			return walkTime > (System.DateTime.Now.Ticks - 621355968000000000) / 10000;
+			return walkTime > (System.DateTime.UtcNow.Ticks - 621355968000000000) / 10000;
 		}
 
 		private void  calcCur()
@@ -126,7 +126,7 @@ namespace com.evrerio.trax.client.positiontrack.simulator
 				this.calcTarget();
 				// The pause is chosen between minSleepMillis and maxSleepMillis inclusive; Abs
 				// keeps the range non-negative if the two are swapped.
-				this.walkTime = (System.DateTime.Now.Ticks - 621355968000000000) / 10000 + this.minSleepMillis + this.random.Next(System.Math.Abs(this.maxSleepMillis - this.minSleepMillis) + 1);
+				this.walkTime = (System.DateTime.UtcNow.Ticks - 621355968000000000) / 10000 + this.minSleepMillis + this.random.Next(System.Math.Abs(this.maxSleepMillis - this.minSleepMillis) + 1);
 			}
 		}
 	}
