@@ -60,7 +60,7 @@ namespace com.evrerio.me.client_modules.shared
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return GetType().GetHashCode();
         }
 	}
 }
