@@ -91,12 +91,11 @@ namespace com.evrerio.me.client_modules.shared
 		}
 		
 		/// <summary>
-		/// Stays consistent with Equals only in one direction: equal messages can still get
-		/// different hash codes, so they will not match as keys in hashed collections.
+		/// Hashes the text and status, which Equals compares, so equal messages hash alike.
 		/// </summary>
 		public  override int GetHashCode()
 		{
-			return base.GetHashCode();
+			return unchecked(((message == null) ? 0 : message.GetHashCode()) * 31 + messageStatus);
 		}
 	}
 }
