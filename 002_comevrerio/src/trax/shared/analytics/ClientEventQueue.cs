@@ -238,7 +238,8 @@ namespace com.evrerio.trax.shared.analytics
 		
 		public  override int GetHashCode()
 		{
-			return base.GetHashCode();
+			// Equal queues hold the same number of events.
+			return events.Count;
 		}
 	}
 }
