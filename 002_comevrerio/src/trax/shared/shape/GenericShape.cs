@@ -372,6 +372,13 @@ namespace com.evrerio.trax.shared.shape
 			}
 
 			// then check included
+			if (!enter)
+			{
+				// To leave, the point must leave every included shape that holds it, so the largest
+				// distance to leave counts; it is 0 when no included shape holds the point.
+				localMin = System.Math.Max(calcMaxDistanceToLeave(includedCircles, refSys, p), calcMaxDistanceToLeave(includedPolygons, refSys, p));
+				return localMin < minSoFar ? localMin : minSoFar;
+			}
 			localMin = calcMinDistance(enter, includedCircles, refSys, p);
 			if (localMin <= 0)
 			{
@@ -434,7 +441,7 @@ namespace com.evrerio.trax.shared.shape
 		private int calcMaxDistanceToLeave(Shape[] shapes, CoordinateReferenceSystem refSys, Coord p)
 		{
 			int maxSoFar = 0;
-			for (int i = 0; i < shapes.Length; i++)
+			for (int i = 0; shapes != null && i < shapes.Length; i++)
 			{
 				int localDist = shapes[i].getMinDistanceToLeave(refSys, p);
 				if (localDist > maxSoFar)
