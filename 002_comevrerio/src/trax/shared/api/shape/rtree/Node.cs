@@ -322,6 +322,8 @@ namespace com.evrerio.trax.shared.api.shape.rtree
 			if (newNode != null)
 			{
 				// A new node had to be created, therefore bestNode has to be replaced and the new node has to be added
+				spanningRect = Rectangle.union(spanningRect, node.SpanningRect);
+				spanningArea = spanningRect.Area;
 				return addElement(newNode, settings);
 			}
 			else
