@@ -927,12 +927,11 @@ namespace com.evrerio.me.client_modules.shared {
 
 						if ( !( ( PushPluginController ) PushPluginController.instance() ).NetworkAvailable ) {
 							// A run spent waiting for the network is not counted against the trial
-							// limit. The retry is only scheduled here; the web load below still
-							// runs in this pass, so two runs of this agent can end up queued.
+							// limit; the web load waits for the scheduled retry.
 							trials--;
 							Enclosing_Instance.ppc.log( ILogger_Fields.INFO, "[PictureController] no connection available. Waiting..." );
                             Enclosing_Instance.loaderThread.executeLater( this, NO_CONNECTION_DELAY );
-
+							return;
 						}
 
 						if ( !this.loadFromWeb() ) {
