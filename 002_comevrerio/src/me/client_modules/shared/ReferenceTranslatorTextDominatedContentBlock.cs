@@ -25,7 +25,7 @@ public class ReferenceTranslatorTextDominatedContentBlock : com.evrerio.me.share
 	private void parse() {
 		short[] starts = encapsulatedBlock.StartIndices;
 		short[] stops = encapsulatedBlock.StopIndices;
-		String text = Utilities.html2unicode(sourceEvent.Presentation.Desc);
+		String text = Utilities.html2unicode(sourceEvent.Presentation == null ? "" : sourceEvent.Presentation.Desc);
 		if (starts == null || stops == null || starts.Length < 1 || stops.Length < 1) {
 			setDescription(text);
 		} else {
