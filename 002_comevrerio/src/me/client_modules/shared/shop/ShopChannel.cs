@@ -172,9 +172,11 @@ namespace com.evrerio.me.client_modules.shared.shop
 				// Listeners are called while the list lock is held.
 				lock (listeners.SyncRoot)
 				{
-					for (int i = 0; i < listeners.Count; i++)
+					// A snapshot, so a listener that removes itself does not make the next one skipped.
+					System.Object[] snapshot = listeners.ToArray();
+					for (int i = 0; i < snapshot.Length; i++)
 					{
-						((IShopChannelListener) listeners[i]).handleShopChannelChanged(this);
+						((IShopChannelListener) snapshot[i]).handleShopChannelChanged(this);
 					}
 				}
 			}
