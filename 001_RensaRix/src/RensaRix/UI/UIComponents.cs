@@ -101,7 +101,10 @@ namespace RensaRix.UI {
 		/// Disposing resets the wrapped enumerator instead of releasing anything.
 		/// </summary>
 		public void Dispose() {
-			enumerator.Reset();
+			try {
+				enumerator.Reset();
+			} catch(InvalidOperationException) {
+			}
 		}
 
 		public bool MoveNext() {
