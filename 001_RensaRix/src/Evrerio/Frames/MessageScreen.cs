@@ -67,9 +67,9 @@ namespace Evrerio.Frames
         }
 
         /// <summary>
-        /// Covers what lies beneath within its own bounds only, as ClearBackground would clear the
-        /// whole screen. The text is laid out in the part of the area inside the parent, which may
-        /// have shrunk since the area was given.
+        /// Covers what lies beneath within its own bounds inside the parent only, as ClearBackground
+        /// would fill its bounds even beyond the parent. The text is laid out in the part of the
+        /// area inside the parent, which may have shrunk since the area was given.
         /// </summary>
         public override void paint(Graphics gxOff, Rectangle clip)
         {
