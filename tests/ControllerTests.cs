@@ -294,6 +294,10 @@ public class ControllerTests : IClassFixture<StandInServer>
 			Shop errors = new Shop();
 			ppc.ShopController.subscribeToChannel(traffic, null, list, errors);
 			IService subscribed = service(ppc, 1003, 1);
+			ppc.ShopController.subscribeToChannel(traffic, null, null, errors);
+			Assert.True(ServerLinkTests.waitFor(() => errors.error != null));
+			Assert.Equal(com.evrerio.me.client_modules.shared.gui.shop.IShopChannel_Fields.CHANNEL_UP_TO_DATE, traffic.getProcessingState());
+			errors.error = null;
 			ppc.ShopController.unsubscribeChannel(subscribed, errors);
 			Assert.True(ServerLinkTests.waitFor(() => Array.Find(ppc.ServicesCopy, s => s.getID() == 1003) == null));
 			Assert.Null(errors.error);

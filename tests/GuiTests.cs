@@ -244,6 +244,8 @@ public class GuiClassTests
 				Assert.True(i == 0 || items[i].Location.Y >= items[i - 1].Bounds.Bottom);
 			}
 			Assert.True(blocks.ClientSize.Height >= items[2].Bounds.Bottom);
+			((IViewable) blocks).Size = new Size(200, 150);
+			Assert.Equal(blocks.ClientSize.Height - 150, (int) App.get(App.get(blocks, "scroller"), "MAX"));
 			((IViewable) blocks).paint(Graphics.FromImage(new Bitmap(200, 100)), new Rectangle(0, 0, 200, 100));
 		}, App.freshStorage());
 	}
@@ -257,6 +259,16 @@ public class GuiClassTests
 		Assert.Equal(new[] { "WinMoCallAction", "WinMoSMSAction", "WinMoWebAction" }, menu.Select(m => m.GetType().Name));
 		Assert.Equal(actions, menu.Select(m => ((AWinMoAction) m).Action));
 		Assert.Equal("Web site", menu[2].Title);
+	}
+
+	[Fact]
+	public void ArrowKeysOnAnEmptyActionMenuDoNothing()
+	{
+		IViewable menu = (IViewable) App.make("RensaRix.UI.MenuViewable", new ViewableMenu(), "Actions");
+		menu.Size = new Size(240, 320);
+		foreach (Keys k in new[] { Keys.Up, Keys.Left, Keys.Right, Keys.Down })
+			menu.OnKeyPressed(k);
+		Assert.Equal(-1, (int) App.get(menu, "lastSelected"));
 	}
 
 	[Fact]
@@ -298,6 +310,23 @@ public class GuiJobTests
 			Assert.Equal("EventListFrameViewable", screen.Viewable.GetType().Name);
 			IViewable list = App.child(screen.Viewable, "EventListViewable");
 			Assert.True(ServerLinkTests.waitFor(() => App.rows(list).Select(v => ((IPushEvent) App.get(v, "Event")).ID).OrderBy(id => id).SequenceEqual(evrerio.Events.Select(e => e.ID).OrderBy(id => id))));
+			// Return on a row picked by the arrow keys, after the list got shorter, does not fail (run as the
+			// list's worker runs it, so a failure fails the test instead of ending the run).
+			Assert.True(ServerLinkTests.waitFor(() => App.rows(list).Length > 1));
+			int count = App.rows(list).Length;
+			list.OnKeyPressed(Keys.Up);
+			list.OnKeyPressed(Keys.Up);
+			((IEventListener) screen.Viewable).handleEventRemoved((IPushEvent) App.get(App.rows(list).Last(), "Event"), evrerio);
+			Assert.True(ServerLinkTests.waitFor(() => App.rows(list).Length == count - 1));
+			list.GetType().GetMethod("keyReleasedCallback", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(list, new object[] { Keys.Return });
+
+			// When a service is deleted, the tiles after it move up: none is left on another's place.
+			screen.Viewable = (IViewable) App.make("RensaRix.MainDecViewable");
+			dec = App.child(screen.Viewable, "ServiceDecViewable");
+			Assert.True(ServerLinkTests.waitFor(() => shown().Length > 1 && shown().Contains(evrerio.getID())));
+			((IServiceListener) screen.Viewable).handleServiceDeleted(evrerio);
+			Func<Point[]> places = () => App.rows(dec).Select(t => t.Location).ToArray();
+			Assert.True(ServerLinkTests.waitFor(() => !shown().Contains(evrerio.getID()) && places().Distinct().Count() == places().Length));
 		}, App.freshStorage());
 	}
 

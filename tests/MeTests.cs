@@ -45,6 +45,10 @@ public class MeTests
 		Assert.Equal(3, back.ContentBlockList.ContentBlocks.Length);
 		Assert.True(back.ContentBlockList.contains(com.evrerio.me.shared.constants.PBConstants.CONTENT_BLOCK_TEXT_DOMINATED));
 		Assert.Equal("great", ((ReviewContentBlock) back.ContentBlockList.ContentBlocks[2]).ReviewText);
+
+		// An event with a call differs from one without, and comparing them does not throw.
+		ClientUserEvent call = new ClientUserEvent("7|2", false, new NoAction(), new NoAction(), new CallAction("0800", "free"), new NoAction(), ref end, new EventPresentation("d", "H"), null);
+		Assert.NotEqual(call, new ClientUserEvent("7|2", false, new NoAction(), new NoAction(), null, new NoAction(), ref end, new EventPresentation("d", "H"), null));
 	}
 
 	[Fact]
@@ -57,6 +61,37 @@ public class MeTests
 		Assert.Equal("Menu", strings.getString(ILocalization.TITLE_BUTTONS));
 		Assert.Equal("http://pr5aqmw.evrerio.example", strings.getURL(IStringProvider_Fields.URL_MIDDLEWARE));
 		Assert.Equal("pr5aqlu.evrerio.example", strings.getLookupURL());
+	}
+
+	private class BulkAnswer : com.evrerio.trax.client.io.IHttpRequestor
+	{
+		public string[] httpRequestGET(string url) { return new string[] { "serviceID=6", "name=Six", "<snip>", "" }; }
+		public string[] httpRequestPOST(string url, string postData) { return null; }
+		public sbyte[] httpRequestRaw(string url) { return null; }
+	}
+
+	private class Ran : IThreadRunnable
+	{
+		public volatile bool ran;
+		public void Run() { ran = true; }
+	}
+
+	[Fact]
+	public void BulkAnnotationGetsPastAnAnswerEndingInAnEmptyLine()
+	{
+		Isolated.Run(() =>
+		{
+			PushPluginController ppc = (PushPluginController) PushPluginController.instance();
+			com.evrerio.trax.shared.threadpool.SingleCPUThread thread = new com.evrerio.trax.shared.threadpool.SingleCPUThread();
+			new com.evrerio.trax.shared.threadpool.AlwaysNewThreadStarter().execute(thread);
+			ServiceAnnotator annotator = new ServiceAnnotator();
+			annotator.init(new BulkAnswer(), thread, ppc);
+			annotator.addServicesToAnnotate(new System.Collections.ArrayList(new object[] { new Service(5, ppc) }), new System.Collections.ArrayList(new object[] { 1 }));
+			Ran next = new Ran();
+			thread.execute(next);
+			Assert.True(ServerLinkTests.waitFor(() => next.ran));
+			thread.die();
+		});
 	}
 
 	[Fact]

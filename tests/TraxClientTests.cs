@@ -84,6 +84,12 @@ public class TraxClientTests
 		Assert.True(queue.contains(3));
 		queue.add(4, -1);
 		Assert.False(queue.contains(4));
+		// Re-adding a key of a full queue does not grow it, so nothing else is evicted.
+		LruQueue full = new LruQueue(2);
+		full.add(1, 10);
+		full.add(2, 10);
+		full.add(2, 10);
+		Assert.True(full.contains(1));
 	}
 
 	private class Awake : PositionProviderEfficiencyControl

@@ -119,6 +119,12 @@ public class TraxSharedTests
 		Assert.InRange(triangle.getMinDistanceToEnter(wgs, new Coord(47.99, 11.05)), 1000, 1200);
 		Assert.Equal(new Rectangle(48.0, 11.0, 48.1, 11.1), triangle.getBoundingBox(wgs));
 
+		Circle far = new Circle(new Coord(48.5, 11.0), 100);
+		GenericShape holed = new GenericShape(new Circle[] { circle }, new Circle[] { new Circle(center, 300), far }, new Polygon[0], new Polygon[0]);
+		Assert.InRange(holed.getMinDistanceToEnter(wgs, center), 250, 350);
+		GenericShape two = new GenericShape(new Circle[] { circle, far }, new Circle[0], new Polygon[0], new Polygon[0]);
+		Assert.InRange(two.getMinDistanceToLeave(wgs, inside), 400, 500);
+
 		Rectangle box = new Rectangle(48.0, 11.0, 48.1, 11.1);
 		Assert.True(box.contains(wgs, new Coord(48.05, 11.05)));
 		Assert.False(box.contains(wgs, new Coord(48.05, 11.2)));
@@ -137,6 +143,9 @@ public class TraxSharedTests
 		string[] inRect = (string[]) tree.queryAllPointsInRect(48.025, 10.9, 48.055, 11.1).ToArray(typeof(string));
 		Array.Sort(inRect);
 		Assert.Equal(new string[] { "u3", "u4", "u5" }, inRect);
+		// A point past all others that splits a full node must still be found.
+		tree.addItem(48.3, 11.0, "far");
+		Assert.Equal(new object[] { "far" }, tree.queryAllPointsInRect(48.25, 10.9, 48.35, 11.1).ToArray());
 		tree.remove("u4");
 		Assert.Equal(2, tree.queryAllPointsInRect(48.025, 10.9, 48.055, 11.1).Count);
 	}
@@ -173,6 +182,16 @@ public class TraxSharedTests
 		public void disconnected(GenericOpenConnectionClient c) { }
 		public void PDUReceived(sbyte[] pdu, GenericOpenConnectionClient c) { pdus.Add(pdu); }
 		public void forgetLookupToken() { }
+	}
+
+	[Fact]
+	public void AdaptivePingKeepsTheStoredBinForANewConnection()
+	{
+		AdaptivePingReconnectionConfig config = new AdaptivePingReconnectionConfig(1000, 60000, 5, 60000, 30000);
+		config.Weights = new double[11];
+		config.CurrentBin = 3;
+		new AdaptivePingReconnectionStatus(config).pingSent();
+		Assert.Equal(3, config.CurrentBin);
 	}
 
 	[Fact]
