@@ -67,7 +67,7 @@ namespace com.evrerio.me.shared.events
 		{
 			if (this == obj)
 				return true;
-			if (!base.Equals(obj))
+			if (obj == null || !base.Equals(obj))
 				return false;
 			if (GetType() != obj.GetType())
 				return false;
