@@ -77,7 +77,7 @@ namespace com.evrerio.me.shared.events
 			// comparison below.
 			if (this == obj)
 				return true;
-			if (!base.Equals(obj))
+			if (obj == null || !base.Equals(obj))
 				return false;
 			if (GetType() != obj.GetType())
 				return false;
