@@ -70,7 +70,7 @@ namespace com.evrerio.me.shared.events
                 return true;
             }
             // Equality also requires the base Action fields to match before numbers are compared.
-            if (!base.Equals(obj)) 
+            if (obj == null || !base.Equals(obj)) 
             {
                 return false;
             }
