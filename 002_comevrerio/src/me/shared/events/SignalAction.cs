@@ -128,7 +128,7 @@ public class SignalAction : Action
         if (this == obj)
             return true;
         // Equality also requires base.Equals to hold before urgency is compared.
-        if (!base.Equals(obj))
+        if (obj == null || !base.Equals(obj))
             return false;
         // Exact runtime type match, so a subclass instance never equals a plain SignalAction.
         if (GetType() != obj.GetType())
