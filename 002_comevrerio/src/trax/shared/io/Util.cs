@@ -179,8 +179,12 @@ namespace com.evrerio.trax.shared.io
         public static void writeShortLenString(BinaryWriter dout, string s)
         {
             sbyte[] sBytes = SupportClass.ToSByteArray(System.Text.Encoding.GetEncoding("UTF-8").GetBytes(s));
-            // The length is cast to short, so payloads over 32767 UTF-8 bytes would write a wrong
-            // length.
+            // The length is stored as a signed short, so strings over 32767 UTF-8 bytes are
+            // rejected before anything is written.
+            if (sBytes.Length > short.MaxValue)
+            {
+                throw new IOException("string too long: " + sBytes.Length + " bytes. Allowed are only " + short.MaxValue);
+            }
             writeShort(dout, (short)sBytes.Length);
             dout.Write(SupportClass.ToByteArray(sBytes));
         }
