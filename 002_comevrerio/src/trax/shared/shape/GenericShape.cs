@@ -325,7 +325,7 @@ namespace com.evrerio.trax.shared.shape
 			{
 				if (excludedCircles != null && excludedCircles.Length > 0)
 				{
-					localMin = calcMinDistance(false, excludedCircles, refSys, p);
+					localMin = calcMaxDistanceToLeave(excludedCircles, refSys, p);
 					if (localMin > 0)
 					{
 						return localMin;
@@ -333,7 +333,7 @@ namespace com.evrerio.trax.shared.shape
 				}
 				if (excludedPolygons != null && excludedPolygons.Length > 0)
 				{
-					int localMin2 = calcMinDistance(false, excludedPolygons, refSys, p);
+					int localMin2 = calcMaxDistanceToLeave(excludedPolygons, refSys, p);
 					if (localMin2 > 0)
 					{
 						return localMin2;
@@ -372,6 +372,13 @@ namespace com.evrerio.trax.shared.shape
 			}
 
 			// then check included
+			if (!enter)
+			{
+				// To leave, the point must leave every included shape that holds it, so the largest
+				// distance to leave counts; it is 0 when no included shape holds the point.
+				localMin = System.Math.Max(calcMaxDistanceToLeave(includedCircles, refSys, p), calcMaxDistanceToLeave(includedPolygons, refSys, p));
+				return localMin < minSoFar ? localMin : minSoFar;
+			}
 			localMin = calcMinDistance(enter, includedCircles, refSys, p);
 			if (localMin <= 0)
 			{
@@ -429,6 +436,20 @@ namespace com.evrerio.trax.shared.shape
 				}
 			}
 			return minSoFar;
+		}
+
+		private int calcMaxDistanceToLeave(Shape[] shapes, CoordinateReferenceSystem refSys, Coord p)
+		{
+			int maxSoFar = 0;
+			for (int i = 0; shapes != null && i < shapes.Length; i++)
+			{
+				int localDist = shapes[i].getMinDistanceToLeave(refSys, p);
+				if (localDist > maxSoFar)
+				{
+					maxSoFar = localDist;
+				}
+			}
+			return maxSoFar;
 		}
 	}
 }

@@ -399,7 +399,7 @@ namespace com.evrerio.trax.shared.io.openConnection
                 // The current time is converted to Unix milliseconds: 621355968000000000 ticks is
                 // the .NET offset from year 1 to 1970, and 10000 ticks make one millisecond. The
                 // result is true when OldestDataAge is earlier than now minus five minutes.
-                return (System.DateTime.Now.Ticks - 621355968000000000L) / 10000L - PIGGY_BACK_FLUSH_FORCE_INTERVALL_MILLIS > piggyBackedPduProvider.OldestDataAge;
+                return (System.DateTime.UtcNow.Ticks - 621355968000000000L) / 10000L - PIGGY_BACK_FLUSH_FORCE_INTERVALL_MILLIS > piggyBackedPduProvider.OldestDataAge;
             }
             return false;
         }
@@ -496,16 +496,29 @@ namespace com.evrerio.trax.shared.io.openConnection
 						// sleeps and checks again.
 						if (!Enclosing_Instance.maintainer.ImpossibleToConnect)
 						{
-							Enclosing_Instance.con = Enclosing_Instance.maintainer.reOpenConnection(outer);
-							if (Enclosing_Instance.con == null)
+							Connection opened = Enclosing_Instance.maintainer.reOpenConnection(outer);
+							lock (Enclosing_Instance)
 							{
-								Enclosing_Instance.reconnectionStatus.addProblem();
-							}
-							else
-							{
-								Enclosing_Instance.reconnectionStatus.addSuccess();
-								Enclosing_Instance.setConnected(true, true);
-								readerConnected = true;
+								// die() may have run while the connection was being opened.
+								if (Enclosing_Instance.killed)
+								{
+									if (opened != null)
+									{
+										opened.close();
+									}
+									return ;
+								}
+								Enclosing_Instance.con = opened;
+								if (Enclosing_Instance.con == null)
+								{
+									Enclosing_Instance.reconnectionStatus.addProblem();
+								}
+								else
+								{
+									Enclosing_Instance.reconnectionStatus.addSuccess();
+									Enclosing_Instance.setConnected(true, true);
+									readerConnected = true;
+								}
 							}
 						}
 						else
