@@ -605,7 +605,7 @@ namespace com.evrerio.me.client_modules.shared
 			{
 				DefaultOptions.USE_METRIC_SYSTEM = storageAdapter.useMetricSystem();
 			}
-			sbyte stradaLang;
+			sbyte langKey;
 			if (storageAdapter.languageStored())
 			{
 				DefaultOptions.LANGUAGE = storageAdapter.StoredLanguage;
@@ -613,12 +613,12 @@ namespace com.evrerio.me.client_modules.shared
 			}
 			else
 			{ //try to detect beforehand, and store if detected
-				stradaLang = traxFactory.createLocalizationHandler().getLanguageKey(null);
-				if (stradaLang != - 1)
+				langKey = traxFactory.createLocalizationHandler().getLanguageKey(null);
+				if (langKey != - 1)
 				{
-					DefaultOptions.LANGUAGE = stradaLang;
+					DefaultOptions.LANGUAGE = langKey;
 					((StringProvider) StringProvider.instance()).switchToLanguage(DefaultOptions.LANGUAGE);
-					storageAdapter.storeLanguage(stradaLang);
+					storageAdapter.storeLanguage(langKey);
 				}
 			}
 			status.setEulaAccepted(storageAdapter.EulaAccepted);
@@ -1395,10 +1395,10 @@ namespace com.evrerio.me.client_modules.shared
 			// the hex signature in place of the raw nonce, next to the plain session id.
 			string hashedSignature = provider.byteArrToHexStr(provider.makeSignature(userName, password, nonceAndSessionID[0]));
 
-			string[] heyLook = new string[2];
-			heyLook[0] = hashedSignature;
-			heyLook[1] = nonceAndSessionID[1];
-			return heyLook;
+			string[] hashedNonceAndSessionID = new string[2];
+			hashedNonceAndSessionID[0] = hashedSignature;
+			hashedNonceAndSessionID[1] = nonceAndSessionID[1];
+			return hashedNonceAndSessionID;
 		}
 		public virtual string registerLogin(string email, string password)
 		{

@@ -65,9 +65,9 @@ namespace com.evrerio.me.client_modules.shared.shop
 		/// </summary>
 		public override System.String createUpdateUrl()
 		{
-			System.String[] paniKey = ((PushPluginController) PushPluginController.instance()).obtainHashedNonceAndSessionID();
-			System.String updateUrl = BasicUrl + "&hashedNonce=" + paniKey[0];
-			updateUrl += "&sessionId=" + paniKey[1];
+			System.String[] hashedNonceAndSessionID = ((PushPluginController) PushPluginController.instance()).obtainHashedNonceAndSessionID();
+			System.String updateUrl = BasicUrl + "&hashedNonce=" + hashedNonceAndSessionID[0];
+			updateUrl += "&sessionId=" + hashedNonceAndSessionID[1];
 			
 			com.evrerio.trax.shared.shape.Coord cur = PushPluginController.instance().LatestPosition;
 			if (cur != null)

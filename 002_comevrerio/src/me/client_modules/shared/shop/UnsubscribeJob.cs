@@ -47,10 +47,10 @@ namespace com.evrerio.me.client_modules.shared.shop
 
 		public override string createUpdateUrl()
 		{
-			string[] keyStuff = ((PushPluginController) PushPluginController.instance()).obtainHashedNonceAndSessionID();
+			string[] hashedNonceAndSessionID = ((PushPluginController) PushPluginController.instance()).obtainHashedNonceAndSessionID();
 			// Returns null, so no request is made, when the hashed nonce is missing or empty or
 			// the pair is incomplete.
-			if (keyStuff == null || keyStuff.Length != 2 || "".Equals(keyStuff[0]))
+			if (hashedNonceAndSessionID == null || hashedNonceAndSessionID.Length != 2 || "".Equals(hashedNonceAndSessionID[0]))
 			{
 				return null;
 			}
@@ -58,8 +58,8 @@ namespace com.evrerio.me.client_modules.shared.shop
 			{
 				string sb = BasicUrl;
 				sb += "&traxUsername=" + ((PushPluginController) PushPluginController.instance()).UserName;
-				sb += "&hashedNonce=" + keyStuff[0];
-				sb += "&sessionId=" + keyStuff[1];
+				sb += "&hashedNonce=" + hashedNonceAndSessionID[0];
+				sb += "&sessionId=" + hashedNonceAndSessionID[1];
 				return sb;
 			}
 		}
