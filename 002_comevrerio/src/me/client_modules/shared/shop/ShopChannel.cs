@@ -32,7 +32,7 @@ namespace com.evrerio.me.client_modules.shared.shop
 			this.ID = ID;
 			this.name = name;
 			this.iconUrl = iconUrl;
-			((ShopController) PushPluginController.instance().ShopController).cashMe(this);
+			((ShopController) PushPluginController.instance().ShopController).cacheChannel(this);
 		}
 
 		public virtual string Description

@@ -146,7 +146,7 @@ namespace com.evrerio.me.client_modules.shared.shop
 		}
 		
 		// Only used for caching errands (seed the cache, when the channel information is already known).
-		protected internal virtual void  cashMe(ShopChannel toCache)
+		protected internal virtual void  cacheChannel(ShopChannel toCache)
 		{
 			long aFeedID;
 			lock (shopChannelsCache.SyncRoot)
