@@ -42,10 +42,10 @@ namespace RensaRix {
 			parentTitle = new TextViewable(service.getName());
 			
             loadedPicture = PushPluginController.instance().PictureController.getPicture(service.IconUrl);
-			Bitmap picToForceAList = PushPluginController.instance().PictureController.ServiceLoadingFailedPicture as Bitmap;
+			Bitmap loadingFailedPicture = PushPluginController.instance().PictureController.ServiceLoadingFailedPicture as Bitmap;
 			// The "service loading failed" picture is shown until the real icon has loaded;
 			// pictureChanged then swaps it in.
-			parentIcon = new ImageViewable(picToForceAList, true);
+			parentIcon = new ImageViewable(loadingFailedPicture, true);
             // The icon is two thirds of a list icon, e.g. 48 px becomes 32 px. The title font
             // height is taken from this size, so the two stay the same height.
             parentIcon.Size = new Size((int)(UI.Sizes.ICON_ITEM_SIZE.Width / 1.5f), (int)(UI.Sizes.ICON_ITEM_SIZE.Height / 1.5f));

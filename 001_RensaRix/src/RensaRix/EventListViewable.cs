@@ -251,15 +251,15 @@ namespace RensaRix {
         }
 
         public void RemoveEventCallback(object state) {
-            IPushEvent[] IPushEvents = state as IPushEvent[];
+            IPushEvent[] removedEvents = state as IPushEvent[];
             Viewables items = this.ScrollableContainer.Items;
             bool mustResort = false;
             // Removing shifts later items down, so i is stepped back to revisit the same index.
             for (int i = 0; i < items.Count; i++) {
                 EventListItemViewable eve = (items[i] as EventListItemViewable);
                 bool foundRemoved = false;
-                for (int j = 0; j < IPushEvents.Length; j++) {
-                    if (eve.Event == IPushEvents[j]) {
+                for (int j = 0; j < removedEvents.Length; j++) {
+                    if (eve.Event == removedEvents[j]) {
                         items.Remove(eve);
                         i--;
                         mustResort = true;
@@ -316,8 +316,8 @@ namespace RensaRix {
         }
 
         private void resetCallback(object o) {
-            Viewables seatViewables = this.ScrollableContainer.Items;
-            seatViewables.Clear();
+            Viewables items = this.ScrollableContainer.Items;
+            items.Clear();
         }
     }
 }

@@ -238,8 +238,8 @@ namespace com.evrerio.trax.client
 			}
 			comm = new CommToServer(applicationId, userId, pm, hm, conFac, baseSecurityFunctions, this);
 			comm.AnalyticsEventQueue = analyticsEventQueue;
-			RemoteOrLocal local2method = new RemoteOrLocal(comm, pm, comm);
-			outerApi = new ClientTraXAPIInvoker(local2method, singleCPUThread);
+			RemoteOrLocal remoteOrLocal = new RemoteOrLocal(comm, pm, comm);
+			outerApi = new ClientTraXAPIInvoker(remoteOrLocal, singleCPUThread);
 		}
 
 		/// <summary>

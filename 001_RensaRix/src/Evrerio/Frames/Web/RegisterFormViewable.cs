@@ -401,7 +401,7 @@ namespace Evrerio.Frames.Web
             Cursor.Current = Cursors.WaitCursor;
             this.Viewer.disableMenuBar();
             // Read even for login, where the picker is hidden. The login agent ignores it.
-            int young = (Int32)this.yearPicker.SelectedItem;
+            int birthYear = (Int32)this.yearPicker.SelectedItem;
             sbyte gender = 0;
             if (this.maleSelection.Checked)
             {
@@ -414,7 +414,7 @@ namespace Evrerio.Frames.Web
 
             System.Threading.ThreadStart starter = newRegister ?
                 new System.Threading.ThreadStart(new RegisterAgent(this.emailField.Text.Trim(), this.passField.Text, this.firstNameField.Text, this.lastNameField.Text,
-                young, gender, this.Viewer).run) :
+                birthYear, gender, this.Viewer).run) :
                 new System.Threading.ThreadStart(new RegisterAgent(this.emailField.Text.Trim(), this.passField.Text, this.Viewer).run);
 
             new System.Threading.Thread(starter).Start();

@@ -8,7 +8,7 @@ using BaseSecurityFunctions = com.evrerio.trax.shared.security.BaseSecurityFunct
 using DotNetStorageHandler = com.evrerio.trax.client.dotnet.storage.DotNetStorageHandler;
 using IConnectionFactory = com.evrerio.trax.client.io.IConnectionFactory;
 using IPositionProviderFactoryFactory = com.evrerio.trax.client.positiontrack.IPositionProviderFactoryFactory;
-using IILocalizationHandler = com.evrerio.me.client_modules.shared.ILocalizationHandler;
+using ILocalizationHandler = com.evrerio.me.client_modules.shared.ILocalizationHandler;
 using IStorageHandler = com.evrerio.trax.client.IStorageHandler;
 using IPictureFactory = com.evrerio.me.client_modules.shared.IPictureFactory;
 using ITraXClientFactory = com.evrerio.me.client_modules.shared.ITraXClientFactory;
@@ -68,7 +68,7 @@ namespace com.evrerio.me.client_modules.dotnet
 		}
 
 		/// <seealso cref= com.evrerio.me.client_modules.shared.ITraXClientFactory#createLocalizationHandler() </seealso>
-		public virtual IILocalizationHandler createLocalizationHandler()
+		public virtual ILocalizationHandler createLocalizationHandler()
 		{
 			// Returns the shared localization handler, so all callers see the same instance.
 			return DotNetLocalizationHandler.Instance;

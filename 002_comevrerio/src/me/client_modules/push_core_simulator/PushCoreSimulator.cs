@@ -365,7 +365,7 @@ namespace com.evrerio.me.client_modules.push_core_simulator
         {
         }
 
-        /// <summary>fake a single event execution instance. plan those with <code>SingleCPUThread.planExecutionOfSingle(new EventExecutionRunnable(SimulatedEvent samurai), at-time)</code></summary>
+        /// <summary>fake a single event execution instance. plan those with <code>SingleCPUThread.planExecutionOfSingle(new EventExecutionRunnable(SimulatedEvent simulatedEvent), at-time)</code></summary>
         private class EventExecutionRunnable : IThreadRunnable
         {
             virtual public PushCoreSimulator Enclosing_Instance

@@ -334,12 +334,12 @@ namespace com.evrerio.me.client_modules.shared
 					{
 						return curSer;
 					}
-					Service[] singeCs = (Service[]) curSer.ChildServices;
-					if (singeCs != null)
+					Service[] childServices = (Service[]) curSer.ChildServices;
+					if (childServices != null)
 					{
-						for (int x = 0; x < singeCs.Length; x++)
+						for (int x = 0; x < childServices.Length; x++)
 						{
-							tmpNextRound.Add(singeCs[x]);
+							tmpNextRound.Add(childServices[x]);
 						}
 					}
 				}
@@ -375,12 +375,12 @@ namespace com.evrerio.me.client_modules.shared
 							affectedServices.Add(curSer);
 						}
 					}
-					Service[] singeCs = (Service[]) curSer.ChildServices;
-					if (singeCs != null)
+					Service[] childServices = (Service[]) curSer.ChildServices;
+					if (childServices != null)
 					{
-						for (int x = 0; x < singeCs.Length; x++)
+						for (int x = 0; x < childServices.Length; x++)
 						{
-							tmpNextRound.Add(singeCs[x]);
+							tmpNextRound.Add(childServices[x]);
 						}
 					}
 				}

@@ -314,7 +314,7 @@ namespace com.evrerio.trax.shared.io.openConnection
 			bool caresAboutPiggyBack = isFirstPing || mustSendPiggyBackedNow();
 			// A ping is sent when the status asks for one, on the first ping, or when piggy-backed
 			// data has grown too old.
-			bool mustPwithD = connectionStatus.ping() || caresAboutPiggyBack; 
+			bool mustPing = connectionStatus.ping() || caresAboutPiggyBack; 
 			bool hasNewPeriod = connectionStatus.CurrentPingPeriod != lastPingPeriod;
 
             if (RallaToLog.isLoggable(2))
@@ -331,7 +331,7 @@ namespace com.evrerio.trax.shared.io.openConnection
 
             if (connectedNow)
             {
-                if (mustPwithD)
+                if (mustPing)
                 {
 
                     // The ping is counted as sent before the branch, so it also covers the pong
