@@ -118,7 +118,7 @@ class Headless : AViewer
 	public override void disableRightMenu() { }
 }
 
-/// <summary>Issue 9: the program's Windows Mobile layer.</summary>
+/// <summary>The program's Windows Mobile layer.</summary>
 public class WindowsMobileLayerTests
 {
 	[Fact]
@@ -191,7 +191,7 @@ public class WindowsMobileLayerTests
 	}
 }
 
-/// <summary>Issue 10: the GUI's classes.</summary>
+/// <summary>The GUI's classes.</summary>
 public class GuiClassTests
 {
 	private static string[] lines(TextViewable t)
@@ -288,7 +288,7 @@ public class GuiClassTests
 	}
 }
 
-/// <summary>Issue 11: the GUI's jobs, driven without a screen where they can be.</summary>
+/// <summary>The GUI's jobs, driven without a screen where they can be.</summary>
 public class GuiJobTests
 {
 	[Fact]
