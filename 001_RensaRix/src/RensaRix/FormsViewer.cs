@@ -467,7 +467,7 @@ namespace RensaRix {
                     this.showWaitHandler();
                 }
             } catch (ObjectDisposedException ex) {
-                TraXLog.log(6, "FORM ALLREADY DISPOSED", ex);
+                TraXLog.log(TraXLog.LOG_LEVEL_WARNING, "FORM ALLREADY DISPOSED", ex);
             }
         }
 
@@ -482,7 +482,7 @@ namespace RensaRix {
                     this.hideWaitHandler();
                 }
             } catch (ObjectDisposedException ex) {
-                TraXLog.log(6, "FORM ALLREADY DISPOSED", ex);
+                TraXLog.log(TraXLog.LOG_LEVEL_WARNING, "FORM ALLREADY DISPOSED", ex);
             }
 		}
 
@@ -508,7 +508,7 @@ namespace RensaRix {
                     this.refreshHandler();
                 }
             } catch (ObjectDisposedException ex) {
-                TraXLog.log(6, "FORM ALLREADY DISPOSED", ex);
+                TraXLog.log(TraXLog.LOG_LEVEL_WARNING, "FORM ALLREADY DISPOSED", ex);
             }
         }
 
@@ -523,7 +523,7 @@ namespace RensaRix {
                     this.enableHandler();
                 }
             } catch (ObjectDisposedException ex) {
-                TraXLog.log(6, "FORM ALLREADY DISPOSED", ex);
+                TraXLog.log(TraXLog.LOG_LEVEL_WARNING, "FORM ALLREADY DISPOSED", ex);
             }
         }
 
@@ -538,7 +538,7 @@ namespace RensaRix {
                     this.disableHandler();
                 }
             } catch (ObjectDisposedException ex) {
-                TraXLog.log(6, "FORM ALLREADY DISPOSED", ex);
+                TraXLog.log(TraXLog.LOG_LEVEL_WARNING, "FORM ALLREADY DISPOSED", ex);
             }
         }
 
@@ -552,7 +552,7 @@ namespace RensaRix {
                     this.showSplashHandler(msg);
                 }
             } catch (ObjectDisposedException ex) {
-                TraXLog.log(6, "FORM ALLREADY DISPOSED", ex);
+                TraXLog.log(TraXLog.LOG_LEVEL_WARNING, "FORM ALLREADY DISPOSED", ex);
             }
         }
 
@@ -569,7 +569,7 @@ namespace RensaRix {
                     this.hideSplashHandler();
                 }
             } catch (ObjectDisposedException ex) {
-                TraXLog.log(6, "FORM ALLREADY DISPOSED", ex);
+                TraXLog.log(TraXLog.LOG_LEVEL_WARNING, "FORM ALLREADY DISPOSED", ex);
             }
         }
 
@@ -584,7 +584,7 @@ namespace RensaRix {
                     this.enableLeftMenuHandler();
                 }
             } catch (ObjectDisposedException ex) {
-                TraXLog.log(6, "FORM ALLREADY DISPOSED", ex);
+                TraXLog.log(TraXLog.LOG_LEVEL_WARNING, "FORM ALLREADY DISPOSED", ex);
             }
         }
 
@@ -599,7 +599,7 @@ namespace RensaRix {
                     this.disableLeftMenuHandler();
                 }
             } catch (ObjectDisposedException ex) {
-                TraXLog.log(6, "FORM ALLREADY DISPOSED", ex);
+                TraXLog.log(TraXLog.LOG_LEVEL_WARNING, "FORM ALLREADY DISPOSED", ex);
             }
         }
 
@@ -614,7 +614,7 @@ namespace RensaRix {
                     this.enableRightMenuHandler();
                 }
             } catch (ObjectDisposedException ex) {
-                TraXLog.log(6, "FORM ALLREADY DISPOSED", ex);
+                TraXLog.log(TraXLog.LOG_LEVEL_WARNING, "FORM ALLREADY DISPOSED", ex);
             }
         }
 
@@ -629,7 +629,7 @@ namespace RensaRix {
                     this.disableRightMenuHandler();
                 }
             } catch (ObjectDisposedException ex) {
-                TraXLog.log(6, "FORM ALLREADY DISPOSED", ex);
+                TraXLog.log(TraXLog.LOG_LEVEL_WARNING, "FORM ALLREADY DISPOSED", ex);
             }
         }
 

@@ -55,7 +55,7 @@ namespace RensaRix
             {
                 // Any exception escaping the message loop ends the app: the log is exposed and
                 // shutdown is forced.
-                TraXLog.log(6, "CRITICAL ERROR: ", e);
+                TraXLog.log(TraXLog.LOG_LEVEL_WARNING, "CRITICAL ERROR: ", e);
                 if (l != null)
                     l.exposeLogFile();
                 MessageBox.Show("Sorry, but a critical error occured! \n The application cannot be resumed. \n Please restart Evrerio!");
@@ -95,20 +95,20 @@ namespace RensaRix
             sbyte[] tmp = com.evrerio.trax.client.dotnet.storage.DotNetStorageHandler.Instance.read("com.evrerio.me.client_modules.shared.StorageAdapter.pb_use_pos");
             if (tmp != null && tmp.Length > 0)
             {
-                TraXLog.log(6, "SWITCH POSITIONING METHOD TO: " + tmp[0]);
+                TraXLog.log(TraXLog.LOG_LEVEL_WARNING, "SWITCH POSITIONING METHOD TO: " + tmp[0]);
                 Evrerio.Frames.SwitchPosMethodMenu.switchPosMethod(tmp[0]);
             }
             else
             {
                 com.evrerio.trax.client.dotnet.storage.DotNetStorageHandler.Instance.store("com.evrerio.me.client_modules.shared.StorageAdapter.pb_use_pos", new sbyte[] { 0 });
-                TraXLog.log(6, "SWITCH POSITIONING METHOD SELECTED !");
+                TraXLog.log(TraXLog.LOG_LEVEL_WARNING, "SWITCH POSITIONING METHOD SELECTED !");
             }
 
             PushPluginController.instance().init(factory, null,  icons, null);
             l = new RensaRix_WM.wm5.com.evrerio.me.client_modules.wm5.StandardLogger();
             PushPluginController.instance().Logger = l;
             TraXLog.LogListener = l;
-            TraXLog.setLoglevel(5);
+            TraXLog.setLoglevel(TraXLog.LOG_LEVEL_INFO);
             PushPluginController.instance().addPluginStatusListener(l);
 
             pwMgr = new PowerManager.PowerManager();
@@ -123,12 +123,12 @@ namespace RensaRix
             // changes are ignored.
             if ((pi.Flags & PowerManager.PowerManager.PowerInfoFlags.CurrentPowerStateExternal_1) > 0)
             {
-                TraXLog.log(6, "SUSPEND !");
+                TraXLog.log(TraXLog.LOG_LEVEL_WARNING, "SUSPEND !");
                 PushPluginController.instance().setPhoneIsAsleep(true);
             }
             else if ((pi.Flags & PowerManager.PowerManager.PowerInfoFlags.SystemManagedResume) > 0)
             {
-                TraXLog.log(6, "WAKE UP !");
+                TraXLog.log(TraXLog.LOG_LEVEL_WARNING, "WAKE UP !");
                 PushPluginController.instance().setPhoneIsAsleep(false);
             }
         }
@@ -173,7 +173,7 @@ namespace RensaRix
             if (wifiStat != RadioManager.Status.Error && wifiStat == RadioManager.Status.Off)
             {
                 String ret = new RadioManager.RadioDeviceManager().WiFiDevice.ChangeState(false);
-                TraXLog.log(6, "[WIFI] " + ret);
+                TraXLog.log(TraXLog.LOG_LEVEL_WARNING, "[WIFI] " + ret);
             }
         }
 
