@@ -41,9 +41,9 @@ namespace com.evrerio.trax.shared.fields
 			    var value2 = value*10000L + 621355968000000000L;
 			    if (value2 < DateTime.MinValue.Ticks || value2 > DateTime.MaxValue.Ticks)
 			    {
-			        if (TraxLog.isLoggable(4))
+			        if (TraxLog.isLoggable(TraxLog.LOG_LEVEL_FINE))
 			        {
-                        TraxLog.log(4, "[Unconvertible Classes] error with setting the time Recieved: " + value + " from the server at " + DateTime.Now.ToLongDateString());
+                        TraxLog.log(TraxLog.LOG_LEVEL_FINE, "[Unconvertible Classes] error with setting the time Recieved: " + value + " from the server at " + DateTime.Now.ToLongDateString());
 			        }
 			        
 			    }

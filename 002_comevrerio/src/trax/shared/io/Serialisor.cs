@@ -2032,9 +2032,9 @@ namespace com.evrerio.trax.shared.io
 					SupportClass.WriteStackTrace(clse, Console.Error);
 					for (int j = 0; j < 20; j++)
 					{
-						if (TraXLog.isLoggable(3))
+						if (TraXLog.isLoggable(TraXLog.LOG_LEVEL_FINER))
 						{
-							TraXLog.log(3, "[" + GetType() + "] byte: " + Util.readByte(in_Renamed));
+							TraXLog.log(TraXLog.LOG_LEVEL_FINER, "[" + GetType() + "] byte: " + Util.readByte(in_Renamed));
 						}
 					}
 				}

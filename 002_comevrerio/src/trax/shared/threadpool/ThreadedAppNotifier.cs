@@ -27,7 +27,7 @@ namespace com.evrerio.trax.shared.threadpool
 			try {
 				app.update(jobId, response);
 			} catch (Exception e) {
-				TraXLog.log(6, "exception :", e);
+				TraXLog.log(TraXLog.LOG_LEVEL_WARNING, "exception :", e);
 			}
 		}
 	}

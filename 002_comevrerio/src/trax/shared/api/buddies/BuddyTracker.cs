@@ -112,8 +112,8 @@ namespace com.evrerio.trax.shared.api.buddies
 			if (trackingConfig.EnableTracking)
 			{
 				DistanceJob dj = new DistanceJob(trackingConfig.UpdateDistanceMeters);
-				if (TraXLog.isLoggable(3))
-					TraXLog.log(3, "[BuddyTracker] of user " + userId + " sending out distance observation : " + dj);
+				if (TraXLog.isLoggable(TraXLog.LOG_LEVEL_FINER))
+					TraXLog.log(TraXLog.LOG_LEVEL_FINER, "[BuddyTracker] of user " + userId + " sending out distance observation : " + dj);
 				api.addObservation(new PositionUpdateRequest(taxiRequestFromBuddy(buddyId), th.Id, buddyId, dj));
 			}
 		}
@@ -134,8 +134,8 @@ namespace com.evrerio.trax.shared.api.buddies
 				// once finds it.
 				proxObs.TriggerPolicy = 0;
 				ProximityRequest proxReq = new ProximityRequest(proxRequestFromBuddy(buddyId), th.Id, new ProximityObservation[]{proxObs});
-				if (TraXLog.isLoggable(3))
-					TraXLog.log(3, "[BuddyTracker] of user " + userId + " sending out proximity observations: " + proxReq);
+				if (TraXLog.isLoggable(TraXLog.LOG_LEVEL_FINER))
+					TraXLog.log(TraXLog.LOG_LEVEL_FINER, "[BuddyTracker] of user " + userId + " sending out proximity observations: " + proxReq);
 				TrackingContext tc = new TrackingContext(buddyId, trackingConfig);
 				buddyToTrackingContext[buddyId] = tc;
 				api.addObservation(proxReq);
@@ -156,8 +156,8 @@ namespace com.evrerio.trax.shared.api.buddies
 				{
 					sbyte newState = result[0].Event;
 					System.String buddyId = buddyFromProxRequest(jobId);
-					if (TraXLog.isLoggable(3))
-						TraXLog.log(3, "[BuddyTracker] of user " + userId + " got a new event for " + buddyId + " (distance=" + result[0].Distance + "m) -> " + newState);
+					if (TraXLog.isLoggable(TraXLog.LOG_LEVEL_FINER))
+						TraXLog.log(TraXLog.LOG_LEVEL_FINER, "[BuddyTracker] of user " + userId + " got a new event for " + buddyId + " (distance=" + result[0].Distance + "m) -> " + newState);
 					// A missing context means the buddy is no longer tracked, so its observations
 					// are cancelled.
 					TrackingContext tc = (TrackingContext) buddyToTrackingContext[buddyId];
@@ -202,8 +202,8 @@ namespace com.evrerio.trax.shared.api.buddies
 			{
 				System.String buddyId = buddyFromTaxiRequest(jobId);
 				TrackingContext tc = (TrackingContext) buddyToTrackingContext[buddyId];
-				if (TraXLog.isLoggable(3))
-					TraXLog.log(3, "[BuddyTracker] of user " + userId + " got a position updated for " + buddyId + " (TrackingContext = " + tc + ")");
+				if (TraXLog.isLoggable(TraXLog.LOG_LEVEL_FINER))
+					TraXLog.log(TraXLog.LOG_LEVEL_FINER, "[BuddyTracker] of user " + userId + " got a position updated for " + buddyId + " (TrackingContext = " + tc + ")");
 				// Positions for buddies no longer in the map are not passed on, and their
 				// observations are removed.
 				if (tc != null)

@@ -19,8 +19,8 @@ namespace com.evrerio.trax.shared.io.openConnection
 		{
 			this.ac = reconnectionConfig;
 			
-			if (TraXLog.isLoggable(4))
-				TraXLog.log(4, "[AdaptivePingReconnectionStatus] INIT Adaptive ping " + ac.GrowthExponent + "\t" + ac.getPingPeriodMillis());
+			if (TraXLog.isLoggable(TraXLog.LOG_LEVEL_FINE))
+				TraXLog.log(TraXLog.LOG_LEVEL_FINE, "[AdaptivePingReconnectionStatus] INIT Adaptive ping " + ac.GrowthExponent + "\t" + ac.getPingPeriodMillis());
 			// The weights live in the config so they survive across instances; they are rebuilt
 			// only when missing or of the wrong length.
 			if (weights() == null || weights().Length != windowSize())
@@ -127,8 +127,8 @@ namespace com.evrerio.trax.shared.io.openConnection
 				// The bin just above the centre gives the probability of moving up one bin.
 				double mirroredWeight = weights()[windowCenter() + 1];
 				
-				if (TraXLog.isLoggable(4))
-					TraXLog.log(4, "[AdaptivePingReconnectionStatus] scaleUp " + random + "\t" + mirroredWeight);
+				if (TraXLog.isLoggable(TraXLog.LOG_LEVEL_FINE))
+					TraXLog.log(TraXLog.LOG_LEVEL_FINE, "[AdaptivePingReconnectionStatus] scaleUp " + random + "\t" + mirroredWeight);
 				if (prob < mirroredWeight)
 				{
 					nextBin++;
@@ -163,8 +163,8 @@ namespace com.evrerio.trax.shared.io.openConnection
 				// One minus the bin below the centre gives the probability of moving down one bin.
 				double mirroredWeight = (double) 1 - weights()[windowCenter() - 1];
 				
-				if (TraXLog.isLoggable(4))
-					TraXLog.log(4, "[AdaptivePingReconnectionStatus] scaleDown " + random + "\t" + mirroredWeight);
+				if (TraXLog.isLoggable(TraXLog.LOG_LEVEL_FINE))
+					TraXLog.log(TraXLog.LOG_LEVEL_FINE, "[AdaptivePingReconnectionStatus] scaleDown " + random + "\t" + mirroredWeight);
 				if (prob < mirroredWeight)
 				{
 					ac.CurrentBin = ac.CurrentBin - 1;

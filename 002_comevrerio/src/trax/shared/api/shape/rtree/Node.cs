@@ -646,8 +646,8 @@ namespace com.evrerio.trax.shared.api.shape.rtree
 				}
 			}
 			
-			if (TraXLog.isLoggable(6))
-				TraXLog.log(6, "[Node] Error, couldnt remove child " + node);
+			if (TraXLog.isLoggable(TraXLog.LOG_LEVEL_WARNING))
+				TraXLog.log(TraXLog.LOG_LEVEL_WARNING, "[Node] Error, couldnt remove child " + node);
 		}
 		
 		///<summary> This function recalculates the bounding box for all nodes up to the root.</summary>
