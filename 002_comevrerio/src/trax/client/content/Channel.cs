@@ -14,8 +14,6 @@ namespace com.evrerio.trax.client.content
 	/// </summary>
 	public abstract class Channel : ClientSerialisable
 	{
-		private const int LOG_WARNING = 6;
-
 		virtual protected internal bool Geo
 		{
 			get
@@ -227,9 +225,9 @@ namespace com.evrerio.trax.client.content
 						if (FieldConstants.isNulledDeletedField(candidateField))
 						{
 							// should never happen, not supported any longer
-							if (TraXLog.isLoggable(LOG_WARNING))
+							if (TraXLog.isLoggable(TraXLog.LOG_LEVEL_WARNING))
 							{
-								TraXLog.log(LOG_WARNING, "[Channel] TODO Please fix me!!!!! receving nulled deleted field -- should never happen on client: " + newItem + ", allUpdatedItems: " + printItems(delta) + ", allOldItems: " + printItems(items));
+								TraXLog.log(TraXLog.LOG_LEVEL_WARNING, "[Channel] TODO Please fix me!!!!! receving nulled deleted field -- should never happen on client: " + newItem + ", allUpdatedItems: " + printItems(delta) + ", allOldItems: " + printItems(items));
 							}
 						}
 						else if (FieldConstants.isNulledField(candidateField))
@@ -290,9 +288,9 @@ namespace com.evrerio.trax.client.content
 				{
 					if (FieldConstants.containsDeletedField(newItem.UpdatedFields) != null)
 					{
-						if (TraXLog.isLoggable(LOG_WARNING))
+						if (TraXLog.isLoggable(TraXLog.LOG_LEVEL_WARNING))
 						{
-							TraXLog.log(LOG_WARNING, "[Channel] TODO Please fix me!!!!! non-existing channel item is deleted: " + newItem);
+							TraXLog.log(TraXLog.LOG_LEVEL_WARNING, "[Channel] TODO Please fix me!!!!! non-existing channel item is deleted: " + newItem);
 						}
 					}
 					else

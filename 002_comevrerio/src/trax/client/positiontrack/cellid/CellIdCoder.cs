@@ -25,11 +25,6 @@ namespace com.evrerio.trax.client.positiontrack.cellid
 	/// </summary>
 	public class CellIdCoder
 	{
-		/// <summary>
-		/// This level is passed to TraXLog for every warning in this class.
-		/// </summary>
-		private const int LOG_WARNING = 6;
-
 		private CellIdCache cache;
 		/// <summary>
 		/// Set before a lookup starts and cleared on every exit path of codeWithEvrerio, so a
@@ -112,9 +107,9 @@ namespace com.evrerio.trax.client.positiontrack.cellid
 				// retried on the next call.
 				if (req == null)
 				{
-					if (TraXLog.isLoggable(LOG_WARNING))
+					if (TraXLog.isLoggable(TraXLog.LOG_LEVEL_WARNING))
 					{
-						TraXLog.log(LOG_WARNING, "[CellIdCoder] No HttpRequestor set for cell lookup.");
+						TraXLog.log(TraXLog.LOG_LEVEL_WARNING, "[CellIdCoder] No HttpRequestor set for cell lookup.");
 					}
 					geocodeRunning = false;
 					return null;
@@ -152,9 +147,9 @@ namespace com.evrerio.trax.client.positiontrack.cellid
 				// longitude.
 				if (System.Double.IsNaN(lon) || System.Double.IsNaN(lat))
 				{
-					if (TraXLog.isLoggable(LOG_WARNING))
+					if (TraXLog.isLoggable(TraXLog.LOG_LEVEL_WARNING))
 					{
-						TraXLog.log(LOG_WARNING, "[CellIdCoder] cannot lookup CID=" + CID + ", LAC=" + LAC);
+						TraXLog.log(TraXLog.LOG_LEVEL_WARNING, "[CellIdCoder] cannot lookup CID=" + CID + ", LAC=" + LAC);
 					}
 					geocodeRunning = false;
 					return null;
@@ -177,9 +172,9 @@ namespace com.evrerio.trax.client.positiontrack.cellid
 				{
 					cellIdCodingListener.problemEncounteredDuringLookup(e);
 				}
-				if (TraXLog.isLoggable(LOG_WARNING))
+				if (TraXLog.isLoggable(TraXLog.LOG_LEVEL_WARNING))
 				{
-					TraXLog.log(LOG_WARNING, "[CellIdCoder] Exception during cell-id lookup for  CID=" + CID + " and LAC=" + LAC, e);
+					TraXLog.log(TraXLog.LOG_LEVEL_WARNING, "[CellIdCoder] Exception during cell-id lookup for  CID=" + CID + " and LAC=" + LAC, e);
 				}
 				geocodeRunning = false;
 				return null;
@@ -241,9 +236,9 @@ namespace com.evrerio.trax.client.positiontrack.cellid
 			}
 			else
 			{
-				if (TraXLog.isLoggable(LOG_WARNING))
+				if (TraXLog.isLoggable(TraXLog.LOG_LEVEL_WARNING))
 				{
-					TraXLog.log(LOG_WARNING, "[CellIdCoder] Geocoding called from multiple threads -- shoudnt happen");
+					TraXLog.log(TraXLog.LOG_LEVEL_WARNING, "[CellIdCoder] Geocoding called from multiple threads -- shoudnt happen");
 				}
 				return null;
 			}            
