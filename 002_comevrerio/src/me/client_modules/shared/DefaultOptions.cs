@@ -81,7 +81,7 @@ namespace com.evrerio.me.client_modules.shared
 		public static string URL_ANALYTICS = "ax";
 		public static string URL_SHOP = "st";
 		public static string URL_DOWNLOAD = "dl";
-		public static int TRAX_LOG_LEVEL = 2;
+		public static int TRAX_LOG_LEVEL = com.evrerio.trax.shared.io.logging.TraXLog.LOG_LEVEL_FINEST;
 		
 		static DefaultOptions()
 		{

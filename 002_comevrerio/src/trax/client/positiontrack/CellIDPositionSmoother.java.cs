@@ -43,7 +43,7 @@ namespace com.evrerio.trax.client.positiontrack
 			}
 			
 		}
-		private static readonly int MY_LOG_LEVEL = 2;
+		private static readonly int MY_LOG_LEVEL = TraXLog.LOG_LEVEL_FINEST;
 		private PositionListener listener;
 		private PU lastAcceptedPU;
 		private PU waitingPU;
