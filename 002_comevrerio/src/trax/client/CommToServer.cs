@@ -204,7 +204,7 @@ namespace com.evrerio.trax.client
 			}
 			catch (System.Exception e)
 			{
-				TraXLog.log(6, "[CommToServer] Could not connect, will try again.", e);
+				TraXLog.log(TraXLog.LOG_LEVEL_WARNING, "[CommToServer] Could not connect, will try again.", e);
 				tracking = null;
 				urlIndex++;
 				return null;
@@ -328,7 +328,7 @@ namespace com.evrerio.trax.client
 			}
 			catch (System.Exception e)
 			{
-				TraXLog.log(6, "[CommToServer] Could not read PDU.", e);
+				TraXLog.log(TraXLog.LOG_LEVEL_WARNING, "[CommToServer] Could not read PDU.", e);
 			}
 		}
 
@@ -348,7 +348,7 @@ namespace com.evrerio.trax.client
 			}
 			else
 			{
-				TraXLog.log(6, "[CommToServer] Login refused.");
+				TraXLog.log(TraXLog.LOG_LEVEL_WARNING, "[CommToServer] Login refused.");
 				impossibleToConnect = true;
 				tracking = null;
 				tc.SingleCPUThread.execute(new Job(this, Job.REFUSED, null, null));
@@ -397,7 +397,7 @@ namespace com.evrerio.trax.client
 					}
 					break;
 				default:
-					TraXLog.log(6, "[CommToServer] Unknown PDU type: " + type);
+					TraXLog.log(TraXLog.LOG_LEVEL_WARNING, "[CommToServer] Unknown PDU type: " + type);
 					break;
 			}
 		}
@@ -407,7 +407,7 @@ namespace com.evrerio.trax.client
 			NotificationRequest nr = req as NotificationRequest;
 			if (nr == null)
 			{
-				TraXLog.log(6, "[CommToServer] Unexpected request from server: " + req.RequestType);
+				TraXLog.log(TraXLog.LOG_LEVEL_WARNING, "[CommToServer] Unexpected request from server: " + req.RequestType);
 				return;
 			}
 			SingleTargetNotificationRequest msg = nr.Msg;

@@ -142,16 +142,16 @@ namespace com.evrerio.trax.client
 				// Wakes the threads blocked in waitForFirstFix; firstFix is set before this so
 				// their loop condition sees a value.
 				lock_Renamed.notifyAllS();
-				if(TraXLog.isLoggable(4))
+				if(TraXLog.isLoggable(TraXLog.LOG_LEVEL_FINE))
 				{
-					TraXLog.log(4, "[PositionMonitor] First position fix received: " + up.Position.X + "/" + up.Position.Y);
+					TraXLog.log(TraXLog.LOG_LEVEL_FINE, "[PositionMonitor] First position fix received: " + up.Position.X + "/" + up.Position.Y);
 				}
 			}
 			else
 			{
-				if(TraXLog.isLoggable(2))
+				if(TraXLog.isLoggable(TraXLog.LOG_LEVEL_FINEST))
 				{
-					TraXLog.log(2, "[PositionMonitor] New position fix received: " + up.Position.X + "/" + up.Position.Y + " is checked against " + jobs.Count + " jobs.");
+					TraXLog.log(TraXLog.LOG_LEVEL_FINEST, "[PositionMonitor] New position fix received: " + up.Position.X + "/" + up.Position.Y + " is checked against " + jobs.Count + " jobs.");
 				}
 			}
 			
@@ -195,9 +195,9 @@ namespace com.evrerio.trax.client
 			// arrives.
 			communicateMins();
 			
-			if (somethingCouldChange && TraXLog.isLoggable(4))
+			if (somethingCouldChange && TraXLog.isLoggable(TraXLog.LOG_LEVEL_FINE))
 			{
-				TraXLog.log(4, "[PositionMonitor] Position fix triggered an update: " + up.Position);
+				TraXLog.log(TraXLog.LOG_LEVEL_FINE, "[PositionMonitor] Position fix triggered an update: " + up.Position);
 			}
 		}
 		
@@ -284,7 +284,7 @@ namespace com.evrerio.trax.client
 			}
 			catch (System.Threading.ThreadAbortException e)
 			{
-				TraXLog.log(6, "[PositionMonitor] waiting for position fix interrupted", e);
+				TraXLog.log(TraXLog.LOG_LEVEL_WARNING, "[PositionMonitor] waiting for position fix interrupted", e);
 			}
 			
 			return firstFix;
@@ -333,9 +333,9 @@ namespace com.evrerio.trax.client
 				communicateMins();
 			}
 
-			if(TraXLog.isLoggable(3))
+			if(TraXLog.isLoggable(TraXLog.LOG_LEVEL_FINER))
 			{
-				TraXLog.log(3, "[PositionMonitor] new PositionUpdateJob Added: " + put + ", now " + jobs.Count + " in total");
+				TraXLog.log(TraXLog.LOG_LEVEL_FINER, "[PositionMonitor] new PositionUpdateJob Added: " + put + ", now " + jobs.Count + " in total");
 			}
 			// Counts every job ever added; removals do not lower it.
 			added++;

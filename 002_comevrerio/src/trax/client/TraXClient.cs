@@ -212,7 +212,7 @@ namespace com.evrerio.trax.client
 				}
 				catch (Exception e)
 				{
-					TraXLog.log(6, "[TraxClient] Couldnt read from store " + TraXClient.ANALYTICS_QUEUE_STORAGE_NAME + ". But will continue without error.", e);
+					TraXLog.log(TraXLog.LOG_LEVEL_WARNING, "[TraxClient] Couldnt read from store " + TraXClient.ANALYTICS_QUEUE_STORAGE_NAME + ". But will continue without error.", e);
 				}
 			}
 		}
@@ -292,7 +292,7 @@ namespace com.evrerio.trax.client
 				}
 				catch (IOException e)
 				{
-					TraXLog.log(6, "[TraxClient] Couldnt save to store " + TraXClient.ANALYTICS_QUEUE_STORAGE_NAME + ". But will continue without error.", e);
+					TraXLog.log(TraXLog.LOG_LEVEL_WARNING, "[TraxClient] Couldnt save to store " + TraXClient.ANALYTICS_QUEUE_STORAGE_NAME + ". But will continue without error.", e);
 				}
 			}
 		}

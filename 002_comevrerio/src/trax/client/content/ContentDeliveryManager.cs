@@ -103,9 +103,9 @@ namespace com.evrerio.trax.client.content
 
 		public virtual void handleNotificationNoAck(sbyte[] msg, sbyte[] intermediateMsg)
 		{
-			if (TraXLog.isLoggable(4))
+			if (TraXLog.isLoggable(TraXLog.LOG_LEVEL_FINE))
 			{
-				TraXLog.log(4, "[ContentDeliveryManager]: receving pdu of size: " + msg.Length);
+				TraXLog.log(TraXLog.LOG_LEVEL_FINE, "[ContentDeliveryManager]: receving pdu of size: " + msg.Length);
 			}
 			// The PDU layout is a sequence of flags. Personal-service delivery excludes the rest;
 			// otherwise a general-content flag, a presence flag and a channel flag follow.
@@ -155,9 +155,9 @@ namespace com.evrerio.trax.client.content
 			}
 			catch (System.IO.IOException e)
 			{
-				if (TraXLog.isLoggable(6))
+				if (TraXLog.isLoggable(TraXLog.LOG_LEVEL_WARNING))
 				{
-					TraXLog.log(6, "ContentDeliveryManager: Exception happened while receiving pdu: " + e, e);
+					TraXLog.log(TraXLog.LOG_LEVEL_WARNING, "ContentDeliveryManager: Exception happened while receiving pdu: " + e, e);
 				}
 			}
 		}
@@ -203,9 +203,9 @@ namespace com.evrerio.trax.client.content
 							if (lastPosition != null)
 							{
 								Coord pos = lastPosition.Position;
-								if (TraXLog.isLoggable(2))
+								if (TraXLog.isLoggable(TraXLog.LOG_LEVEL_FINEST))
 								{
-									TraXLog.log(2, "[ContentDeliveryManager]: syncChannels, calc'ing cell ids with getGridCellIds (" + pos.X + ", " + pos.Y + ", " + scale +
+									TraXLog.log(TraXLog.LOG_LEVEL_FINEST, "[ContentDeliveryManager]: syncChannels, calc'ing cell ids with getGridCellIds (" + pos.X + ", " + pos.Y + ", " + scale +
 										")");
 								}
 								int[] cellIds = grid.Calc.getGridCellIds(pos.X, pos.Y, scale);
@@ -312,9 +312,9 @@ namespace com.evrerio.trax.client.content
 						services[i] = new PersonalServiceSynchronization(client.getLastPersonalServiceSourceOfSynchId(serviceId), serviceId, client.getLastKnownPersonalServiceTransactionId(serviceId), scalesForRequiredServices[i]);
 					}
 					PersonalServicesDeliverySynchronization psds = new PersonalServicesDeliverySynchronization(lastPosition.Position, services);
-					if (TraXLog.isLoggable(3))
+					if (TraXLog.isLoggable(TraXLog.LOG_LEVEL_FINER))
 					{
-						TraXLog.log(3, "[ContentDeliveryManager]: Sending synch message for personal services: " + psds);
+						TraXLog.log(TraXLog.LOG_LEVEL_FINER, "[ContentDeliveryManager]: Sending synch message for personal services: " + psds);
 					}
 					tapi.sendDeliverySynchronization(psds);
 				}

@@ -42,8 +42,8 @@ namespace com.evrerio.trax.client.dotnet
 				// close.
 				System.Threading.Thread.Sleep(5000);
 			} catch (Exception e) {
-				if (TraXLog.isLoggable(2)) {
-					TraXLog.log(2, "Exception happened in J2SEConnectionWrapper.close()", e);
+				if (TraXLog.isLoggable(TraXLog.LOG_LEVEL_FINEST)) {
+					TraXLog.log(TraXLog.LOG_LEVEL_FINEST, "Exception happened in J2SEConnectionWrapper.close()", e);
 				}
 			}
 		}

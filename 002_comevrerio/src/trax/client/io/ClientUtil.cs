@@ -19,7 +19,7 @@ namespace com.evrerio.trax.client.io
 			}
 			catch (System.Exception e)
 			{
-				Log.log(6, "exception happened ", e);
+				Log.log(Log.LOG_LEVEL_WARNING, "exception happened ", e);
 				return null;
 			}
 			return SupportClass.ToSByteArray(baos.ToArray());
@@ -37,7 +37,7 @@ namespace com.evrerio.trax.client.io
 			}
 			catch (System.Exception e)
 			{
-                Log.log(6, "exception happened ", e);
+                Log.log(Log.LOG_LEVEL_WARNING, "exception happened ", e);
 				return false;
 			}
 			return true;

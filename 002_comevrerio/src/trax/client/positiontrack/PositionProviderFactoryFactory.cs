@@ -27,9 +27,9 @@ namespace com.evrerio.trax.client.positiontrack
 				break;
 			}
 			// Only the unrecognised case logs; the factory built is the same as for id 4.
-			if (unrecognized && TraXLog.isLoggable(6))
+			if (unrecognized && TraXLog.isLoggable(TraXLog.LOG_LEVEL_WARNING))
 			{
-				TraXLog.log(6, "[com.evrerio.trax.client.TraXClient.PositionProviderFactoryFactory] unrecognized type of position source: " + id + ". Will anyway initialize RandomWaypointSimulator, which is probably not what you wanted.");
+				TraXLog.log(TraXLog.LOG_LEVEL_WARNING, "[com.evrerio.trax.client.TraXClient.PositionProviderFactoryFactory] unrecognized type of position source: " + id + ". Will anyway initialize RandomWaypointSimulator, which is probably not what you wanted.");
 			}
 			return new RandomWaypointFactory(ranConfig.MinLat, ranConfig.MaxLat, ranConfig.MinLng, ranConfig.MaxLng, ranConfig.Steps, ranConfig.Sl, ranConfig.MinSleepMillis, ranConfig.MaxSleepMillis);
 		}

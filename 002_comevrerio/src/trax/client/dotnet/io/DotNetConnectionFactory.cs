@@ -11,9 +11,9 @@ namespace com.evrerio.trax.client.dotnet.io
     {
         public virtual Connection open(string url)
         {
-            if (TraXLog.isLoggable(3))
+            if (TraXLog.isLoggable(TraXLog.LOG_LEVEL_FINER))
             {
-                TraXLog.log(3, "[DotNetConnectionFactory] open url " + url);
+                TraXLog.log(TraXLog.LOG_LEVEL_FINER, "[DotNetConnectionFactory] open url " + url);
             }
 
             int posOfPortSeparator = url.LastIndexOf(":");

@@ -84,9 +84,9 @@ namespace com.evrerio.trax.client.dotnet.storage
 					SupportClass.ReadInput(fis, data, 0, data.Length);
 					fis.Close();
 	            }
-	            if (TraXLog.isLoggable(3))
+	            if (TraXLog.isLoggable(TraXLog.LOG_LEVEL_FINER))
 	            {
-	              TraXLog.log(3, "[DotNetStorageHandler] trying to read  "
+	              TraXLog.log(TraXLog.LOG_LEVEL_FINER, "[DotNetStorageHandler] trying to read  "
 	              	+key+" from "+file+" data: "+data);
 	            }
 	            // Null means the key is not stored.
@@ -95,8 +95,8 @@ namespace com.evrerio.trax.client.dotnet.storage
 	         catch (Exception ex)
 	         {
 	            // covers illegal state and all sizes of IO
-	         	if (TraXLog.isLoggable(6))
-	                 TraXLog.log(6,
+	         	if (TraXLog.isLoggable(TraXLog.LOG_LEVEL_WARNING))
+	                 TraXLog.log(TraXLog.LOG_LEVEL_WARNING,
 	                           "[DotNetStorageHandler] Exception while reading from record store. Will continue as if entry wasnt set.", ex);
 	         }
 	         // Any failure is logged and treated as a missing entry, so a caller cannot tell an
@@ -120,9 +120,9 @@ namespace com.evrerio.trax.client.dotnet.storage
 	         try
 	         {
 	            FileInfo file = getFile(key);
-	            if (TraXLog.isLoggable(3))
+	            if (TraXLog.isLoggable(TraXLog.LOG_LEVEL_FINER))
 	            {
-	               TraXLog.log(3,
+	               TraXLog.log(TraXLog.LOG_LEVEL_FINER,
 	                        "[J2SEStorageHandler] trying to store "
 	                      	+key+" in "+file+" data: "+data);
 	            }
@@ -167,8 +167,8 @@ namespace com.evrerio.trax.client.dotnet.storage
 	         }
 	         catch (Exception ise)
 	         {
-	         	if (TraXLog.isLoggable(6))
-	                 TraXLog.log(6,
+	         	if (TraXLog.isLoggable(TraXLog.LOG_LEVEL_WARNING))
+	                 TraXLog.log(TraXLog.LOG_LEVEL_WARNING,
 	                    "[J2SEStorageHandler] Exception while storing to record store. Will continue as if entry wasnt set.", ise);
 	            
 	         }

@@ -251,9 +251,9 @@ namespace com.evrerio.trax.client.positiontrack.cellid
 			    }
 			    catch (Exception e)
 			    {
-				    if (TraXLog.isLoggable(6))
+				    if (TraXLog.isLoggable(TraXLog.LOG_LEVEL_WARNING))
 				    {
-					    TraXLog.log(6, "[CellIdCache] Exception during serialization of CellIdCache " + e, e);
+					    TraXLog.log(TraXLog.LOG_LEVEL_WARNING, "[CellIdCache] Exception during serialization of CellIdCache " + e, e);
 				    }
 			    }
 		    }
@@ -309,9 +309,9 @@ namespace com.evrerio.trax.client.positiontrack.cellid
 		    }
 		    catch (Exception e)
 		    {
-			    if (TraXLog.isLoggable(6))
+			    if (TraXLog.isLoggable(TraXLog.LOG_LEVEL_WARNING))
 			    {
-				    TraXLog.log(6, "[CellIdCache] Exception during deserialization of CellIdCache " + e, e);
+				    TraXLog.log(TraXLog.LOG_LEVEL_WARNING, "[CellIdCache] Exception during deserialization of CellIdCache " + e, e);
 			    }
 		    }
 	    }

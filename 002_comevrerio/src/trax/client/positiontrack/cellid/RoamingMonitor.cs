@@ -99,7 +99,7 @@ namespace com.evrerio.trax.client.positiontrack.cellid
 				}
 				catch (System.IO.IOException e)
 				{
-					TraXLog.log(6, "Exception while reading \"home MCC\"", e);
+					TraXLog.log(TraXLog.LOG_LEVEL_WARNING, "Exception while reading \"home MCC\"", e);
 				}
 			}
 			// Missing or unreadable storage falls back to unknown.
@@ -119,7 +119,7 @@ namespace com.evrerio.trax.client.positiontrack.cellid
 			}
 			catch (System.IO.IOException e)
 			{
-				TraXLog.log(6, "Exception while storing \"home MCC\"", e);
+				TraXLog.log(TraXLog.LOG_LEVEL_WARNING, "Exception while storing \"home MCC\"", e);
 			}
 		}
 	}

@@ -51,9 +51,9 @@ namespace com.evrerio.trax.client.positiontrack.simulator
 			this.maxLng = maxLng;
 			this.minLat = minLat;
 			this.minLng = minLng;
-			if (TraXLog.isLoggable(3))
+			if (TraXLog.isLoggable(TraXLog.LOG_LEVEL_FINER))
 			{
-				TraXLog.log(3, "[RandomWaypointPositionProvider] starting random movement at: " + start);
+				TraXLog.log(TraXLog.LOG_LEVEL_FINER, "[RandomWaypointPositionProvider] starting random movement at: " + start);
 			}
 			this.cur = start;
 			this.steps = steps;
