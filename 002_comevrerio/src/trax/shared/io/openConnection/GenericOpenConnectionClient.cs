@@ -164,20 +164,20 @@ namespace com.evrerio.trax.shared.io.openConnection
 					os.Flush();
 
 
-                    if (RallaToLog.isLoggable(2))
+                    if (RallaToLog.isLoggable(RallaToLog.LOG_LEVEL_FINEST))
                     {
-                        RallaToLog.log(2, "[GenericOpenConnectionClient] PDU sent over network, type: " + ping);
+                        RallaToLog.log(RallaToLog.LOG_LEVEL_FINEST, "[GenericOpenConnectionClient] PDU sent over network, type: " + ping);
                     }
-                    if (ping == 0 && RallaToLog.isLoggable(2))
+                    if (ping == 0 && RallaToLog.isLoggable(RallaToLog.LOG_LEVEL_FINEST))
                     {
-                        RallaToLog.log(2, "[GenericOpenConnectionClient] NO_PING PDU sent over network, type: " + pdu[0]);
+                        RallaToLog.log(RallaToLog.LOG_LEVEL_FINEST, "[GenericOpenConnectionClient] NO_PING PDU sent over network, type: " + pdu[0]);
                     }
 				}
 				catch (System.Exception e)
 				{
-                    if (RallaToLog.isLoggable(6))
+                    if (RallaToLog.isLoggable(RallaToLog.LOG_LEVEL_WARNING))
                     {
-                        RallaToLog.log(6, "[GenericOpenConnectionClient] Exception while sending PDU, closing connection.", e);
+                        RallaToLog.log(RallaToLog.LOG_LEVEL_WARNING, "[GenericOpenConnectionClient] Exception while sending PDU, closing connection.", e);
                     }
 					// Any send failure closes the connection. From the reader thread no new Reader
 					// is started, because the running one loops and reconnects.
@@ -209,9 +209,9 @@ namespace com.evrerio.trax.shared.io.openConnection
 		{
 			lock (this)
 			{
-                if (RallaToLog.isLoggable(3))
+                if (RallaToLog.isLoggable(RallaToLog.LOG_LEVEL_FINER))
                 {
-                    RallaToLog.log(3, "[GenericOpenConnectionClient] closeConnetion called. inThreadOfReader: " + inThreadOfReader);
+                    RallaToLog.log(RallaToLog.LOG_LEVEL_FINER, "[GenericOpenConnectionClient] closeConnetion called. inThreadOfReader: " + inThreadOfReader);
                 }
 				
 				if (con != null)
@@ -317,9 +317,9 @@ namespace com.evrerio.trax.shared.io.openConnection
 			bool mustPing = connectionStatus.ping() || caresAboutPiggyBack; 
 			bool hasNewPeriod = connectionStatus.CurrentPingPeriod != lastPingPeriod;
 
-            if (RallaToLog.isLoggable(2))
+            if (RallaToLog.isLoggable(RallaToLog.LOG_LEVEL_FINEST))
             {
-                RallaToLog.log(2, "[GenericOpenConnectionClient] ping period update " +
+                RallaToLog.log(RallaToLog.LOG_LEVEL_FINEST, "[GenericOpenConnectionClient] ping period update " +
                                                     "\nfirst: " + isFirstPing + 
                                                     "\nmustSendPiggy: " + mustSendPiggyBackedNow() + 
                                                     "\nping: " + connectionStatus.ping() +
@@ -347,9 +347,9 @@ namespace com.evrerio.trax.shared.io.openConnection
                             lastPingPeriod = connectionStatus.CurrentPingPeriod;
                             try
                             {
-                                if (RallaToLog.isLoggable(4))
+                                if (RallaToLog.isLoggable(RallaToLog.LOG_LEVEL_FINE))
                                 {
-                                    RallaToLog.log(4, "[GenericOpenConnectionClient] sending ping period update " +
+                                    RallaToLog.log(RallaToLog.LOG_LEVEL_FINE, "[GenericOpenConnectionClient] sending ping period update " +
                                                                        connectionStatus.CurrentPingPeriod + "first ping: " +
                                                                        isFirstPing + " can send piggy: " + canSendPiggyBacked() +
                                                                        " must send piggy: " + caresAboutPiggyBack);
@@ -361,9 +361,9 @@ namespace com.evrerio.trax.shared.io.openConnection
                             {
                                 // if an exception occurs while sending the piggy back and the ping period update, 
                                 // log the exception and send a "normal" ping
-                                if (RallaToLog.isLoggable(6))
+                                if (RallaToLog.isLoggable(RallaToLog.LOG_LEVEL_WARNING))
                                 {
-                                    RallaToLog.log(6, "[GenericOpenConnectionClient] Error sending ping period update", e);
+                                    RallaToLog.log(RallaToLog.LOG_LEVEL_WARNING, "[GenericOpenConnectionClient] Error sending ping period update", e);
                                 }
                                 // Falls back to a plain ping, so the server still gets a
                                 // keep-alive.
@@ -544,9 +544,9 @@ namespace com.evrerio.trax.shared.io.openConnection
 				}
 				catch (System.Exception e)
 				{
-                    if (RallaToLog.isLoggable(6))
+                    if (RallaToLog.isLoggable(RallaToLog.LOG_LEVEL_WARNING))
                     {
-                        RallaToLog.log(6, "[GenericOpenConnectionClient] Exception while reopening connection: " + Enclosing_Instance.con, e);
+                        RallaToLog.log(RallaToLog.LOG_LEVEL_WARNING, "[GenericOpenConnectionClient] Exception while reopening connection: " + Enclosing_Instance.con, e);
                     }
 				}
 			}
@@ -567,9 +567,9 @@ namespace com.evrerio.trax.shared.io.openConnection
 							// Reader does not handle data.
 							if (readerIsCurrentAndConnected())
 							{
-                                if (RallaToLog.isLoggable(2))
+                                if (RallaToLog.isLoggable(RallaToLog.LOG_LEVEL_FINEST))
                                 {
-                                    RallaToLog.log(2, "[GenericOpenConnectionClient] PDU received from network, type: " + type);
+                                    RallaToLog.log(RallaToLog.LOG_LEVEL_FINEST, "[GenericOpenConnectionClient] PDU received from network, type: " + type);
                                 }
 								switch (type)
 								{
@@ -599,9 +599,9 @@ namespace com.evrerio.trax.shared.io.openConnection
 											buff.Close();
 											sbyte[] info = SupportClass.ToSByteArray(buff.ToArray());
 
-                                            if (RallaToLog.isLoggable(2))
+                                            if (RallaToLog.isLoggable(RallaToLog.LOG_LEVEL_FINEST))
                                             {
-                                                RallaToLog.log(2, "[GenericOpenConnectionClient] NO_PING_ZIPPED PDU received from network, type: " + info[0] + " len " + info.Length + " compressed " + zipped.Length);
+                                                RallaToLog.log(RallaToLog.LOG_LEVEL_FINEST, "[GenericOpenConnectionClient] NO_PING_ZIPPED PDU received from network, type: " + info[0] + " len " + info.Length + " compressed " + zipped.Length);
                                             }
 											Enclosing_Instance.listener.PDUReceived(info, outer);
 										}
@@ -616,9 +616,9 @@ namespace com.evrerio.trax.shared.io.openConnection
 										Enclosing_Instance.connectionStatus.CurrentlyReceivingData = false;
 										if (readerIsCurrentAndConnected())
 										{
-                                            if (RallaToLog.isLoggable(2))
+                                            if (RallaToLog.isLoggable(RallaToLog.LOG_LEVEL_FINEST))
                                             {
-                                                RallaToLog.log(2, "[GenericOpenConnectionClient] NO_PING PDU received from network, type: " + unzipped[0]);
+                                                RallaToLog.log(RallaToLog.LOG_LEVEL_FINEST, "[GenericOpenConnectionClient] NO_PING PDU received from network, type: " + unzipped[0]);
                                             }
 											Enclosing_Instance.listener.PDUReceived(unzipped, outer);
 										}
@@ -651,9 +651,9 @@ namespace com.evrerio.trax.shared.io.openConnection
 										break;
 									
 									default: 
-                                        if (RallaToLog.isLoggable(6))
+                                        if (RallaToLog.isLoggable(RallaToLog.LOG_LEVEL_WARNING))
                                         {
-                                            RallaToLog.log(6, "[GenericOpenConnectionClient] unrecognized message type: " + type);
+                                            RallaToLog.log(RallaToLog.LOG_LEVEL_WARNING, "[GenericOpenConnectionClient] unrecognized message type: " + type);
                                         }
 										break;
 									
@@ -665,9 +665,9 @@ namespace com.evrerio.trax.shared.io.openConnection
 							// Clears the flag so a failed read in the middle of a message does not
 							// block the pings.
 							Enclosing_Instance.connectionStatus.CurrentlyReceivingData = false;
-                            if (RallaToLog.isLoggable(6))
+                            if (RallaToLog.isLoggable(RallaToLog.LOG_LEVEL_WARNING))
                             {
-                                RallaToLog.log(6, "[GenericOpenConnectionClient] Exception while reading, closing connection " + Enclosing_Instance.con, e);
+                                RallaToLog.log(RallaToLog.LOG_LEVEL_WARNING, "[GenericOpenConnectionClient] Exception while reading, closing connection " + Enclosing_Instance.con, e);
                             }
 							if (readerIsCurrent())
 							{
@@ -686,9 +686,9 @@ namespace com.evrerio.trax.shared.io.openConnection
 					try
 					{
 						int timeout = Enclosing_Instance.reconnectionStatus.NextReconnectionTimeout;
-                        if (RallaToLog.isLoggable(3))
+                        if (RallaToLog.isLoggable(RallaToLog.LOG_LEVEL_FINER))
                         {
-                            RallaToLog.log(3, "[GenericOpenConnectionClient] sleeping for " + timeout +
+                            RallaToLog.log(RallaToLog.LOG_LEVEL_FINER, "[GenericOpenConnectionClient] sleeping for " + timeout +
                                                                 " millis before reconnection");
                         }
 						// Back-off time taken from the reconnection status. An interrupted sleep
