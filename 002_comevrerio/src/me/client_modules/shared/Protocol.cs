@@ -138,7 +138,7 @@ namespace com.evrerio.me.client_modules.shared
 			NotificationRequest request = null;
 			if (chat == null || chat.AccessTokenOfTargetWithResolver == null)
 			{
-				TraXLog.log(6, "[Protocol] chat message for an event without chat target: " + targetEvent.getId());
+				TraXLog.log(TraXLog.LOG_LEVEL_WARNING, "[Protocol] chat message for an event without chat target: " + targetEvent.getId());
 			}
 			else
 			{
@@ -212,7 +212,7 @@ namespace com.evrerio.me.client_modules.shared
 			}
 			catch (System.Exception e)
 			{
-				TraXLog.log(6, "[Protocol] unreadable chat message", e);
+				TraXLog.log(TraXLog.LOG_LEVEL_WARNING, "[Protocol] unreadable chat message", e);
 			}
 		}
 
@@ -456,7 +456,7 @@ namespace com.evrerio.me.client_modules.shared
 			}
 			catch (System.Exception ex)
 			{
-				TraXLog.log(6, "[Protocol] unreadable event", ex);
+				TraXLog.log(TraXLog.LOG_LEVEL_WARNING, "[Protocol] unreadable event", ex);
 				return null;
 			}
 		}

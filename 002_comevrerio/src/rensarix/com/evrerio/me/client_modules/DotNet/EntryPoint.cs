@@ -21,7 +21,7 @@ namespace rensarix.com.evrerio.me.client_modules.DotNet
 		PushPluginController.instance().Logger = a;
  
 		// Log level is set last, after the controller and logger are in place.
-		global::com.evrerio.trax.shared.io.logging.TraXLog.setLoglevel(2);
+		global::com.evrerio.trax.shared.io.logging.TraXLog.setLoglevel(global::com.evrerio.trax.shared.io.logging.TraXLog.LOG_LEVEL_FINEST);
 		System.Console.WriteLine("running");
     }
  }
