@@ -67,30 +67,30 @@ namespace RensaRix {
 			Items.Add(statusFeeder);
 
 			LeftMenu = new UI.ViewableMenuItem();
-			LeftMenu.Title = StringProvider.instance().getString(51);
+			LeftMenu.Title = StringProvider.instance().getString(IStringProvider_Fields.STRING_MENU_BACK);
 			LeftMenu.MENU_TRIGGERED += new UI.MENU_TRIGGERED_HANDLER(LeftMenu_MENU_TRIGGERED);
 			
 			UI.ViewableMenu right = new UI.ViewableMenu();
-			right.Title = StringProvider.instance().getString(146);
+			right.Title = StringProvider.instance().getString(IStringProvider_Fields.STRING_MENU_MENU);
 
 			register = new UI.ViewableMenuItem();
-			register.Title = StringProvider.instance().getString(4);
+			register.Title = StringProvider.instance().getString(IStringProvider_Fields.STRING_MENU_ACTIVATE);
 			register.MENU_TRIGGERED += new UI.MENU_TRIGGERED_HANDLER(RightMenu_MENU_TRIGGERED);
 			register.Visible = !PushPluginController.instance().CurrentStatus.isActivated();
 			right.Add(register);
 
 			help = new UI.ViewableMenuItem();
-			help.Title = StringProvider.instance().getString(5);
+			help.Title = StringProvider.instance().getString(IStringProvider_Fields.STRING_MENU_HELP);
 			help.MENU_TRIGGERED += new UI.MENU_TRIGGERED_HANDLER(RightMenu_MENU_TRIGGERED);
 			right.Add(help);
 
 			edit = new UI.ViewableMenuItem();
-			edit.Title = StringProvider.instance().getString(67);
+			edit.Title = StringProvider.instance().getString(IStringProvider_Fields.STRING_MENU_EDIT);
 			edit.MENU_TRIGGERED += new UI.MENU_TRIGGERED_HANDLER(RightMenu_MENU_TRIGGERED);
 			right.Add(edit);
 
 			add = new UI.ViewableMenuItem();
-			add.Title = StringProvider.instance().getString(54);
+			add.Title = StringProvider.instance().getString(IStringProvider_Fields.STRING_MENU_ADD);
 			add.MENU_TRIGGERED += new UI.MENU_TRIGGERED_HANDLER(RightMenu_MENU_TRIGGERED);
 			right.Add(add);
 

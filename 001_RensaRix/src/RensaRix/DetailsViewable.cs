@@ -127,26 +127,26 @@ namespace RensaRix
             arrowRight.RELEASED += new TOUCH_EVENT(arrowRight_RELEASED);
 
             ViewableMenuItem backMenu = new ViewableMenuItem();
-            backMenu.Title = StringProvider.instance().getString(51);
+            backMenu.Title = StringProvider.instance().getString(IStringProvider_Fields.STRING_MENU_BACK);
             backMenu.MENU_TRIGGERED += new MENU_TRIGGERED_HANDLER(backMenu_MENU_TRIGGERED);
             this.LeftMenu = backMenu;
 
             commonMenu = new ViewableMenu();
-            commonMenu.Title = StringProvider.instance().getString(147);
+            commonMenu.Title = StringProvider.instance().getString(IStringProvider_Fields.STRING_MENU_ACTIONS);
 
             register = new ViewableMenuItem();
-            register.Title = StringProvider.instance().getString(4);
+            register.Title = StringProvider.instance().getString(IStringProvider_Fields.STRING_MENU_ACTIVATE);
             register.MENU_TRIGGERED += new MENU_TRIGGERED_HANDLER(RightMenu_MENU_TRIGGERED);
             register.Visible = !PushPluginController.instance().CurrentStatus.isActivated();
             commonMenu.Add(register);
 
             help = new ViewableMenuItem();
-            help.Title = StringProvider.instance().getString(5);
+            help.Title = StringProvider.instance().getString(IStringProvider_Fields.STRING_MENU_HELP);
             help.MENU_TRIGGERED += new MENU_TRIGGERED_HANDLER(RightMenu_MENU_TRIGGERED);
             commonMenu.Add(help);
 
             pin = new ViewableMenuItem();
-            pin.Title = StringProvider.instance().getString(81);
+            pin.Title = StringProvider.instance().getString(IStringProvider_Fields.STRING_MENU_PIN);
             pin.MENU_TRIGGERED += new MENU_TRIGGERED_HANDLER(RightMenu_MENU_TRIGGERED);
             commonMenu.Add(pin);
 
@@ -303,7 +303,7 @@ namespace RensaRix
                     // has an action other than NoAction.
                     if (!item.Pinned.AbsoluteBounds.Contains(p) && !(item.Event.OnExecuteAction is com.evrerio.me.shared.events.NoAction))
                     {
-                        this.menu = new RensaRix.UI.MenuViewable(item.RightMenu as ViewableMenu, StringProvider.instance().getString(32));
+                        this.menu = new RensaRix.UI.MenuViewable(item.RightMenu as ViewableMenu, StringProvider.instance().getString(IStringProvider_Fields.STRING_SELECT_ACTION));
                         this.menu.Size = this.Size;
                         this.menu.MENU_RELEASED += new VOID_HANDLER(menu_RELSEASED);
                         Items.Add(menu);
@@ -564,7 +564,7 @@ namespace RensaRix
 
                 ViewableMenu baseMenu = commonMenu.Clone() as ViewableMenu;
                 e = currentEvents[currentIndex];
-                pin.Title = e.getPinned() ? StringProvider.instance().getString(82) : StringProvider.instance().getString(81);
+                pin.Title = e.getPinned() ? StringProvider.instance().getString(IStringProvider_Fields.STRING_MENU_UNPIN) : StringProvider.instance().getString(IStringProvider_Fields.STRING_MENU_PIN);
                 baseMenu.Merge((detailContainer.Items[currentIndex] as DetailsContainer).Items[0].RightMenu);
 
                 this.RightMenu = baseMenu;
@@ -960,7 +960,7 @@ namespace RensaRix
                     // screen.
                     if (changedEvent.ID == e.ID)
                     {
-                        pin.Title = e.getPinned() ? StringProvider.instance().getString(82) : StringProvider.instance().getString(81);
+                        pin.Title = e.getPinned() ? StringProvider.instance().getString(IStringProvider_Fields.STRING_MENU_UNPIN) : StringProvider.instance().getString(IStringProvider_Fields.STRING_MENU_PIN);
                         Viewer.rebuildMenu();
                     }
                 }

@@ -55,19 +55,19 @@ namespace RensaRix {
 			Items.Add(statusFeeder);
 
 			UI.ViewableMenuItem add = new UI.ViewableMenuItem();
-			add.Title = StringProvider.instance().getString(54);
+			add.Title = StringProvider.instance().getString(IStringProvider_Fields.STRING_MENU_ADD);
 			add.MENU_TRIGGERED += new UI.MENU_TRIGGERED_HANDLER(add_MENU_TRIGGERED);
 			
 			UI.ViewableMenu right = new UI.ViewableMenu();
-			right.Title = StringProvider.instance().getString(146);
+			right.Title = StringProvider.instance().getString(IStringProvider_Fields.STRING_MENU_MENU);
 
 			quit = new UI.ViewableMenuItem();
-			quit.Title = StringProvider.instance().getString(2);
+			quit.Title = StringProvider.instance().getString(IStringProvider_Fields.STRING_MENU_OFF);
 			quit.MENU_TRIGGERED += new UI.MENU_TRIGGERED_HANDLER(rightMenu_MENU_TRIGGERED);
 			right.Add(quit);
 
 			register = new UI.ViewableMenuItem();
-			register.Title = StringProvider.instance().getString(4);
+			register.Title = StringProvider.instance().getString(IStringProvider_Fields.STRING_MENU_ACTIVATE);
 			register.MENU_TRIGGERED += new UI.MENU_TRIGGERED_HANDLER(rightMenu_MENU_TRIGGERED);
 			register.Visible = !PushPluginController.instance().CurrentStatus.isActivated();
 			right.Add(register);
@@ -79,12 +79,12 @@ namespace RensaRix {
 			right.Add(positioning);
 
 			help = new UI.ViewableMenuItem();
-			help.Title = StringProvider.instance().getString(5);
+			help.Title = StringProvider.instance().getString(IStringProvider_Fields.STRING_MENU_HELP);
 			help.MENU_TRIGGERED += new UI.MENU_TRIGGERED_HANDLER(rightMenu_MENU_TRIGGERED);
 			right.Add(help);
 
 			edit = new UI.ViewableMenuItem();
-			edit.Title = StringProvider.instance().getString(67);
+			edit.Title = StringProvider.instance().getString(IStringProvider_Fields.STRING_MENU_EDIT);
 			edit.MENU_TRIGGERED += new UI.MENU_TRIGGERED_HANDLER(rightMenu_MENU_TRIGGERED);
 			right.Add(edit);
 
@@ -248,9 +248,9 @@ namespace RensaRix {
 					mainThread.Priority = ThreadPriority.Normal;
 				}
 
-				Evrerio.Frames.MessageScreen ms = new Evrerio.Frames.MessageScreen(StringProvider.instance().getString(148),
-					StringProvider.instance().getString(150),
-					StringProvider.instance().getString(149));
+				Evrerio.Frames.MessageScreen ms = new Evrerio.Frames.MessageScreen(StringProvider.instance().getString(IStringProvider_Fields.STRING_WLAN_POS_DESC),
+					StringProvider.instance().getString(IStringProvider_Fields.STRING_BUTTON_GPS_ONLY),
+					StringProvider.instance().getString(IStringProvider_Fields.STRING_BUTTON_WLAN_ACCEPT));
 				
 				ms.Location = serviceDec.Location;
 				ms.Size = serviceDec.Size;
@@ -279,7 +279,7 @@ namespace RensaRix {
                 // During first-start loading, the only left action is quitting. The right menu is
                 // put back but disabled until NOT_BUSY arrives.
                 LeftMenu = new UI.ViewableMenuItem();
-                LeftMenu.Title = StringProvider.instance().getString(63);
+                LeftMenu.Title = StringProvider.instance().getString(IStringProvider_Fields.STRING_CANCEL);
                 LeftMenu.MENU_TRIGGERED += new UI.MENU_TRIGGERED_HANDLER(LeftMenu_MENU_TRIGGERED);
                 RightMenu = rm;
                 RightMenu.Enabled = false;
@@ -312,7 +312,7 @@ namespace RensaRix {
 			
 			// Asked once by this deck: every status thread comes here, and each would ask again.
 			if(newStatus.isUpdateAvailable() && Interlocked.Exchange(ref updateAsked, 1) == 0 && MessageBox.Show(
-				StringProvider.instance().getString(11),
+				StringProvider.instance().getString(IStringProvider_Fields.STRING_MESSAGE_UPDATE_AVAILABLE),
 				"",  MessageBoxButtons.YesNo, 
 				MessageBoxIcon.Asterisk,
 				MessageBoxDefaultButton.Button1) == DialogResult.Yes) {

@@ -40,7 +40,7 @@ namespace RensaRix {
             this.Items.Add(map);
 
             ViewableMenuItem backMenu = new ViewableMenuItem();
-            backMenu.Title = StringProvider.instance().getString(51);
+            backMenu.Title = StringProvider.instance().getString(IStringProvider_Fields.STRING_MENU_BACK);
             backMenu.MENU_TRIGGERED += new MENU_TRIGGERED_HANDLER(backMenu_MENU_TRIGGERED);
             this.LeftMenu = backMenu;
         }

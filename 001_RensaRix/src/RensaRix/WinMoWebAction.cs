@@ -21,7 +21,7 @@ namespace RensaRix {
             this.e = e;
             String title = a.CustomLabel;
             // Both null and empty labels fall back to the default title.
-            this.Title = (title != null && title != "") ? title : StringProvider.instance().getString(27);
+            this.Title = (title != null && title != "") ? title : StringProvider.instance().getString(IStringProvider_Fields.STRING_SHOW_DETAILS);
         }
 
         /// <summary>

@@ -19,9 +19,9 @@ namespace Evrerio.Frames
 
         public SwitchPosMethodMenu(sbyte method)
         {
-            Title = StringProvider.instance().getString(152);
-            all = entry(149);
-            gps = entry(150);
+            Title = StringProvider.instance().getString(com.evrerio.me.client_modules.shared.gui.IStringProvider_Fields.STRING_POSITIONING);
+            all = entry(com.evrerio.me.client_modules.shared.gui.IStringProvider_Fields.STRING_BUTTON_WLAN_ACCEPT);
+            gps = entry(com.evrerio.me.client_modules.shared.gui.IStringProvider_Fields.STRING_BUTTON_GPS_ONLY);
             Add(all);
             Add(gps);
             setPosMethod(method);

@@ -15,7 +15,7 @@ namespace RensaRix.WinMoActions
         public WinMoCallAction(Action a, IPushEvent e) : base(a, e) {
             string l = a.CustomLabel;
             // An empty or missing custom label falls back to a localized default string.
-            this.Title = l != null && l != "" ? l : StringProvider.instance().getString(28);
+            this.Title = l != null && l != "" ? l : StringProvider.instance().getString(IStringProvider_Fields.STRING_CALL);
         }
 
         public override void executeImpl()

@@ -16,7 +16,7 @@ namespace RensaRix.WinMoActions
         {
             this.frame = frame;
             string l = a.CustomLabel;
-            this.Title = l != null && l != "" ? l : StringProvider.instance().getString(30);
+            this.Title = l != null && l != "" ? l : StringProvider.instance().getString(IStringProvider_Fields.STRING_SHOW_ON_MAP);
         }
 
         public override void executeImpl()

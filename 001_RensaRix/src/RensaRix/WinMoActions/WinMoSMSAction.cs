@@ -19,7 +19,7 @@ namespace RensaRix.WinMoActions
 		public WinMoSMSAction(Action a, IPushEvent e) : base(a, e) {
 			string label = a.CustomLabel;
 			// A null or empty custom label falls back to the StringProvider default.
-			Title = label != null && label !="" ? label :  StringProvider.instance().getString(29);
+			Title = label != null && label !="" ? label :  StringProvider.instance().getString(IStringProvider_Fields.STRING_SEND_SMS);
 			
 			
 		}

@@ -46,7 +46,7 @@ namespace Evrerio.Frames.Web
             Items.Add(page);
 
             LeftMenu = new ViewableMenuItem();
-            LeftMenu.Title = StringProvider.instance().getString(51);
+            LeftMenu.Title = StringProvider.instance().getString(com.evrerio.me.client_modules.shared.gui.IStringProvider_Fields.STRING_MENU_BACK);
             LeftMenu.MENU_TRIGGERED += new MENU_TRIGGERED_HANDLER(LeftMenu_MENU_TRIGGERED);
         }
 

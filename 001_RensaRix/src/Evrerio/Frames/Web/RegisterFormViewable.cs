@@ -101,14 +101,14 @@ namespace Evrerio.Frames.Web
                 this.sip.EnabledChanged += new EventHandler(sip_EnabledChanged);
             }
 
-            this.emailLabel.Text = sp.getString(122);
-            this.firstNamelabel.Text = sp.getString(123);
-            this.lastNameLabel.Text = sp.getString(124);
-            this.passLabel.Text = sp.getString(125);
-            this.confirmPassLabel.Text = sp.getString(126);
-            this.birthdateLabel.Text = sp.getString(127);
-            this.maleSelection.Text = sp.getString(128);
-            this.femaleSelection.Text = sp.getString(129);
+            this.emailLabel.Text = sp.getString(IStringProvider_Fields.STRING_EMAIL_ADDRESS);
+            this.firstNamelabel.Text = sp.getString(IStringProvider_Fields.STRING_FIRST_NAME);
+            this.lastNameLabel.Text = sp.getString(IStringProvider_Fields.STRING_FAMILY_NAME);
+            this.passLabel.Text = sp.getString(IStringProvider_Fields.STRING_PASSWORD);
+            this.confirmPassLabel.Text = sp.getString(IStringProvider_Fields.STRING_CONFIRM_PASSWORD);
+            this.birthdateLabel.Text = sp.getString(IStringProvider_Fields.STRING_YEAR_OF_BIRTH);
+            this.maleSelection.Text = sp.getString(IStringProvider_Fields.STRING_MALE);
+            this.femaleSelection.Text = sp.getString(IStringProvider_Fields.STRING_FEMALE);
 
             ComboBox.ObjectCollection yearsCollection = this.yearPicker.Items;
             for (int n = FIRST_YEAR; n <= LAST_YEAR; n++)
@@ -202,13 +202,13 @@ namespace Evrerio.Frames.Web
             }
             tmp_items.Add(this.wrapperPanel);
             this.LeftMenu = new ViewableMenuItem();
-            this.LeftMenu.Title = sp.getString(51);
+            this.LeftMenu.Title = sp.getString(IStringProvider_Fields.STRING_MENU_BACK);
             this.LeftMenu.MENU_TRIGGERED += new MENU_TRIGGERED_HANDLER(this.LeftMenu_MENU_TRIGGERED);
 
             RightMenu = new ViewableMenuItem();
             // Stays disabled until tryToEnableAheadButton finds every required entry valid.
             RightMenu.Enabled = false;
-            RightMenu.Title = sp.getString(72);
+            RightMenu.Title = sp.getString(IStringProvider_Fields.STRING_OK);
             RightMenu.MENU_TRIGGERED += new MENU_TRIGGERED_HANDLER(this.RightMenu_MENU_TRIGGERED);
         }
 
@@ -536,14 +536,14 @@ namespace Evrerio.Frames.Web
                 // A null result means success. Any other string is shown as the error text.
                 if (errorMessage != null)
                 {
-                    System.Windows.Forms.MessageBox.Show(errorMessage, StringProvider.instance().getString(105));
+                    System.Windows.Forms.MessageBox.Show(errorMessage, StringProvider.instance().getString(IStringProvider_Fields.STRING_ERROR));
                     this.stopWait();
                     // On failure the form stays open, and the menu bar is re-enabled so the user
                     // can correct and retry.
                     viewer.hideWait();
                     return;
                 }
-                System.Windows.Forms.MessageBox.Show(StringProvider.instance().getString(119), StringProvider.instance().getString(118));
+                System.Windows.Forms.MessageBox.Show(StringProvider.instance().getString(IStringProvider_Fields.STRING_REGISTER_COMPLETE), StringProvider.instance().getString(IStringProvider_Fields.STRING_REGISTER_SUCCESS));
                 this.stopWait(); // before the swap: the panel disabled while waiting cannot take back the focus the form's fields had, so the arrow keys were lost
                 // Built on the UI thread: the deck keeps the thread it is made on and sets its priority later.
                 NativeWrapper.useEventThread(delegate { this.viewer.Viewable = new MainDecViewable(); }, this.viewer);

@@ -32,20 +32,20 @@ namespace Evrerio.Frames.Web
             menuData = new ViewableMenu();
             menuItemLogin = new ViewableMenuItem();
             menuItemRegister = new ViewableMenuItem();
-            menuItemLogin.Title = sp.getString(116);
-            menuItemRegister.Title = sp.getString(117);
+            menuItemLogin.Title = sp.getString(IStringProvider_Fields.STRING_REGISTER_SIGN_IN_TO_ACCOUNT);
+            menuItemRegister.Title = sp.getString(IStringProvider_Fields.STRING_REGISTER_CREATE_NEW_ACCOUNT);
             menuItemLogin.MENU_TRIGGERED += new MENU_TRIGGERED_HANDLER(menuItemLogin_MENU_TRIGGERED);
             menuItemRegister.MENU_TRIGGERED += new MENU_TRIGGERED_HANDLER(menuItemRegister_MENU_TRIGGERED);
             menuData.Add(menuItemLogin);
             menuData.Add(menuItemRegister);
-            menu = new MenuViewable(menuData, com.evrerio.me.client_modules.shared.StringProvider.instance().getString(4));
+            menu = new MenuViewable(menuData, com.evrerio.me.client_modules.shared.StringProvider.instance().getString(IStringProvider_Fields.STRING_MENU_ACTIVATE));
             menu.DrawBackgroundOne = true;
             menu.Location = new Point(0, Sizes.HEADER_DEFAULT_SIZE.Height);
             Items.Add(menu);
             Items.Add(header);
             
             LeftMenu = new ViewableMenuItem();
-            LeftMenu.Title = sp.getString(51);
+            LeftMenu.Title = sp.getString(IStringProvider_Fields.STRING_MENU_BACK);
             LeftMenu.MENU_TRIGGERED += new MENU_TRIGGERED_HANDLER(LeftMenu_MENU_TRIGGERED);
         }
 

@@ -24,7 +24,7 @@ namespace RensaRix.Frames.Services
             icon = new ImageViewable(plusIcon(Sizes.ICON_BORDER_SIZE), false);
             icon.Size = Sizes.ICON_BORDER_SIZE;
 
-            title = new TextViewable(StringProvider.instance().getString(54));
+            title = new TextViewable(StringProvider.instance().getString(com.evrerio.me.client_modules.shared.gui.IStringProvider_Fields.STRING_MENU_ADD));
             title.Font = new Font(FontFamily.GenericSansSerif, TextViewable.FontHeightPixel(ServicelItemViewable.CHANNEL_ITEM_TITLE_SIZE, FontFamily.GenericSansSerif, FontStyle.Regular), FontStyle.Regular);
             title.Alignment = TextViewable.Align.CENTER;
             title.Shorten = true;
