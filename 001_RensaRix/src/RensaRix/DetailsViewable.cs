@@ -458,7 +458,7 @@ namespace RensaRix
             {
                 PushPluginController.instance().AnalyticsReporter.reportHelpOpened(IAnalyticsReporter_Fields.SCREEN_RESULT_LIST);
 
-                string url = StringProvider.instance().getURL(1);
+                string url = StringProvider.instance().getURL(IStringProvider_Fields.URL_HELP_FLIPLIST);
                 Viewer.Viewable = new BrowserViewable(this, url);
             }
             else if (item == pin)

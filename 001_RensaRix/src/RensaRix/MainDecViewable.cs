@@ -131,7 +131,7 @@ namespace RensaRix {
 				Viewer.Viewable = new Evrerio.Frames.Web.BrowserViewable(this, shopUrl);
 			} else if(item == help) {
 				PushPluginController.instance().AnalyticsReporter.reportHelpOpened(IAnalyticsReporter_Fields.SCREEN_MAIN_DECK);
-				string shopUrl = StringProvider.instance().getURL(0);
+				string shopUrl = StringProvider.instance().getURL(IStringProvider_Fields.URL_HELP_OVERVIEW);
 				Viewer.Viewable = new Evrerio.Frames.Web.BrowserViewable(this, shopUrl);
 			} else if(item == register) {
 				Viewer.Viewable = new Evrerio.Frames.Web.RegisterSelectorViewable(this);
