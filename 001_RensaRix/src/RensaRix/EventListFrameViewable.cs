@@ -13,11 +13,10 @@ namespace RensaRix
     /// </summary>
     class EventListFrameViewable : ViewableContainer, IEventListener, IEventSortingListener, IPositionUpdateListener
     {
-        private const short STRING_BACK = 51;
-        private const short STRING_SETTINGS = 147;
-        private const short STRING_REGISTER = 4;
-        private const short STRING_HELP = 5;
-        private const sbyte BROWSER_URL_HELP = 3;
+        private const short STRING_BACK = IStringProvider_Fields.STRING_MENU_BACK;
+        private const short STRING_REGISTER = IStringProvider_Fields.STRING_MENU_ACTIVATE;
+        private const short STRING_HELP = IStringProvider_Fields.STRING_MENU_HELP;
+        private const sbyte BROWSER_URL_HELP = IStringProvider_Fields.URL_HELP_RESULT_LIST;
 
         private IService service;
         private EventListViewable eventList;
@@ -55,7 +54,7 @@ namespace RensaRix
             this.LeftMenu = backMenu;
             
             var rightMenu = new ViewableMenu();
-            rightMenu.Title = StringProvider.instance().getString(STRING_SETTINGS);
+            rightMenu.Title = StringProvider.instance().getString(IStringProvider_Fields.STRING_MENU_ACTIONS);
 
             this.register = new ViewableMenuItem();
             this.register.Title = StringProvider.instance().getString(STRING_REGISTER);
