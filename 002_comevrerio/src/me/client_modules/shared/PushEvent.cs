@@ -132,10 +132,10 @@ namespace com.evrerio.me.client_modules.shared
 				if (getAnchor() == null)
 				{
 					if (!outdated)
-						return StringProvider.instance().getString(58) + com.evrerio.me.client_modules.shared.gui.Utilities.metersToString((float) TriggerDistanceMeters, !DefaultOptions.USE_METRIC_SYSTEM);
+						return StringProvider.instance().getString(com.evrerio.me.client_modules.shared.gui.IStringProvider_Fields.STRING_CLOSER_THAN) + com.evrerio.me.client_modules.shared.gui.Utilities.metersToString((float) TriggerDistanceMeters, !DefaultOptions.USE_METRIC_SYSTEM);
 					if (connected)
-						return StringProvider.instance().getString(85);
-					return StringProvider.instance().getString(84);
+						return StringProvider.instance().getString(com.evrerio.me.client_modules.shared.gui.IStringProvider_Fields.STRING_ONLINE);
+					return StringProvider.instance().getString(com.evrerio.me.client_modules.shared.gui.IStringProvider_Fields.STRING_OFFLINE);
 				}
 				// Reading the distance refreshes tmpDistanceString
 				float distance = CurrentDistance;
@@ -409,7 +409,7 @@ namespace com.evrerio.me.client_modules.shared
 			{
 				ChatMessage chatMessage = (ChatMessage) previousChatMessages[i];
 				if (chatMessage.getMessageStatus() != com.evrerio.me.client_modules.shared.gui.IChatMessage_Fields.MESSAGE_FROM_REMOTE)
-					buf.Append(StringProvider.instance().getString(25) + ": ");
+					buf.Append(StringProvider.instance().getString(com.evrerio.me.client_modules.shared.gui.IStringProvider_Fields.STRING_CHAT_YOU_PREFIX) + ": ");
 				else
 					buf.Append(Presentation.Headline + ": ");
 				buf.Append("\n ");
@@ -441,14 +441,14 @@ namespace com.evrerio.me.client_modules.shared
 			// If the lower bound is within 100 m, only the upper bound is shown, with a prefix.
 			// For example, 150 ± 120 shows the prefix and 270.
 			if (lower <= ACCURACY_THRESHOLD_FOR_WITHIN)
-				return StringProvider.instance().getString(83) + com.evrerio.me.client_modules.shared.gui.Utilities.metersToString(upper, !DefaultOptions.USE_METRIC_SYSTEM);
+				return StringProvider.instance().getString(com.evrerio.me.client_modules.shared.gui.IStringProvider_Fields.STRING_WITHIN) + com.evrerio.me.client_modules.shared.gui.Utilities.metersToString(upper, !DefaultOptions.USE_METRIC_SYSTEM);
 			string lowerText = com.evrerio.me.client_modules.shared.gui.Utilities.metersToString(lower, !DefaultOptions.USE_METRIC_SYSTEM, upper);
 			string upperText = com.evrerio.me.client_modules.shared.gui.Utilities.metersToString(upper, !DefaultOptions.USE_METRIC_SYSTEM, upper);
 			string scope = com.evrerio.me.client_modules.shared.gui.Utilities.getScopeString(upper, !DefaultOptions.USE_METRIC_SYSTEM);
 			// When both bounds round to the same text, one value is shown instead of a degenerate
 			// range.
 			if (lowerText.Equals(upperText))
-				return StringProvider.instance().getString(83) + lowerText + scope;
+				return StringProvider.instance().getString(com.evrerio.me.client_modules.shared.gui.IStringProvider_Fields.STRING_WITHIN) + lowerText + scope;
 			return lowerText + " - " + upperText + scope;
 		}
 

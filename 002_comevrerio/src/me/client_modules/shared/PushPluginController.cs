@@ -624,7 +624,7 @@ namespace com.evrerio.me.client_modules.shared
 			status.setEulaAccepted(storageAdapter.EulaAccepted);
 			status.setErrorCode(gui.IPluginStatus_Fields.ERROR_CODE_NO_ERROR);
 			status.Busy = gui.IPluginStatus_Fields.INITIATION_BUSY;
-			status.setBusyString(StringProvider.instance().getString(59));
+			status.setBusyString(StringProvider.instance().getString(gui.IStringProvider_Fields.STRING_INIT_PRE_POSITION));
 			notifyStatusEventListeners();
 		}
 
@@ -802,7 +802,7 @@ namespace com.evrerio.me.client_modules.shared
 			if (status.BusyState == gui.IPluginStatus_Fields.FIRST_START_BUSY)
 			{
 				status.setErrorCode(gui.IPluginStatus_Fields.ERROR_CODE_NO_ERROR);
-				status.setBusyString(StringProvider.instance().getString(61));
+				status.setBusyString(StringProvider.instance().getString(gui.IStringProvider_Fields.STRING_INIT_PRE_DASHBOARD));
 				notifyStatusEventListeners();
 			}
 		}
@@ -821,7 +821,7 @@ namespace com.evrerio.me.client_modules.shared
 				}
 				if (status.BusyState == gui.IPluginStatus_Fields.FIRST_START_BUSY)
 				{
-					status.setBusyString(StringProvider.instance().getString(60));
+					status.setBusyString(StringProvider.instance().getString(gui.IStringProvider_Fields.STRING_INIT_PRE_CREDENTIALS));
 					notifyStatusEventListeners();
 				}
 				traxClient.SingleCPUThread.executeLater(new HttpConnectionWarningAgent(this), DefaultOptions.TIME_TO_SHOW_MISSING_HHTP_CONNECTION_WARNING);
@@ -2074,9 +2074,9 @@ namespace com.evrerio.me.client_modules.shared
 
 		protected internal virtual void  annotationComplete(Service freshlyAnnotatedService, bool pendings)
 		{
-			if (status.BusyState == gui.IPluginStatus_Fields.FIRST_START_BUSY && !status.getBusyString().Equals(StringProvider.instance().getString(62)))
+			if (status.BusyState == gui.IPluginStatus_Fields.FIRST_START_BUSY && !status.getBusyString().Equals(StringProvider.instance().getString(gui.IStringProvider_Fields.STRING_INIT_PRE_CONTENT)))
 			{
-				status.setBusyString(StringProvider.instance().getString(62));
+				status.setBusyString(StringProvider.instance().getString(gui.IStringProvider_Fields.STRING_INIT_PRE_CONTENT));
 				status.setErrorCode(gui.IPluginStatus_Fields.ERROR_CODE_NO_ERROR);
 				notifyStatusEventListeners();
 			}
