@@ -63,7 +63,7 @@ namespace com.evrerio.me.client_modules.dotnet
 			// Creates fresh connection and position factories per client, but shares the
 			// serialisor and security singletons; the server address comes from string provider
 			// entry 19.
-			TraXClient traXClient = new TraXClient(new DotNetConnectionFactory(), new PositionProviderFactoryFactory(), SerialisorFactoryFactory.Instance, BaseSecurityFunctions.Instance, StringProvider.instance().getURL(19));
+			TraXClient traXClient = new TraXClient(new DotNetConnectionFactory(), new PositionProviderFactoryFactory(), SerialisorFactoryFactory.Instance, BaseSecurityFunctions.Instance, StringProvider.instance().getURL(com.evrerio.me.client_modules.shared.gui.IStringProvider_Fields.URL_CELLID_CODE));
 			return traXClient;
 		}
 

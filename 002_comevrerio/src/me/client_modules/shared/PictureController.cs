@@ -732,7 +732,7 @@ namespace com.evrerio.me.client_modules.shared {
                     toLoad.setEventPosition( -100, -100 );
                     toLoad.setUserPosition( -100, -100 );
 
-                    StringBuilder urlFetcher = new StringBuilder( StringProvider.instance().getURL( 12 ) );
+                    StringBuilder urlFetcher = new StringBuilder( StringProvider.instance().getURL( IStringProvider_Fields.URL_STATIC_MAP_SOURCE ) );
                     urlFetcher.Append( "markers=" + SupportClass.DoubleToString( userPosition.Lat ) + "," + SupportClass.DoubleToString( userPosition.Lon ) + ",green" );
                     if ( eventCoord != null )
                         urlFetcher.Append( "|" + SupportClass.DoubleToString( eventCoord.Lat ) + "," + SupportClass.DoubleToString( eventCoord.Lon ) + ",red" );

@@ -233,9 +233,9 @@ namespace com.evrerio.me.client_modules.shared
 			{
 				if (traxClient == null || traxClient.getPlatformHandler() == null)
 				{
-					return StringProvider.instance().getURL(6);
+					return StringProvider.instance().getURL(gui.IStringProvider_Fields.URL_UPDATE_BASIC_URL);
 				}
-				return StringProvider.instance().getURL(6) + "/" + traxClient.getPlatformHandler().DeviceIdentification + "/" + DefaultOptions.BRANDING + "/" + latestUpdateVersion + "/" + DefaultOptions.UPDATE_FILE_NAME + "?" + userName;
+				return StringProvider.instance().getURL(gui.IStringProvider_Fields.URL_UPDATE_BASIC_URL) + "/" + traxClient.getPlatformHandler().DeviceIdentification + "/" + DefaultOptions.BRANDING + "/" + latestUpdateVersion + "/" + DefaultOptions.UPDATE_FILE_NAME + "?" + userName;
 			}
 
 		}
@@ -248,7 +248,7 @@ namespace com.evrerio.me.client_modules.shared
 				{
 					return "";
 				}
-				string url = StringProvider.instance().getURL(5);
+				string url = StringProvider.instance().getURL(gui.IStringProvider_Fields.URL_ACTIVATION);
 				url += "?";
 				url += "traxUser=" + userName + "&";
 				url += "hashedNonce=" + nonceAndSessionID[0] + "&";
@@ -826,7 +826,7 @@ namespace com.evrerio.me.client_modules.shared
 				}
 				traxClient.SingleCPUThread.executeLater(new HttpConnectionWarningAgent(this), DefaultOptions.TIME_TO_SHOW_MISSING_HHTP_CONNECTION_WARNING);
 				com.evrerio.trax.client.io.IHttpRequestor httpRequestor = conFac.createHttpRequestor();
-				string urlString = StringProvider.instance().getURL(9) + "?clientVersion=" + DefaultOptions.VERSION + "&branding=" + DefaultOptions.BRANDING + "&latitude=" + SupportClass.DoubleToString(lastPosition.Lat) + "&longitude=" + SupportClass.DoubleToString(lastPosition.Lon);
+				string urlString = StringProvider.instance().getURL(gui.IStringProvider_Fields.URL_CREATE_CREDENTIALS) + "?clientVersion=" + DefaultOptions.VERSION + "&branding=" + DefaultOptions.BRANDING + "&latitude=" + SupportClass.DoubleToString(lastPosition.Lat) + "&longitude=" + SupportClass.DoubleToString(lastPosition.Lon);
 				if (traxClient.getPlatformHandler() != null)
 				{
 					urlString += "&device=" + traxClient.getPlatformHandler().DeviceIdentification;
@@ -1408,7 +1408,7 @@ namespace com.evrerio.me.client_modules.shared
 				return "Unable to establish connection.";
 			}
 
-			StringBuilder url = new StringBuilder(StringProvider.instance().getURL(21));
+			StringBuilder url = new StringBuilder(StringProvider.instance().getURL(gui.IStringProvider_Fields.URL_INTERN_REGISTER));
 			url.Append("?");
 
 			url.Append("traxUser").Append("=").Append(userName).Append("&");
@@ -1474,7 +1474,7 @@ namespace com.evrerio.me.client_modules.shared
 				return "Unable to establish connection.";
 			}
 
-			StringBuilder url = new StringBuilder(StringProvider.instance().getURL(21));
+			StringBuilder url = new StringBuilder(StringProvider.instance().getURL(gui.IStringProvider_Fields.URL_INTERN_REGISTER));
 			url.Append("?");
 
 			url.Append("traxUser").Append("=").Append(userName).Append("&");
@@ -1544,7 +1544,7 @@ namespace com.evrerio.me.client_modules.shared
 		{
 			try
 			{
-				string[] queryAnswer = requestor.httpRequestGET(StringProvider.instance().getURL(11));
+				string[] queryAnswer = requestor.httpRequestGET(StringProvider.instance().getURL(gui.IStringProvider_Fields.URL_NONCE_CREATION));
 				if (queryAnswer == null)
 				{
 					return null;
@@ -1635,7 +1635,7 @@ namespace com.evrerio.me.client_modules.shared
 					IBaseSecurityFunctionsProvider provider = BaseSecurityFunctions.Instance;
 					string hashedSignature = provider.byteArrToHexStr(provider.makeSignature(userName, password, nonceAndSessionID[0]));
 					
-					url = StringProvider.instance().getURL(10);
+					url = StringProvider.instance().getURL(gui.IStringProvider_Fields.URL_EMAIL_SERVLET);
 					url += "?";
 					url += "traxUsername=" + userName + "&";
 					url += "hashedNonce=" + hashedSignature + "&";
@@ -1669,17 +1669,17 @@ namespace com.evrerio.me.client_modules.shared
 		}
 		public virtual string getShopURLAdd(gui.IService bundle)
 		{
-			return buildShopUrl(StringProvider.instance().getURL(16), bundle, null);
+			return buildShopUrl(StringProvider.instance().getURL(gui.IStringProvider_Fields.URL_SHOP_ADD), bundle, null);
 		}
 
 		public virtual string getShopURLMyServices(gui.IService bundle)
 		{
-			return buildShopUrl(StringProvider.instance().getURL(17), bundle, null);
+			return buildShopUrl(StringProvider.instance().getURL(gui.IStringProvider_Fields.URL_SHOP_MY), bundle, null);
 		}
 
 		public virtual string getShopURLedit(gui.IService bundle, gui.IService toModify)
 		{
-			return buildShopUrl(StringProvider.instance().getURL(18), bundle, toModify);
+			return buildShopUrl(StringProvider.instance().getURL(gui.IStringProvider_Fields.URL_SHOP_EDIT), bundle, toModify);
 		}
 		private string buildShopUrl(string baseURL, gui.IService bundle, gui.IService toEdit)
 		{

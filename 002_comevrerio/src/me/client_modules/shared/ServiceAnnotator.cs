@@ -383,7 +383,7 @@ namespace com.evrerio.me.client_modules.shared {
                 while (Enclosing_Instance.httpRequestor == null) {
                     System.Threading.Thread.Sleep(2000);
                 }
-                String urlString = StringProvider.instance().getURL(34);
+                String urlString = StringProvider.instance().getURL(IStringProvider_Fields.URL_SERVER_META_DATA);
                 
                 String[] response = null;
                 System.Text.StringBuilder sb = new System.Text.StringBuilder("id=");
@@ -512,7 +512,7 @@ namespace com.evrerio.me.client_modules.shared {
                 while (Enclosing_Instance.httpRequestor == null) {
                     System.Threading.Thread.Sleep(2000);
                 }
-                String urlString = StringProvider.instance().getURL(34);
+                String urlString = StringProvider.instance().getURL(IStringProvider_Fields.URL_SERVER_META_DATA);
                 // append subscription id
                 urlString += "?";
                 urlString += "id" + "=" + toAnnotateService.getID();

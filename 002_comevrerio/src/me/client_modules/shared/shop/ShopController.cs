@@ -17,7 +17,7 @@ namespace com.evrerio.me.client_modules.shared.shop
 			{
 				if (completeAddList == null)
 				{
-					completeAddList = new ShopList((StringProvider.instance().getURL(33) + "?deviceID=" + ((PushPluginController) PushPluginController.instance()).PlatformHandler.DeviceIdentification));
+					completeAddList = new ShopList((StringProvider.instance().getURL(IStringProvider_Fields.URL_INTERN_SHOP_ADD_PAGE) + "?deviceID=" + ((PushPluginController) PushPluginController.instance()).PlatformHandler.DeviceIdentification));
 				}
 				shopWorker.addJob(completeAddList, true);
 				return completeAddList;

@@ -13,7 +13,7 @@ namespace com.evrerio.me.client_modules.shared.shop
 	public class SubscribeJob:ShopJob
 	{
 		/// <summary>key of the subscribe url in the string provider</summary>
-		private const int URL_SUBSCRIBE = 27;
+		private const int URL_SUBSCRIBE = IStringProvider_Fields.URL_INTERN_SHOP_SUBSCRIBE;
 
 		/// <summary>channel to subscribe to</summary>
 		private ShopChannel toSubscribe;

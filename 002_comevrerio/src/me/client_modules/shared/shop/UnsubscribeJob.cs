@@ -18,7 +18,7 @@ namespace com.evrerio.me.client_modules.shared.shop
 			this.toUnsubscribe = toUnsubscribe;
 			// The URL is fixed at construction. Only the credential parameters are appended per
 			// request, in createUpdateUrl.
-			BasicUrl = StringProvider.instance().getURL(28) + "?subscId=" + toUnsubscribe.getID();
+			BasicUrl = StringProvider.instance().getURL(IStringProvider_Fields.URL_INTERN_SHOP_UNSUBSCRIBE) + "?subscId=" + toUnsubscribe.getID();
 			this.errorHandler = eh;
 		}
 
@@ -27,7 +27,7 @@ namespace com.evrerio.me.client_modules.shared.shop
 		/// </summary>
 		public UnsubscribeJob(IService toUnsubscribe, IShopOperationErrorHandler eh)
 		{
-			BasicUrl = StringProvider.instance().getURL(28) + "?subscId=" + toUnsubscribe.getID();
+			BasicUrl = StringProvider.instance().getURL(IStringProvider_Fields.URL_INTERN_SHOP_UNSUBSCRIBE) + "?subscId=" + toUnsubscribe.getID();
 			this.errorHandler = eh;
 		}
 
