@@ -35,7 +35,7 @@ namespace com.evrerio.me.client_modules.shared
 					platformString += "/";
 				}
 				short oldLanguage = currentLanguage;
-				switchToLanguage((short) 0);
+				switchToLanguage(IStringProvider_Fields.LANGUAGE_KEY_ENGLISH);
 				switchToLanguage(oldLanguage);
 			}
 			
@@ -63,7 +63,7 @@ namespace com.evrerio.me.client_modules.shared
         private StringProvider()
 		{
             overrides = ArrayList.Synchronized(new ArrayList(10));
-			switchToLanguage((short) 0);
+			switchToLanguage(IStringProvider_Fields.LANGUAGE_KEY_ENGLISH);
 			switchToLanguage(DefaultOptions.LANGUAGE);
 		}
 		
@@ -124,7 +124,7 @@ namespace com.evrerio.me.client_modules.shared
 		public virtual void  recomputeUrls()
 		{
 			short oldLanguage = currentLanguage;
-			switchToLanguage((short) 0);
+			switchToLanguage(IStringProvider_Fields.LANGUAGE_KEY_ENGLISH);
 			switchToLanguage(oldLanguage);
 		}
 		
@@ -145,7 +145,7 @@ namespace com.evrerio.me.client_modules.shared
 				
 				// Language 1 writes one group of Chinese texts and then a second group over many
 				// of the same keys. For keys assigned twice, the later value wins.
-				case 1: 
+				case IStringProvider_Fields.LANGUAGE_KEY_CHINESE_TRADITIONAL: 
 					strings[ILocalization_Fields.DISTANCE_OLD] = "距离:";
 					strings[ILocalization_Fields.TIME_OLD] = "时间:";
 					strings[ILocalization_Fields.MENU_OPTION_REGISTER] = "启用!";
@@ -324,7 +324,7 @@ namespace com.evrerio.me.client_modules.shared
 				
 				// German overwrites only a subset of keys. All other keys, and every url except 30
 				// and 31, keep the base values.
-				case 2: 
+				case IStringProvider_Fields.LANGUAGE_KEY_GERMAN: 
 					strings[ILocalization_Fields.MENU_EXPLANATION_REGISTER] = "Registrieren »";
 					strings[ILocalization_Fields.SETTINGS_ENABLE_CELLID] = "Aktuell sind alle Ortungsverfahren deaktiviert! Möchten Sie CellID-Ortung aktivieren?";
 					strings[ILocalization_Fields.SETTINGS_ENABLE_CELLID_NO] = "Nein";
@@ -451,7 +451,7 @@ namespace com.evrerio.me.client_modules.shared
 				
 				// Base language. It is the only case that builds the service urls, so a rebuild
 				// always goes through language 0.
-				case 0: 
+				case IStringProvider_Fields.LANGUAGE_KEY_ENGLISH: 
 				default: 
 					strings[ILocalization_Fields.DISTANCE_OLD] = "";
 					strings[ILocalization_Fields.TIME_OLD] = "";
