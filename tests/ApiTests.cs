@@ -44,7 +44,7 @@ public class ApiTests : LoopbackServerTest
 	private string user(double lat, double lon, out TraXClient tc)
 	{
 		string[] u = credentials();
-		tc = new TraXClient(new DotNetConnectionFactory(), new PositionProviderFactoryFactory(), ApiSerialisorFactory.Instance, BaseSecurityFunctions.Instance, StringProvider.instance().getURL(19));
+		tc = new TraXClient(new DotNetConnectionFactory(), new PositionProviderFactoryFactory(), ApiSerialisorFactory.Instance, BaseSecurityFunctions.Instance, StringProvider.instance().getURL(com.evrerio.me.client_modules.shared.gui.IStringProvider_Fields.URL_CELLID_CODE));
 		clients.Add(tc);
 		tc.setUser("evrerio-me", u[0]);
 		tc.ConnectionControl.startConnecting(new ConnectionParameters(u[1]));

@@ -343,7 +343,7 @@ public class GuiJobTests
 			Headless screen = new Headless();
 			screen.Viewable = (IViewable) App.make("RensaRix.DetailsViewable", evrerio, shown);
 			Assert.True(ServerLinkTests.waitFor(() => shown.getRead()));
-			string pin = StringProvider.instance().getString(81);
+			string pin = StringProvider.instance().getString(IStringProvider_Fields.STRING_MENU_PIN);
 			((ViewableMenu) screen.Viewable.RightMenu).First(m => m.Title == pin).OnMenuTriggered();
 			Assert.True(ServerLinkTests.waitFor(() => shown.getPinned()));
 		}, App.freshStorage());
