@@ -636,7 +636,7 @@ namespace com.evrerio.me.client_modules.shared
 					urls[18] = aqolinkUrl + DefaultOptions.URL_SHOP + ".evrerio.example/user/channels/edit.htm";
 					urls[6] = aqolinkUrl + DefaultOptions.URL_DOWNLOAD + ".evrerio.example";
 					// Urls 8 to 35 that start from urls[7] must be assigned after it. Moving them
-					// above line 534 would make them start from the previous language load's
+					// above the urls[7] line would make them start from the previous language load's
 					// value, or from null on the first load.
 					urls[8] = urls[7] + "/client/subscription";
 					urls[32] = "http://192.168.178.75/client/json/metadata";
