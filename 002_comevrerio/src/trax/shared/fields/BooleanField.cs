@@ -25,7 +25,7 @@ namespace com.evrerio.trax.shared.fields {
 			get
 			{
 				// Type code 9 identifies this field type during serialization.
-				return 9;
+				return FieldType_Fields.BOOLEAN;
 			}
 			
 		}

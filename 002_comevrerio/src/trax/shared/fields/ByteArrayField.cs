@@ -26,7 +26,7 @@ namespace com.evrerio.trax.shared.fields
 		{
 			get
 			{
-				return 4;
+				return FieldType_Fields.BYTEARRAY;
 			}
 		}
 		public override System.String StringRepresentation

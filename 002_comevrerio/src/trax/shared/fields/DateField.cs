@@ -54,7 +54,7 @@ namespace com.evrerio.trax.shared.fields
 		{
 			get
 			{
-				return 3;
+				return FieldType_Fields.DATE;
 			}
 			
 		}

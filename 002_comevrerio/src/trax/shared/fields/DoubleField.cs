@@ -23,7 +23,7 @@ namespace com.evrerio.trax.shared.fields
 			get
 			{
 				// Field type code 2 identifies double fields.
-				return 2;
+				return FieldType_Fields.DOUBLE;
 			}
 			
 		}

@@ -26,7 +26,7 @@ namespace com.evrerio.trax.shared.fields
             {
                 // Type code 8 identifies float fields in the serialised form and must stay unique
                 // among field types.
-                return 8;
+                return FieldType_Fields.FLOAT;
             }
         }
         

@@ -24,7 +24,7 @@ namespace com.evrerio.trax.shared.fields
 		{
 			get
 			{
-				return 12;
+				return FieldType_Fields.LINKED;
 			}
 		}
 		public override System.String StringRepresentation

@@ -23,7 +23,7 @@ namespace com.evrerio.trax.shared.fields
 			get
 			{
 				// Field type code 7 identifies long fields.
-				return 7;
+				return FieldType_Fields.LONG;
 			}
 			
 		}

@@ -20,7 +20,7 @@ namespace com.evrerio.trax.shared.fields
         {
             // Type code 10 marks this field kind in the serialised form; it must match what the
             // reader expects.
-            get { return 10; }
+            get { return FieldType_Fields.NULL; }
         }
 
         public override void deserialize(Serialisor s)

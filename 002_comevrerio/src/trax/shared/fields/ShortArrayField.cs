@@ -24,7 +24,7 @@ namespace com.evrerio.trax.shared.fields
 			get
 			{
 				// Type code of this field. Field code elsewhere keys on this number.
-				return 11;
+				return FieldType_Fields.SHORTARR;
 			}
 			
 		}

@@ -67,7 +67,7 @@ namespace com.evrerio.trax.shared.fields
 		{
 			get
 			{
-				return 0;
+				return FieldType_Fields.STRING;
 			}
 		}
 		public override System.String StringRepresentation
