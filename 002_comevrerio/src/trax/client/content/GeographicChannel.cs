@@ -73,7 +73,7 @@ namespace com.evrerio.trax.client.content
 		{
 			get
 			{
-				return 1;
+				return CHANNEL_TYPE_GEO;
 			}
 			
 		}
