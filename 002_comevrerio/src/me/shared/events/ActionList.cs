@@ -18,7 +18,7 @@ public class ActionList : Action
         */
         get
         {
-            return 3;
+            return com.evrerio.me.shared.constants.PBConstants.ACTION_LIST;
         }
         
     }

@@ -13,7 +13,7 @@ namespace com.evrerio.me.shared.events
 			get
 			{
 				// Type code 5 identifies this action when serialised.
-				return 5;
+				return com.evrerio.me.shared.constants.PBConstants.ACTION_CALL;
 			}
 		}
 		private string number;

@@ -23,7 +23,7 @@ namespace com.evrerio.me.shared.events
         }
 		
 		public override sbyte ActionType {
-			get { return 8; }
+			get { return com.evrerio.me.shared.constants.PBConstants.ACTION_EMAIL; }
 		}
 
 		/// <summary>

@@ -14,7 +14,7 @@ namespace com.evrerio.me.shared.events
         {
             get
             {
-                return 2;
+                return com.evrerio.me.shared.constants.PBConstants.ACTION_NONE;
             }
 
         }

@@ -13,7 +13,7 @@ namespace com.evrerio.me.shared.events
 			{
 				// Type code 7 identifies this action when serialised, so it must stay unique among
 				// actions.
-				return 7;
+				return com.evrerio.me.shared.constants.PBConstants.ACTION_SHOW_ON_MAP;
 			}
 		}
 

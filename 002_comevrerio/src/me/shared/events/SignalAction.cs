@@ -21,7 +21,7 @@ public class SignalAction : Action
         */
         get
         {
-            return 1;
+            return com.evrerio.me.shared.constants.PBConstants.ACTION_SIGNAL;
         }
         
     }

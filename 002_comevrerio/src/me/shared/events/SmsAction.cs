@@ -14,7 +14,7 @@ namespace com.evrerio.me.shared.events
             get 
             {
                 // Action type 6 tags SMS actions in the serialized form.
-                return 6; 
+                return com.evrerio.me.shared.constants.PBConstants.ACTION_SMS; 
             }
         }
 		

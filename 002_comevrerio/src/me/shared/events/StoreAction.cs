@@ -23,7 +23,7 @@ namespace com.evrerio.me.shared.events
 		 *  abstract method implementations
 		 */
 		public override sbyte ActionType {
-			get { return 9; }
+			get { return com.evrerio.me.shared.constants.PBConstants.ACTION_STORE; }
 		}
 		
 		/// <summary>

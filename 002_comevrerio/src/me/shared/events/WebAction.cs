@@ -27,7 +27,7 @@ namespace com.evrerio.me.shared.events
 		 *  abstract method implementations	
 		 */
 		public override sbyte ActionType {
-			get { return 0; }
+			get { return com.evrerio.me.shared.constants.PBConstants.ACTION_OPEN_BROWSER; }
 		}
 		
 		/// <summary>
