@@ -25,7 +25,7 @@ namespace com.evrerio.me.client_modules.shared
 			get
 			{
 				// Type 4 is not among the codes readContentBlock accepts.
-				return 4;
+				return com.evrerio.me.shared.constants.PBConstants.CONTENT_BLOCK_CHAT;
 			}
 			
 		}

@@ -9,7 +9,7 @@ namespace com.evrerio.me.shared.events
 		{
 			get
 			{
-				return 3;
+				return com.evrerio.me.shared.constants.PBConstants.CONTENT_BLOCK_PICTURE_DOMINATED;
 			}
 		}
 

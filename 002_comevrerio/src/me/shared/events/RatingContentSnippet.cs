@@ -13,7 +13,7 @@ namespace com.evrerio.me.shared.events
 	
         public override sbyte ContentSnippetType
         {
-            get { return 1; }
+            get { return com.evrerio.me.shared.constants.PBConstants.CONTENT_SNIPPET_RATING; }
         }
 		
 		private sbyte rating;

@@ -14,7 +14,7 @@ namespace com.evrerio.me.shared.events
 		{
 			get
 			{
-				return 0;
+				return com.evrerio.me.shared.constants.PBConstants.CONTENT_BLOCK_REFERENCE;
 			}
 			
 		}

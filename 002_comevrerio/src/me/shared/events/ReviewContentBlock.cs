@@ -15,7 +15,7 @@ namespace com.evrerio.me.shared.events
             {
                 // This type code must stay unique among content block types, because the
                 // serialiser uses it to pick the subclass.
-                return 1;
+                return com.evrerio.me.shared.constants.PBConstants.CONTENT_BLOCK_REVIEW;
             }
 
         }

@@ -15,7 +15,7 @@ namespace com.evrerio.me.shared.events
 		 *  implementation of abstract methods
 		 */
 		public override sbyte ContentSnippetType {
-			get { return 0; }
+			get { return com.evrerio.me.shared.constants.PBConstants.CONTENT_SNIPPET_TEXT; }
 		}
 
 		public override void deserialize(PBSerialisor s) {
