@@ -280,7 +280,7 @@ namespace com.evrerio.me.client_modules.shared
 					child = (Service)currentChildren[i];
 					// Services of type 4 are local and never appear in the server list, so they
 					// are exempt from removal.
-					if (child.getServiceType() == 4)
+					if (child.getServiceType() == com.evrerio.me.shared.constants.PBConstants.SERVICE_TYPE_PARA)
 					{
 						continue;
 					}
@@ -558,7 +558,7 @@ namespace com.evrerio.me.client_modules.shared
 			}
 			paraServiceController = new ParaServiceController(this);
 			rootService = new Service(ROOT_SERVICE_ID, this);
-			rootService.setServiceType(3);
+			rootService.setServiceType(com.evrerio.me.shared.constants.PBConstants.SERVICE_TYPE_BUNDLE);
 			rootService.setName("root_service");
 			lastPosition = new com.evrerio.trax.shared.shape.Coord();
 			status = new PluginStatus();
@@ -873,7 +873,7 @@ namespace com.evrerio.me.client_modules.shared
 					Service parent = rootService.getChildServiceWithID(ref aChildID);
 					if (parent != null)
 					{
-						parent.setServiceType(3);
+						parent.setServiceType(com.evrerio.me.shared.constants.PBConstants.SERVICE_TYPE_BUNDLE);
 						parent.addChildService(services[i]);
 						notifyServiceListeners_changedService(parent);
 					}
@@ -964,7 +964,7 @@ namespace com.evrerio.me.client_modules.shared
 			gui.IPushEvent[] events;
 			for (int i = 0; i < childs.Length; i++)
 			{
-				if (childs[i].getServiceType() == 4)
+				if (childs[i].getServiceType() == com.evrerio.me.shared.constants.PBConstants.SERVICE_TYPE_PARA)
 				{
 					events = ((com.evrerio.me.client_modules.shared.para_services.ParaService) childs[i]).OwnerlessEvents;
 				}
@@ -2256,7 +2256,7 @@ namespace com.evrerio.me.client_modules.shared
 					// Loaded events are always treated as outdated until the server confirms them.
 					// Type 1 events are watched for connection state.
 					storedEvents[i].setOutdated(true); //to be sure ...
-					if (storedEvents[i].EventType == 1)
+					if (storedEvents[i].EventType == com.evrerio.me.shared.constants.PBConstants.EVENT_TYPE_MONITOR_PRESENCE)
 					{
 						connectionMonitoredEvents[storedEvents[i].ID] = storedEvents[i];
 					}

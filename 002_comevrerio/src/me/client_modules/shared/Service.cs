@@ -187,7 +187,7 @@ namespace com.evrerio.me.client_modules.shared
 		{
 			// For type 2 the persistent event is checked first, since it is held outside the
 			// events list.
-			if (serviceType == 2 && persistentEvent != null && id.Equals(persistentEvent.ID))
+			if (serviceType == com.evrerio.me.shared.constants.PBConstants.SERVICE_TYPE_HYBRID && persistentEvent != null && id.Equals(persistentEvent.ID))
 				return persistentEvent;
 
 			for (int i = 0; i < events.Count; i++)
@@ -206,7 +206,7 @@ namespace com.evrerio.me.client_modules.shared
 			readStateDirty = false;
 			// Service type 3 is a folder. It is unread if any direct child is unread and that
 			// child changed after this folder was last marked all read.
-			if (getServiceType() == 3)
+			if (getServiceType() == com.evrerio.me.shared.constants.PBConstants.SERVICE_TYPE_BUNDLE)
 			{
 				Service[] children = (Service[]) ChildServices;
 				if (children == null)
@@ -505,7 +505,7 @@ namespace com.evrerio.me.client_modules.shared
 					{
 						bool wasOutdated = current.isOutdated();
 						current.setOutdated(true);
-						if (current.EventType == 1)
+						if (current.EventType == com.evrerio.me.shared.constants.PBConstants.EVENT_TYPE_MONITOR_PRESENCE)
 						{
 							ppc.addToMonitoredList(current);
 						}
@@ -601,7 +601,7 @@ namespace com.evrerio.me.client_modules.shared
 						if (current.getPinned())
 						{
 							current.setOutdated(true);
-							if (current.EventType == 1)
+							if (current.EventType == com.evrerio.me.shared.constants.PBConstants.EVENT_TYPE_MONITOR_PRESENCE)
 							{
 								ppc.addToMonitoredList(current);
 							}
@@ -613,7 +613,7 @@ namespace com.evrerio.me.client_modules.shared
 						else
 						{
 							events.RemoveAt(i);
-							if (current.EventType == 1)
+							if (current.EventType == com.evrerio.me.shared.constants.PBConstants.EVENT_TYPE_MONITOR_PRESENCE)
 							{
 								ppc.removeFromMonitoredList(current);
 							}
@@ -1241,7 +1241,7 @@ namespace com.evrerio.me.client_modules.shared
 				// A folder's event list is the union of all descendants' events, leaving out
 				// persistent events. The dirty flag is not cleared in this branch, so the union is
 				// rebuilt on every read while the flag stays set.
-				if (serviceType == 3)
+				if (serviceType == com.evrerio.me.shared.constants.PBConstants.SERVICE_TYPE_BUNDLE)
 				{
 					if (eventsCopyDirty)
 					{
@@ -1276,7 +1276,7 @@ namespace com.evrerio.me.client_modules.shared
 							// Type 2 services put the persistent event at index 0, creating a
 							// blank one if none exists. That is why the copy is one longer than
 							// the list and OverallEventCount adds 1.
-							if (serviceType == 2)
+							if (serviceType == com.evrerio.me.shared.constants.PBConstants.SERVICE_TYPE_HYBRID)
 							{
 								// add persistent event, if exists:
 								eventsCopy = new PushEvent[events.Count + 1];
@@ -1325,7 +1325,7 @@ namespace com.evrerio.me.client_modules.shared
 						count += childArry[i].OverallEventCount;
 					return count;
 				}
-				if (serviceType != 2)
+				if (serviceType != com.evrerio.me.shared.constants.PBConstants.SERVICE_TYPE_HYBRID)
 					return events.Count;
                 return events.Count + 1;
 			}			

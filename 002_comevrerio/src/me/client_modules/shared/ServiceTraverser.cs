@@ -224,7 +224,7 @@ namespace com.evrerio.me.client_modules.shared
 			/// </summary>
 			public virtual void processService(Service service)
 			{
-				if (service.getServiceType() != 1 && service.getServiceType() != 2)
+				if (service.getServiceType() != com.evrerio.me.shared.constants.PBConstants.SERVICE_TYPE_PROACTIVE_ONLY && service.getServiceType() != com.evrerio.me.shared.constants.PBConstants.SERVICE_TYPE_HYBRID)
 				{
 					return ;
 				}
@@ -368,7 +368,7 @@ namespace com.evrerio.me.client_modules.shared
 				for (int i = 0; i < tmpThisRound.Count; i++)
 				{
 					Service curSer = (Service) tmpThisRound[i];
-					if (curSer.getServiceType() == 4)
+					if (curSer.getServiceType() == com.evrerio.me.shared.constants.PBConstants.SERVICE_TYPE_PARA)
 					{
 						if (curSer.getEvent(eventID) != null)
 						{

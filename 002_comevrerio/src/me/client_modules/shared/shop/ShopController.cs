@@ -178,7 +178,7 @@ namespace com.evrerio.me.client_modules.shared.shop
         public virtual void handleNewService(IService newService)
         {
             //  add it to the cache, and mark it as subscribed ..
-            if (newService.getServiceType() != 3)
+            if (newService.getServiceType() != com.evrerio.me.shared.constants.PBConstants.SERVICE_TYPE_BUNDLE)
                 return;
 
             // The lookup locks internally, but the two flag writes below happen after the lock is
