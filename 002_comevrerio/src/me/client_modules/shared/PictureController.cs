@@ -153,9 +153,9 @@ namespace com.evrerio.me.client_modules.shared {
             Coord eventPosAsCoord = null;
             // Only actions of type 7, or action lists that contain type 7, carry an event position
             // worth showing; in every other case the map shows only the user's marker.
-            if ( onShowAction.ActionType == 7 ||
-				( onShowAction.ActionType == 3 &&
-					( ( ActionList ) onShowAction ).contains( 7 ) ) ) {
+            if ( onShowAction.ActionType == com.evrerio.me.shared.constants.PBConstants.ACTION_SHOW_ON_MAP ||
+				( onShowAction.ActionType == com.evrerio.me.shared.constants.PBConstants.ACTION_LIST &&
+					( ( ActionList ) onShowAction ).contains( com.evrerio.me.shared.constants.PBConstants.ACTION_SHOW_ON_MAP ) ) ) {
                 eventPosAsCoord = eventToShow.MapPosition;
             }
 

@@ -268,7 +268,7 @@ namespace com.evrerio.me.client_modules.shared
 				{
 					// A map position exists only when the execute action is type 7, or is a list
 					// (type 3) containing type 7. With an anchor, onExecute must not be null.
-					if (onExecute.ActionType == 7 || (onExecute.ActionType == 3 && ((com.evrerio.me.shared.events.ActionList) onExecute).contains(7)))
+					if (onExecute.ActionType == com.evrerio.me.shared.constants.PBConstants.ACTION_SHOW_ON_MAP || (onExecute.ActionType == com.evrerio.me.shared.constants.PBConstants.ACTION_LIST && ((com.evrerio.me.shared.events.ActionList) onExecute).contains(com.evrerio.me.shared.constants.PBConstants.ACTION_SHOW_ON_MAP)))
 						return getAnchor().Center;
 				}
 				return null;

@@ -1243,13 +1243,13 @@ namespace com.evrerio.me.client_modules.shared
 			com.evrerio.me.shared.events.ChatAction toChat = null;
 			// The chat target is the event's own ChatAction (type 4) or the first one inside an
 			// ActionList (type 3). For other types toChat stays null.
-			if (targetEvent.OnExecuteAction.ActionType == 4)
+			if (targetEvent.OnExecuteAction.ActionType == com.evrerio.me.shared.constants.PBConstants.ACTION_CHAT)
 			{
 				toChat = (com.evrerio.me.shared.events.ChatAction) targetEvent.OnExecuteAction;
 			}
-			else if (targetEvent.OnExecuteAction.ActionType == 3)
+			else if (targetEvent.OnExecuteAction.ActionType == com.evrerio.me.shared.constants.PBConstants.ACTION_LIST)
 			{
-				toChat = (com.evrerio.me.shared.events.ChatAction) ((com.evrerio.me.shared.events.ActionList) targetEvent.OnExecuteAction).getFirstAction(4);
+				toChat = (com.evrerio.me.shared.events.ChatAction) ((com.evrerio.me.shared.events.ActionList) targetEvent.OnExecuteAction).getFirstAction(com.evrerio.me.shared.constants.PBConstants.ACTION_CHAT);
 				if (toChat == null)
 				{
 					log(gui.ILogger_Fields.ERROR, "[PushPluginController] SEVERE Error: Tried to send chatmessage without necessary ChatAction. Aborted.");
@@ -1618,7 +1618,7 @@ namespace com.evrerio.me.client_modules.shared
 
 				string url = null;
 
-				if (action.ActionType == 8)
+				if (action.ActionType == com.evrerio.me.shared.constants.PBConstants.ACTION_EMAIL)
 				{
 					string[] nonceAndSessionID = new string[2];
 					int tries = 0;
@@ -1643,13 +1643,13 @@ namespace com.evrerio.me.client_modules.shared
 					url += "subscriptionId=" + event_Renamed.getSubscriptionId() + "&";
 					url += "hline=" + Utilities.urlEncode(event_Renamed.Headline) + "&";
 					url += "branding=" + DefaultOptions.BRANDING;
-					if (event_Renamed.OnExecuteAction.ActionType == 3)
+					if (event_Renamed.OnExecuteAction.ActionType == com.evrerio.me.shared.constants.PBConstants.ACTION_LIST)
 					{
 						com.evrerio.me.shared.events.EMailAction e = (com.evrerio.me.shared.events.EMailAction) action;
 						com.evrerio.me.shared.events.Action[] actions = ((com.evrerio.me.shared.events.ActionList) event_Renamed.OnExecuteAction).Actions;
 						// The e-mail link is added only when its index points at a web action
 						// (type 0) inside the event's action list; otherwise it is left out.
-						if (e.ReferencedWebActionIndex < 0 || e.ReferencedWebActionIndex >= actions.Length || actions[e.ReferencedWebActionIndex].ActionType != 0)
+						if (e.ReferencedWebActionIndex < 0 || e.ReferencedWebActionIndex >= actions.Length || actions[e.ReferencedWebActionIndex].ActionType != com.evrerio.me.shared.constants.PBConstants.ACTION_OPEN_BROWSER)
 						{
 							log(gui.ILogger_Fields.ERROR, "[PushPluginController]: Illegal reference in EmailAction. Link omitted.");
 						}
@@ -1660,7 +1660,7 @@ namespace com.evrerio.me.client_modules.shared
 					}
 
 				}
-				else if (action.ActionType == 0)
+				else if (action.ActionType == com.evrerio.me.shared.constants.PBConstants.ACTION_OPEN_BROWSER)
 				{
 					url = replaceWildCards(((com.evrerio.me.shared.events.WebAction) action).Url, (Service) getServiceToId(event_Renamed.getSubscriptionId()));
 				}
