@@ -188,7 +188,7 @@ namespace com.evrerio.me.client_modules.shared
 						{
 							// Type 0 blocks are reference blocks. They are wrapped so that they
 							// render against this event.
-							if (sourceBlocks[i].ContentBlockType == 0)
+							if (sourceBlocks[i].ContentBlockType == com.evrerio.me.shared.constants.PBConstants.CONTENT_BLOCK_REFERENCE)
 							{
 								bool pictureDominated = (Layout & 1) != 0 && IconUrl != null;
 								if (pictureDominated)
@@ -288,7 +288,7 @@ namespace com.evrerio.me.client_modules.shared
 					return;
 				// A block list that already has a chat block (type 4) is kept, because ChatBlock
 				// reads the live message list.
-				if (guiBlockList != null && !guiBlockList.contains(4))
+				if (guiBlockList != null && !guiBlockList.contains(com.evrerio.me.shared.constants.PBConstants.CONTENT_BLOCK_CHAT))
 					guiBlockList = null;
 				guiContentSnippet = null;
 				previousChatMessages = value;
@@ -395,7 +395,7 @@ namespace com.evrerio.me.client_modules.shared
 		{
 			previousChatMessages.Add(nuMessage);
 			tmpDescription = null;
-			if (guiBlockList != null && !guiBlockList.contains(4))
+			if (guiBlockList != null && !guiBlockList.contains(com.evrerio.me.shared.constants.PBConstants.CONTENT_BLOCK_CHAT))
 				guiBlockList = null;
 			guiContentSnippet = null;
 		}
@@ -472,13 +472,13 @@ namespace com.evrerio.me.client_modules.shared
 					for (int i = 0; i < blockList.ContentBlocks.Length; i++)
 					{
 						com.evrerio.me.shared.events.ContentBlock block = blockList.ContentBlocks[i];
-						if (block.ContentBlockType == 4 && previousChatMessages.Count > 0)
+						if (block.ContentBlockType == com.evrerio.me.shared.constants.PBConstants.CONTENT_BLOCK_CHAT && previousChatMessages.Count > 0)
 							text = ((ChatMessage) previousChatMessages[previousChatMessages.Count - 1]).message;
-						else if (block.ContentBlockType == 3)
+						else if (block.ContentBlockType == com.evrerio.me.shared.constants.PBConstants.CONTENT_BLOCK_PICTURE_DOMINATED)
 							text = ((com.evrerio.me.shared.events.PictureDominatedContentBlock) block).getDescription();
-						else if (block.ContentBlockType == 2)
+						else if (block.ContentBlockType == com.evrerio.me.shared.constants.PBConstants.CONTENT_BLOCK_TEXT_DOMINATED)
 							text = ((com.evrerio.me.shared.events.TextDominatedContentBlock) block).getDescription();
-						else if (block.ContentBlockType == 1)
+						else if (block.ContentBlockType == com.evrerio.me.shared.constants.PBConstants.CONTENT_BLOCK_REVIEW)
 							text = ((com.evrerio.me.shared.events.ReviewContentBlock) block).ReviewText;
 						// Stops at the first block that yields non-empty text. Block types not
 						// listed keep the previous text.
