@@ -12,13 +12,13 @@ namespace RensaRix
         {
             switch (block.ContentBlockType)
             {
-                case 2:
+                case com.evrerio.me.shared.constants.PBConstants.CONTENT_BLOCK_TEXT_DOMINATED:
                     return new TextContentBlockViewable(block as TextDominatedContentBlock);
 
-                case 3:
+                case com.evrerio.me.shared.constants.PBConstants.CONTENT_BLOCK_PICTURE_DOMINATED:
                     return new PictureContentBlockViewable(block as PictureDominatedContentBlock, blocks);
 
-                case 1:
+                case com.evrerio.me.shared.constants.PBConstants.CONTENT_BLOCK_REVIEW:
                     return new ReviewContentBlockViewable(block as ReviewContentBlock, blocks);
             }
 

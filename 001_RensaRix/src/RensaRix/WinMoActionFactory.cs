@@ -20,7 +20,7 @@ namespace RensaRix
             }
             switch (a.ActionType)
             {
-                case 3:
+                case com.evrerio.me.shared.constants.PBConstants.ACTION_LIST:
                     Action[] actions = ((ActionList)a).Actions;
                     for (int i = 0; actions != null && i < actions.Length; i++)
                     {
@@ -28,19 +28,19 @@ namespace RensaRix
                     }
                     break;
 
-                case 0:
+                case com.evrerio.me.shared.constants.PBConstants.ACTION_OPEN_BROWSER:
                     menu.Add(new WinMoWebAction(a, frame, e));
                     break;
 
-                case 5:
+                case com.evrerio.me.shared.constants.PBConstants.ACTION_CALL:
                     menu.Add(new WinMoCallAction(a, e));
                     break;
 
-                case 6:
+                case com.evrerio.me.shared.constants.PBConstants.ACTION_SMS:
                     menu.Add(new WinMoSMSAction(a, e));
                     break;
 
-                case 7:
+                case com.evrerio.me.shared.constants.PBConstants.ACTION_SHOW_ON_MAP:
                     menu.Add(new WinMoMapAction(a, frame, e));
                     break;
             }
