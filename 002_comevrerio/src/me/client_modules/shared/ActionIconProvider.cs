@@ -69,45 +69,45 @@ namespace com.evrerio.me.client_modules.shared
         public virtual object getIconToAction(com.evrerio.me.client_modules.shared.gui.IPushEvent linkedEvent, Action action)
         {
             // unknown by client => empty icon (IconProvider doesn't have custom icon on client) 
-            if (linkedEvent == null || action == null || action.CustomIcon == 1)
+            if (linkedEvent == null || action == null || action.CustomIcon == com.evrerio.me.shared.constants.PBConstants.ACTION_ICON_NO_ICON)
             {
                 // CustomIcon 1 means no local icon, 0 means use the standard icon for the action
                 // type, and any other value is used directly as an icon index.
                 return null;
             }
-            else if (action.CustomIcon == 0)
+            else if (action.CustomIcon == com.evrerio.me.shared.constants.PBConstants.ACTION_ICON_DEFAULT)
             {
                 // now take standard icon hints
                 switch (action.ActionType)
                 {
                     // Standard mapping from action type to icon index; types 8 and 6 share icon 5.
-                    case 5: 
-                        return getIcon(4);
+                    case com.evrerio.me.shared.constants.PBConstants.ACTION_CALL: 
+                        return getIcon(com.evrerio.me.shared.constants.PBConstants.ACTION_ICON_PHONE);
 
-                    case 4: 
+                    case com.evrerio.me.shared.constants.PBConstants.ACTION_CHAT: 
                         // maybe we have chat action and want to distinguish between one or many messages
                         if (linkedEvent.PreviousChatMessages.Count > 0)
                         {
                             // Icon 7 marks a chat that already has earlier messages, icon 6 a chat
                             // with none.
-                            return getIcon(7);
+                            return getIcon(com.evrerio.me.shared.constants.PBConstants.ACTION_ICON_CHATBUBBLES_ACTIVE);
                         }
                         else
                         {
-                            return getIcon(6);
+                            return getIcon(com.evrerio.me.shared.constants.PBConstants.ACTION_ICON_CHATBUBBLES);
                         }
 
-                    case 8: 
-                        return getIcon(5);
+                    case com.evrerio.me.shared.constants.PBConstants.ACTION_EMAIL: 
+                        return getIcon(com.evrerio.me.shared.constants.PBConstants.ACTION_ICON_ENVELOPE);
 
-                    case 0: 
-                        return getIcon(2);
+                    case com.evrerio.me.shared.constants.PBConstants.ACTION_OPEN_BROWSER: 
+                        return getIcon(com.evrerio.me.shared.constants.PBConstants.ACTION_ICON_GLOBE);
 
-                    case 7: 
-                        return getIcon(3);
+                    case com.evrerio.me.shared.constants.PBConstants.ACTION_SHOW_ON_MAP: 
+                        return getIcon(com.evrerio.me.shared.constants.PBConstants.ACTION_ICON_MAP);
 
-                    case 6: 
-                        return getIcon(5);
+                    case com.evrerio.me.shared.constants.PBConstants.ACTION_SMS: 
+                        return getIcon(com.evrerio.me.shared.constants.PBConstants.ACTION_ICON_ENVELOPE);
 
                     // Action types not listed fall through to a null icon.
                     default: 
