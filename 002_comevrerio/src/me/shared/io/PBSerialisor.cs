@@ -217,39 +217,39 @@ namespace com.evrerio.me.shared.io
 			switch (actionType)
 			{
 				
-				case 2: 
+				case com.evrerio.me.shared.constants.PBConstants.ACTION_NONE: 
 					action = new NoAction();
 					break;
 				
-				case 0: 
+				case com.evrerio.me.shared.constants.PBConstants.ACTION_OPEN_BROWSER: 
 					action = new WebAction();
 					break;
 				
-				case 1: 
+				case com.evrerio.me.shared.constants.PBConstants.ACTION_SIGNAL: 
 					action = new SignalAction();
 					break;
 				
-				case 3: 
+				case com.evrerio.me.shared.constants.PBConstants.ACTION_LIST: 
 					action = new ActionList();
 					break;
 				
-				case 5: 
+				case com.evrerio.me.shared.constants.PBConstants.ACTION_CALL: 
 					action = new CallAction();
 					break;
 				
-				case 4: 
+				case com.evrerio.me.shared.constants.PBConstants.ACTION_CHAT: 
 					action = new ChatAction();
 					break;
 				
-				case 7: 
+				case com.evrerio.me.shared.constants.PBConstants.ACTION_SHOW_ON_MAP: 
 					action = new ShowOnMapAction();
 					break;
 				
-				case 6: 
+				case com.evrerio.me.shared.constants.PBConstants.ACTION_SMS: 
 					action = new SmsAction();
 					break;
 				
-				case 8: 
+				case com.evrerio.me.shared.constants.PBConstants.ACTION_EMAIL: 
 					action = new EMailAction();
 					break;
 				
@@ -493,19 +493,19 @@ namespace com.evrerio.me.shared.io
             switch (type)
             {
 
-                case 1:
+                case com.evrerio.me.shared.constants.PBConstants.CONTENT_BLOCK_REVIEW:
                     block = new ReviewContentBlock();
                     break;
 
-                case 2:
+                case com.evrerio.me.shared.constants.PBConstants.CONTENT_BLOCK_TEXT_DOMINATED:
                     block = new TextDominatedContentBlock();
                     break;
 
-                case 3:
+                case com.evrerio.me.shared.constants.PBConstants.CONTENT_BLOCK_PICTURE_DOMINATED:
                     block = new PictureDominatedContentBlock();
                     break;
 
-                case 0:
+                case com.evrerio.me.shared.constants.PBConstants.CONTENT_BLOCK_REFERENCE:
                     block = new ReferenceContentBlock();
                     break;
 
@@ -526,11 +526,11 @@ namespace com.evrerio.me.shared.io
             switch (type)
             {
 
-                case 0:
+                case com.evrerio.me.shared.constants.PBConstants.CONTENT_SNIPPET_TEXT:
                     snippet = new TextContentSnippet();
                     break;
 
-                case 1:
+                case com.evrerio.me.shared.constants.PBConstants.CONTENT_SNIPPET_RATING:
                     snippet = new RatingContentSnippet();
                     break;
 
