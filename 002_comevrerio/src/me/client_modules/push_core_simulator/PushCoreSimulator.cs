@@ -169,14 +169,14 @@ namespace com.evrerio.me.client_modules.push_core_simulator
             // 17/18 quick tips, 19/20 busy state. Type 12 is not handled.
             switch (toHandle.EventType)
             {
-                case 0: 
-                case 1: 
+                case SimulatedEvent.STATUS_CONNECT: 
+                case SimulatedEvent.STATUS_DISCONNECT: 
                     // Type 0 sets connected and type 1 sets disconnected.
-                    traxStatus.Connected = toHandle.EventType == 0;
+                    traxStatus.Connected = toHandle.EventType == SimulatedEvent.STATUS_CONNECT;
                     pluginController.traXStatusChanged(traxStatus);
                     break;
 
-                case 2: 
+                case SimulatedEvent.STATUS_POSITIONED: 
                     sbyte[] posSrcAdditional = (sbyte[])toHandle.AdditionalData;
                     // Without extra data, position source 2 is used with a one-element list
                     // holding 2.
@@ -194,84 +194,84 @@ namespace com.evrerio.me.client_modules.push_core_simulator
                     pluginController.traXStatusChanged(traxStatus);
                     break;
 
-                case 3: 
+                case SimulatedEvent.STATUS_POSITION_LOST: 
                     traxStatus.setPositionSources(50, new sbyte[0]);
                     pluginController.traXStatusChanged(traxStatus);
                     break;
 
-                case 4: 
+                case SimulatedEvent.START_POSITION_UPDATES: 
                     positionProvider.startReporting();
                     break;
 
-                case 5: 
+                case SimulatedEvent.STOP_POSITION_UPDATES: 
                     positionProvider.stopReporting();
                     break;
 
-                case 6: 
+                case SimulatedEvent.NEW_PUSH_EVENT: 
                     PushEvent toPost = (PushEvent)toHandle.AdditionalData;
                     pluginController.postUserEvent(toPost.getSubscriptionId(), toPost);
                     break;
 
-                case 7: 
+                case SimulatedEvent.REMOVE_PUSH_EVENT: 
                     PushEvent toDiscard = (PushEvent)toHandle.AdditionalData;
                     pluginController.deleteUserEvent(toDiscard.getSubscriptionId(), toDiscard.getId());
                     break;
 
-                case 9: 
-                case 10: 
-                    pluginController.ClientActivated = toHandle.EventType == 9;
+                case SimulatedEvent.STATUS_CLIENT_ACTIVATED: 
+                case SimulatedEvent.STATUS_CLIENT_DEACTIVATED: 
+                    pluginController.ClientActivated = toHandle.EventType == SimulatedEvent.STATUS_CLIENT_ACTIVATED;
                     break;
 
-                case 8: 
+                case SimulatedEvent.NEW_SERVICE_LIST: 
                     pluginController.Services = (PersonalServices)toHandle.AdditionalData;
                     break;
 
-                case 11: 
+                case SimulatedEvent.STATUS_ROAMING_ACTIVE: 
                     // Roaming is only ever switched on here; no event type turns it off.
                     traxStatus.Roaming = true;
                     pluginController.traXStatusChanged(traxStatus);
                     break;
 
-                case 13: 
+                case SimulatedEvent.STATUS_UPDATE_AVAILABLE: 
                     // The update timestamp is the current time in milliseconds since 1970.
                     long updateServicesInMillis = (System.DateTime.Now.Ticks - 621355968000000000L) / TimeSpan.TicksPerMillisecond;
                     pluginController.UpdateAvailable = updateServicesInMillis;
                     break;
 
-                case 14: 
+                case SimulatedEvent.NEW_SERVICE: 
                     pluginController.injectService((com.evrerio.me.client_modules.shared.Service)toHandle.AdditionalData);
                     break;
 
-                case 15: 
+                case SimulatedEvent.REPLACE_EVENTS: 
                     PushEvent[] data = (PushEvent[])toHandle.AdditionalData;
                     // Replacement uses the subscription id of the first event; an empty array
                     // throws.
                     pluginController.replaceEvents(data[0].getSubscriptionId(), data);
                     break;
 
-                case 16: 
+                case SimulatedEvent.INCOMING_CHAT_MESSAGE: 
                     PushEvent eventWithMessageAndPermission = (PushEvent)toHandle.AdditionalData;
                     pluginController.receiveChatMessage(eventWithMessageAndPermission.getSubscriptionId(), (ClientUserEvent)eventWithMessageAndPermission, "this is a fake test-message.");
                     break;
 
                 // Types 17 and 18 mark the quick tip given in AdditionalData as not shown and
                 // shown.
-                case 17: 
+                case SimulatedEvent.STATUS_SHOW_QUICKTIP: 
                     ((PluginStatus)pluginController.CurrentStatus).setQuickTipShown((sbyte)toHandle.AdditionalData, false);
                     break;
 
-                case 18: 
+                case SimulatedEvent.STATUS_HIDE_QUICKTIP: 
                     ((PluginStatus)pluginController.CurrentStatus).setQuickTipShown((sbyte)toHandle.AdditionalData, true);
                     break;
 
                 // Busy state changes notify status listeners directly, without a TraX status
                 // change.
-                case 19: 
+                case SimulatedEvent.STATUS_BUSY_STATE_CHANGED: 
                     ((PluginStatus)pluginController.CurrentStatus).Busy = (sbyte)toHandle.AdditionalData;
                     pluginController.notifyStatusEventListeners();
                     break;
 
-                case 20: 
+                case SimulatedEvent.STATUS_BUSY_STRING_CHANGED: 
                     ((PluginStatus)pluginController.CurrentStatus).setBusyString((System.String)toHandle.AdditionalData);
                     pluginController.notifyStatusEventListeners();
                     break;
