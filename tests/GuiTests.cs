@@ -25,7 +25,7 @@ static class App
 {
 	private const BindingFlags All = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
 	internal static readonly Assembly gui = typeof(AViewer).Assembly;
-	internal const string POS_KEY = "com.evrerio.me.client_modules.shared.StorageAdapter.pb_use_pos";
+	internal const string POS_KEY = StorageAdapter.STORAGE_KEY_USE_POS;
 
 	internal static object make(string type, params object[] args)
 	{

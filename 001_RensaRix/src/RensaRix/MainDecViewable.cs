@@ -72,7 +72,7 @@ namespace RensaRix {
 			register.Visible = !PushPluginController.instance().CurrentStatus.isActivated();
 			right.Add(register);
 
-            sbyte[] posData = DotNetStorageHandler.Instance.read("com.evrerio.me.client_modules.shared.StorageAdapter.pb_use_pos");
+            sbyte[] posData = DotNetStorageHandler.Instance.read(StorageAdapter.STORAGE_KEY_USE_POS);
 			// A missing or empty stored value falls back to method 0.
 			if(posData != null && posData.Length > 0)	positioning = new Evrerio.Frames.SwitchPosMethodMenu(posData[0]);
 			else										positioning = new Evrerio.Frames.SwitchPosMethodMenu(0);
@@ -275,7 +275,7 @@ namespace RensaRix {
                 
                 // Index 0 is there because the result handler has just stored a one-byte value
                 // under this key.
-                positioning.setPosMethod(PushPluginController.instance().StorageHandler.read("com.evrerio.me.client_modules.shared.StorageAdapter.pb_use_pos")[0]);
+                positioning.setPosMethod(PushPluginController.instance().StorageHandler.read(StorageAdapter.STORAGE_KEY_USE_POS)[0]);
                 // During first-start loading, the only left action is quitting. The right menu is
                 // put back but disabled until NOT_BUSY arrives.
                 LeftMenu = new UI.ViewableMenuItem();
@@ -333,7 +333,7 @@ namespace RensaRix {
 
             // Stored as 1 for GPS only and 0 for all methods. The constructor and setPosMethod
             // read back this byte.
-            PushPluginController.instance().StorageHandler.store("com.evrerio.me.client_modules.shared.StorageAdapter.pb_use_pos", new sbyte[] { result ? (sbyte)1 : (sbyte)0});
+            PushPluginController.instance().StorageHandler.store(StorageAdapter.STORAGE_KEY_USE_POS, new sbyte[] { result ? (sbyte)1 : (sbyte)0});
             // Releases the wait in receiveStatusUpdate.
             waitWlanAccept.Set();
         }

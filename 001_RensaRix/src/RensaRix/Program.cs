@@ -92,7 +92,7 @@ namespace RensaRix
 
             // The stored positioning method is applied; when none is stored, 0 is written so later
             // starts find a value.
-            sbyte[] tmp = com.evrerio.trax.client.dotnet.storage.DotNetStorageHandler.Instance.read("com.evrerio.me.client_modules.shared.StorageAdapter.pb_use_pos");
+            sbyte[] tmp = com.evrerio.trax.client.dotnet.storage.DotNetStorageHandler.Instance.read(StorageAdapter.STORAGE_KEY_USE_POS);
             if (tmp != null && tmp.Length > 0)
             {
                 TraXLog.log(TraXLog.LOG_LEVEL_WARNING, "SWITCH POSITIONING METHOD TO: " + tmp[0]);
@@ -100,7 +100,7 @@ namespace RensaRix
             }
             else
             {
-                com.evrerio.trax.client.dotnet.storage.DotNetStorageHandler.Instance.store("com.evrerio.me.client_modules.shared.StorageAdapter.pb_use_pos", new sbyte[] { 0 });
+                com.evrerio.trax.client.dotnet.storage.DotNetStorageHandler.Instance.store(StorageAdapter.STORAGE_KEY_USE_POS, new sbyte[] { 0 });
                 TraXLog.log(TraXLog.LOG_LEVEL_WARNING, "SWITCH POSITIONING METHOD SELECTED !");
             }
 
