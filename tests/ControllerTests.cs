@@ -124,7 +124,7 @@ public class FakeModeTests
 /// <summary>The stand-in server on the ports and host names the controller names (.ci/run writes the hosts lines).</summary>
 public class StandInServer : IDisposable
 {
-	public EvrerioServer.Server server = new EvrerioServer.Server(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "services.txt"), 80, 31005, "127.0.0.1");
+	public EvrerioServer.Server server = new EvrerioServer.Server(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "services.txt"), 80, DefaultOptions.LOOKUP_PORT, "127.0.0.1");
 	public StandInServer() { server.Start(); }
 	public void Dispose() { server.Stop(); }
 }
@@ -251,7 +251,7 @@ public class ControllerTests : IClassFixture<StandInServer>
 			Inbox inbox = new Inbox();
 			peer.ConnectionControl.NotificationClient = inbox;
 			com.evrerio.trax.shared.constants.Constants.LookupHost = "127.0.0.1";
-			com.evrerio.trax.shared.constants.Constants.LookupPort = 31005;
+			com.evrerio.trax.shared.constants.Constants.LookupPort = DefaultOptions.LOOKUP_PORT;
 			peer.ConnectionControl.startConnecting(new com.evrerio.trax.client.saps.ConnectionParameters(peerUser[1]));
 			Assert.True(ServerLinkTests.waitFor(() => peer.Status.Connected));
 

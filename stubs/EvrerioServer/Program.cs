@@ -14,7 +14,7 @@ namespace EvrerioServer
 		/// </summary>
 		public static int Main(string[] args)
 		{
-			int httpPort = 80, trackingPort = 31005;
+			int httpPort = 80, trackingPort = com.evrerio.me.client_modules.shared.DefaultOptions.LOOKUP_PORT;
 			string host = "127.0.0.1", dataFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "services.txt");
 			for (int i = 0; i < args.Length; i += 2)
 			{
