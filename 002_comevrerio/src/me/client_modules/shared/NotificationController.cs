@@ -10,12 +10,6 @@ namespace com.evrerio.me.client_modules.shared
 	{
 		private const int RECOVERY_MILLIS = 5000;
 
-		/// <summary> Action type of a signal action.</summary>
-		private const int ACTION_TYPE_SIGNAL = 1;
-
-		/// <summary> Action type of an action list.</summary>
-		private const int ACTION_TYPE_ACTION_LIST = 3;
-
 		private long lastNotificationTimeStamp = 0L;
 		private sbyte lastNotificationLevel = IPluginController_Fields.ALERT_NONE;
 
@@ -86,13 +80,13 @@ namespace com.evrerio.me.client_modules.shared
 			{
 				return null;
 			}
-			if (toExtract.ActionType == ACTION_TYPE_SIGNAL)
+			if (toExtract.ActionType == com.evrerio.me.shared.constants.PBConstants.ACTION_SIGNAL)
 			{
 				return (SignalAction) toExtract;
 			}
-			if (toExtract.ActionType == ACTION_TYPE_ACTION_LIST)
+			if (toExtract.ActionType == com.evrerio.me.shared.constants.PBConstants.ACTION_LIST)
 			{
-				return (SignalAction) ((ActionList) toExtract).getFirstAction(ACTION_TYPE_SIGNAL);
+				return (SignalAction) ((ActionList) toExtract).getFirstAction(com.evrerio.me.shared.constants.PBConstants.ACTION_SIGNAL);
 			}
 			return null;
 		}

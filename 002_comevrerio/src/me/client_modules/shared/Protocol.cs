@@ -34,8 +34,6 @@ namespace com.evrerio.me.client_modules.shared
 		private const System.String STATUS_JOB_PREFIX = "connected-status-";
 		/// <summary> Status given to a chat listener when the message could not be sent at all.</summary>
 		private const sbyte NOT_SENT = - 1;
-		private const sbyte ACTION_TYPE_LIST = 3;
-		private const sbyte ACTION_TYPE_CHAT = 4;
 
 		/// <summary> What is known of one personal service.</summary>
 		private class ServiceState
@@ -150,11 +148,11 @@ namespace com.evrerio.me.client_modules.shared
 
 		private static ChatAction findChatAction(com.evrerio.me.shared.events.Action a)
 		{
-			if (a != null && a.ActionType == ACTION_TYPE_LIST)
+			if (a != null && a.ActionType == PBConstants.ACTION_LIST)
 			{
-				a = ((ActionList) a).getFirstAction(ACTION_TYPE_CHAT);
+				a = ((ActionList) a).getFirstAction(PBConstants.ACTION_CHAT);
 			}
-			return a != null && a.ActionType == ACTION_TYPE_CHAT ? (ChatAction) a : null;
+			return a != null && a.ActionType == PBConstants.ACTION_CHAT ? (ChatAction) a : null;
 		}
 
 		/// <summary> Sends one chat message on the TraX thread and reports how it went.</summary>
