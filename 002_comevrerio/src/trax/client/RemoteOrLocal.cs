@@ -71,7 +71,7 @@ namespace com.evrerio.trax.client
         {
             // A polling request counts as local only when it names exactly one target and that
             // target is this user's own id.
-            if (req.RequestType == 4 && isLocal((com.evrerio.trax.shared.saps.synch.PollingRequest)(object)req))
+            if (req.RequestType == 4 && isLocal((com.evrerio.trax.shared.saps.synch.PollingRequest)req))
                 return localLLPM.synchRequest(handleId, req);
             else
                 return remote.synchRequest(handleId, req);
@@ -97,7 +97,7 @@ namespace com.evrerio.trax.client
 
         public virtual bool addSynchRequest(String handleId, SynchronousRequest req, NonBlockingSynchApp_SAP_TraXAPI callback)
         {
-            if (req.RequestType == 4 && isLocal((com.evrerio.trax.shared.saps.synch.PollingRequest)(object)req))
+            if (req.RequestType == 4 && isLocal((com.evrerio.trax.shared.saps.synch.PollingRequest)req))
             {
                 // A local request completes at once through the callback with status 0, and true
                 // is returned.

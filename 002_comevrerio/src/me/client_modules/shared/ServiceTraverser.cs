@@ -306,7 +306,7 @@ namespace com.evrerio.me.client_modules.shared
 						}
 					}
 					IList swap = tmpThisRound;
-					tmpThisRound = (ArrayList) tmpNextRound;
+					tmpThisRound = tmpNextRound;
 					tmpNextRound = (ArrayList) swap;
 				}
 			}
@@ -344,7 +344,7 @@ namespace com.evrerio.me.client_modules.shared
 					}
 				}
 				IList swap = tmpThisRound;
-				tmpThisRound = (ArrayList) tmpNextRound;
+				tmpThisRound = tmpNextRound;
 				tmpNextRound = (ArrayList) swap;
 			}
 			return null;
@@ -385,7 +385,7 @@ namespace com.evrerio.me.client_modules.shared
 					}
 				}
 				IList swap = tmpThisRound;
-				tmpThisRound = (ArrayList) tmpNextRound;
+				tmpThisRound = tmpNextRound;
 				tmpNextRound = (ArrayList) swap;
 			}
 			return affectedServices;

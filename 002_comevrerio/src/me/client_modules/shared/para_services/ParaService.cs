@@ -23,7 +23,7 @@ namespace com.evrerio.me.client_modules.shared.para_services
     for(int i=0; i < events.Length; i++) {
      // Ppc maps the event's subscription ID back to its service; the cast assumes every returned
      // service is a Service.
-     Service pi = (Service)(object)Ppc.getServiceToId(events[i].getSubscriptionId());
+     Service pi = (Service)Ppc.getServiceToId(events[i].getSubscriptionId());
      if(pi==null || pi.getEvent(events[i].ID)!=null)
       continue;
      c.Add(events[i]);
