@@ -154,7 +154,7 @@ namespace RensaRix {
             // Only widths follow the list; each item keeps its own height.
             for (int i = 0; i < items.Count; i++) {
                 IViewable eventItemViewable = items[i];
-                eventItemViewable.Size = new Size(this.Size.Width, (int)eventItemViewable.Size.Height);
+                eventItemViewable.Size = new Size(this.Size.Width, eventItemViewable.Size.Height);
             }
         }
 
@@ -180,7 +180,7 @@ namespace RensaRix {
 
             int top;
             if (index >= 1) {
-                top = ((IViewable)items[index - 1]).Bounds.Bottom;
+                top = items[index - 1].Bounds.Bottom;
             }
             else {
                 top = 0;
@@ -212,7 +212,7 @@ namespace RensaRix {
                 EventListItemViewable item = new EventListItemViewable(events[i]);
                 // Width is set before arranging, since arrangeEvent reads the previous item's
                 // bottom.
-                item.Size = new Size(this.Size.Width, (int)item.Size.Height);
+                item.Size = new Size(this.Size.Width, item.Size.Height);
                 this.ScrollableContainer.Items.Add(item);
                 this.arrangeEvent(item);
             }

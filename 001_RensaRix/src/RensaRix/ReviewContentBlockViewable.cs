@@ -117,7 +117,7 @@ namespace RensaRix {
             set {
                 // The width is reduced by the scroller width on both sides before laying out the
                 // children.
-                base.Size = new Size(value.Width - 2*ADDITIONAL_H_PADDING, (int)value.Height);
+                base.Size = new Size(value.Width - 2*ADDITIONAL_H_PADDING, value.Height);
 
                 //HACKHACKHACK
                 this.resize();

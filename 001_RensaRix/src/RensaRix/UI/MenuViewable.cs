@@ -200,7 +200,7 @@ namespace RensaRix.UI
                 // Every resize re-sizes each item. MenuItemViewable skips rebuilding its bitmaps
                 // when the size is unchanged.
                 for (int i = 0; i < items.Count; ++i) {
-                    IViewable item = (IViewable) items[i];
+                    IViewable item = items[i];
                     item.Size = new System.Drawing.Size(this.menuItems.ClientSize.Width, MenuItemViewable.ITEM_HEIGHT);
                 }
 
