@@ -104,7 +104,7 @@ namespace com.evrerio.trax.client.lruqueue
 		
 		private void  add(int obj, int timeToLiveMinutes, long storeTime)
 		{
-			Int32 key = (int) obj;
+			Int32 key = obj;
 			
 			// Expiry in minutes since 1970. Example: stored at minute 1000 with a TTL of 30 gives
 			// validUntil 1030.
@@ -118,7 +118,7 @@ namespace com.evrerio.trax.client.lruqueue
 			}
 			
 			// remove if update
-			if (contains((int) obj))
+			if (contains(obj))
 			{
 				
 				// An update keeps the original store time but takes the new TTL, and moves the
@@ -133,11 +133,11 @@ namespace com.evrerio.trax.client.lruqueue
 			// add
 			Entry entry = new Entry();
 			
-			map[(Int32) key] = entry;
+			map[key] = entry;
 			
 			entry.storeTime = storeTime;
 			entry.validUntil = ttl;
-			entry.obj = (int) obj;
+			entry.obj = obj;
 			
 			// New entries go at the head, so the tail is always the least recently added.
 			if (head == null)
@@ -158,7 +158,7 @@ namespace com.evrerio.trax.client.lruqueue
 		
         public virtual void remove(int obj)
 		{
-			Int32 key = (Int32) obj;
+			Int32 key = obj;
 			Entry e = (Entry) map[key];
 			if (e != null)
 				remove(ref key, e);
@@ -166,12 +166,12 @@ namespace com.evrerio.trax.client.lruqueue
 		
 		public virtual bool contains(int obj)
 		{
-			return contains((int) obj, CurrentTimeStampMinutes);
+			return contains(obj, CurrentTimeStampMinutes);
 		}
 
         protected internal virtual bool contains(int obj, int timestamp)
 		{
-			Int32 key = (int) obj;
+			Int32 key = obj;
 			Entry entry = (Entry) map[key];
 			
 			if (entry == null)
@@ -192,7 +192,7 @@ namespace com.evrerio.trax.client.lruqueue
 		
 		public virtual long getStoreTime(int obj)
 		{
-			Int32 key = (int) obj;
+			Int32 key = obj;
 			Entry entry = (Entry) map[key];
 			
 			// -1 means missing or expired.
