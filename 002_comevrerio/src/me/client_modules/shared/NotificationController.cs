@@ -71,7 +71,7 @@ namespace com.evrerio.me.client_modules.shared
 			}
 			lastNotificationLevel = alert;
 			lastNotificationTimeStamp = currentTime;
-			return (sbyte) alert;
+			return alert;
 		}
 
 		private SignalAction extractSignalAction(com.evrerio.me.shared.events.Action toExtract)

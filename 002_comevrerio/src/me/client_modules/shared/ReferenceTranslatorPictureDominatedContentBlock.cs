@@ -31,8 +31,8 @@ public class ReferenceTranslatorPictureDominatedContentBlock : com.evrerio.me.sh
 				// Indices past the decoded text are clamped to its length, so a range may come out
 				// shorter than asked. With 10 characters, start 8 and stop 15 give the 2
 				// characters from 8 to 10.
-				int start = Math.Min(textLen, (int) starts[j]);
-				int stop = Math.Min(textLen, (int) stops[j]);
+				int start = Math.Min(textLen, starts[j]);
+				int stop = Math.Min(textLen, stops[j]);
 				// Negative starts and empty or reversed ranges are skipped rather than thrown on.
 				if (stop > start && start >= 0 && stop >= 0) {
 					sb.Append(text.Substring(start, (stop) - (start)));

@@ -32,8 +32,8 @@ public class ReferenceTranslatorTextDominatedContentBlock : com.evrerio.me.share
 			int textLen = text.Length;
 			StringBuilder sb = new StringBuilder();
 			for (int count = Math.Min(starts.Length, stops.Length), j = 0; j < count; j++) {
-				int start = Math.Min(textLen, (int) starts[j]);
-				int stop = Math.Min(textLen, (int) stops[j]);
+				int start = Math.Min(textLen, starts[j]);
+				int stop = Math.Min(textLen, stops[j]);
 				if (stop > start && start >= 0) {
 					sb.Append(text.Substring(start, stop - start));
 				}

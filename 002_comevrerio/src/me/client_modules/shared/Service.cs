@@ -228,7 +228,7 @@ namespace com.evrerio.me.client_modules.shared
 			{
 				// estimate from children
 				IPushEvent[] e = Events;
-				long unreadDate = (long) lastChangeTime;
+				long unreadDate = lastChangeTime;
 				// With no events the unread date is 0, so the service counts as read unless
 				// lastAllReadTime is negative.
 				if (e.Length <= 0)

@@ -797,7 +797,7 @@ namespace com.evrerio.me.client_modules.shared
 			{
 				return ;
 			}
-			System.IO.MemoryStream result = new System.IO.MemoryStream(((int)(toStore.size() * 8)));
+			System.IO.MemoryStream result = new System.IO.MemoryStream(toStore.size() * 8);
 			try
 			{
 				toStore.serialize(new ClientSerialisor(null, new System.IO.BinaryWriter(result)));

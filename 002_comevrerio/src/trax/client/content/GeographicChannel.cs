@@ -150,7 +150,7 @@ namespace com.evrerio.trax.client.content
 		/// </summary>
 		public virtual int getLastTransactionId(int cellId)
 		{
-			int key = (int) cellId;
+			int key = cellId;
 			// A cell with no recorded transaction reports 0.
 			if (!cellToTransaction.ContainsKey(key))
 			{
@@ -370,7 +370,7 @@ namespace com.evrerio.trax.client.content
 						int lastCellId = calc.getGridCellId(latTmp, lngTmp, scope);
 						
 						//produce a unique int key
-						int key = (int) lastCellId;
+						int key = lastCellId;
 						//init cell if necessary
 						System.Collections.Hashtable channelItemsInCellId = (System.Collections.Hashtable) target[key];
 						if (channelItemsInCellId == null)

@@ -14,7 +14,7 @@ namespace com.evrerio.trax.shared.analytics
 		/// Long.MaxValue marks an empty queue, so Math.Min in logEvent takes the first event's time
 		/// as it is; clear() resets it to this value.
 		/// </summary>
-		private long oldestData=(long) System.Int64.MaxValue;
+		private long oldestData=System.Int64.MaxValue;
 		public virtual int Size
 		{
 			get

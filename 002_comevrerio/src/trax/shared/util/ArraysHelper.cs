@@ -35,7 +35,7 @@ namespace com.evrerio.trax.shared.util
 			for (int i = 0; i < a.Length; i++)
 			{
 				int element = a[i];
-				int elementHash = (int)element;
+				int elementHash = element;
 				result = 31 * result + elementHash;
 			}
 			
@@ -50,7 +50,7 @@ namespace com.evrerio.trax.shared.util
 			for (int i = 0; i < a.Length; i++)
 			{
 				short element = a[i];
-				int elementHash = (int)element;
+				int elementHash = element;
 				result = 31 * result + elementHash;
 			}
 			
@@ -65,7 +65,7 @@ namespace com.evrerio.trax.shared.util
 			for (int i = 0; i < a.Length; i++)
 			{
 				char element = a[i];
-				int elementHash = (int)element;
+				int elementHash = element;
 				result = 31 * result + elementHash;
 			}
 			
@@ -80,7 +80,7 @@ namespace com.evrerio.trax.shared.util
 			for (int i = 0; i < a.Length; i++)
 			{
 				sbyte element = a[i];
-				int elementHash = (int)element;
+				int elementHash = element;
 				result = 31 * result + elementHash;
 			}
 			
