@@ -99,8 +99,8 @@ namespace com.evrerio.trax.shared.coordref
 			for (int i = 0; i < TABLE_SIZE; i++)
 			{
 				double radians = (((double) i) * 4 * PI) / ((double) TABLE_SIZE) - (2 * PI);
-				sinTable[i] = (double) System.Math.Sin((double) radians);
-				cosTable[i] = (double) System.Math.Cos((double) radians);
+				sinTable[i] = System.Math.Sin(radians);
+				cosTable[i] = System.Math.Cos(radians);
 			}
 		}
 		/// <summary> 

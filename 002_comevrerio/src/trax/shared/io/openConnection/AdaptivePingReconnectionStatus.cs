@@ -152,8 +152,8 @@ namespace com.evrerio.trax.shared.io.openConnection
 			{
 				// Moves the weight towards 1 by shrinking its distance to 1 by WeightScale; e.g.
 				// with a scale of 2, 0.6 becomes 1 - 0.4/2 = 0.8, floored at MinWeight.
-				weights()[i] = (double) 1 - (((double) 1 - weights()[i]) * ((double) 1 / (double) ac.WeightScale));
-				weights()[i] = System.Math.Max((double) ac.MinWeight, weights()[i]);
+				weights()[i] = 1 - ((1 - weights()[i]) * (1 / ac.WeightScale));
+				weights()[i] = System.Math.Max(ac.MinWeight, weights()[i]);
 			}
 			
 			if (ac.CurrentBin > 0)
@@ -161,7 +161,7 @@ namespace com.evrerio.trax.shared.io.openConnection
 				// check if window should move
 				double prob = random.NextDouble();
 				// One minus the bin below the centre gives the probability of moving down one bin.
-				double mirroredWeight = (double) 1 - weights()[windowCenter() - 1];
+				double mirroredWeight = 1 - weights()[windowCenter() - 1];
 				
 				if (TraXLog.isLoggable(TraXLog.LOG_LEVEL_FINE))
 					TraXLog.log(TraXLog.LOG_LEVEL_FINE, "[AdaptivePingReconnectionStatus] scaleDown " + random + "\t" + mirroredWeight);
