@@ -247,7 +247,7 @@ namespace EvrerioServer
 		internal static ChannelItem MakeItem(int itemId, string eventId, string headline, string desc, string iconUrl, Coord place, ContentBlock[] blocks, Action[] actions)
 		{
 			DateTime end = DateTime.MaxValue;
-			Action exec = actions.Length == 0 ? new NoAction() : actions.Length == 1 ? actions[0] : (Action) new ActionList(actions);
+			Action exec = actions.Length == 0 ? new NoAction() : actions.Length == 1 ? actions[0] : new ActionList(actions);
 			EventPresentation p = new EventPresentation(desc, headline, iconUrl);
 			if (place != null)
 				p.Layout = com.evrerio.me.shared.constants.PBConstants.EVENT_LAYOUT_FLAG_DISTANCE;

@@ -299,7 +299,7 @@ namespace com.evrerio.trax.shared.fields
 
 		public static Field containsDeletedField(FieldList fl)
 		{
-			return (Field) fl.findField(FieldConstants.FIELD_KEY_DELETED);
+			return fl.findField(FieldConstants.FIELD_KEY_DELETED);
 		}
 
 		public virtual void echoTypes()

@@ -82,7 +82,7 @@ namespace com.evrerio.trax.shared.api.buddies
 		                {
 		                    // Only observations are removed here; the old map itself is not
 		                    // changed during enumeration.
-		                    stopTrackingBuddy((System.String) o);
+		                    stopTrackingBuddy(o);
 		                }
 		            }
 		        }
