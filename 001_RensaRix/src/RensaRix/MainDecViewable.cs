@@ -233,7 +233,6 @@ namespace RensaRix {
 				// Centres the header, rounding up, e.g. width 241 and header 200 gives x = 21.
 				header.Location = new Point((int)Math.Ceiling((value.Width - header.Size.Width) / 2.0f), 0);
 				serviceDec.Size = new Size(value.Width, value.Height - header.Size.Height);
-				Size channelSize = serviceDec.ClientSize;
 			}
 		}
 
