@@ -1580,8 +1580,7 @@ namespace com.evrerio.me.client_modules.shared
 				{
 					log(gui.ILogger_Fields.ERROR, "[PushPluginController] nonce obtaining failed! Malformed response");
 				}
-				string[] retval = new string[]{nonce, sessionID};
-				return retval;
+				return new string[]{nonce, sessionID};
 			}
 			catch (System.IO.IOException ex)
 			{
@@ -1856,8 +1855,7 @@ namespace com.evrerio.me.client_modules.shared
 		}
 		protected internal virtual long getOriginalReceptionDate(PushEvent event_Renamed)
 		{
-			long storeTime = notifiedBuffer.getStoreTime(event_Renamed.UserEventHashCode);
-			return storeTime;
+			return notifiedBuffer.getStoreTime(event_Renamed.UserEventHashCode);
 		}
 
 		public virtual void  postUserEvent(long subscriptionID, ClientUserEvent newUserEvent)

@@ -297,8 +297,7 @@ namespace com.evrerio.trax.shared.coordref {
 	        // return.
 	        double bn = (((((((((j * j * 4.0) - 3.0) * (1.0 - n - n) * m) * p / 6.0) - g) * p / 4.0) + m) * j * p) + i) * o * 6.378137E+6 * u;
 	        bm = (180.0 * bm / Math.PI);
-	        float br = ((float)bn);
-	        return br;
+	        return ((float)bn);
 	    }
 	   
 	    /**

@@ -23,9 +23,7 @@ namespace com.evrerio.trax.shared.io
 
 		internal static sbyte readByte(BinaryReader br)
 		{
-			var b = br.ReadByte();
-			sbyte b2 = (sbyte)b;
-			return b2;
+			return (sbyte)br.ReadByte();
 		}
 
         internal static bool readBoolean(BinaryReader br)

@@ -129,8 +129,7 @@ namespace com.evrerio.trax.shared.io
                         "impossible that this correct. Supposed to read " + l + " bytes.");
                 }
 
-                sbyte[] res = PlatformDependentIO.readFully(din, 0, l);
-                return res;
+                return PlatformDependentIO.readFully(din, 0, l);
             }
         }
 

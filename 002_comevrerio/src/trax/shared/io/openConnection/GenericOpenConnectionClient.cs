@@ -427,8 +427,7 @@ namespace com.evrerio.trax.shared.io.openConnection
                 dout.Write(SupportClass.ToByteArray(data));
             }
             dout.Close();
-            sbyte[] ret = SupportClass.ToSByteArray(buff.ToArray());
-            return ret;
+            return SupportClass.ToSByteArray(buff.ToArray());
         }
 
         /// <summary>
