@@ -344,7 +344,7 @@ namespace com.evrerio.trax.shared.shape
 			{
 				// When leaving, reaching any excluded shape also leaves the zone, so its entry
 				// distance competes with the exit distance of the included shapes.
-				localMin = calcMinDistance(true, excludedCircles, refSys, p);
+				localMin = calcMinDistanceToEnter(excludedCircles, refSys, p);
 				if (localMin <= 0)
 				{
 					return 0;
@@ -357,7 +357,7 @@ namespace com.evrerio.trax.shared.shape
 					}
 
 				}
-				localMin = calcMinDistance(true, excludedPolygons, refSys, p);
+				localMin = calcMinDistanceToEnter(excludedPolygons, refSys, p);
 				if (localMin <= 0)
 				{
 					return 0;
@@ -379,7 +379,7 @@ namespace com.evrerio.trax.shared.shape
 				localMin = System.Math.Max(calcMaxDistanceToLeave(includedCircles, refSys, p), calcMaxDistanceToLeave(includedPolygons, refSys, p));
 				return localMin < minSoFar ? localMin : minSoFar;
 			}
-			localMin = calcMinDistance(enter, includedCircles, refSys, p);
+			localMin = calcMinDistanceToEnter(includedCircles, refSys, p);
 			if (localMin <= 0)
 			{
 				return 0;
@@ -391,7 +391,7 @@ namespace com.evrerio.trax.shared.shape
 					minSoFar = localMin;
 				}
 			}
-			localMin = calcMinDistance(enter, includedPolygons, refSys, p);
+			localMin = calcMinDistanceToEnter(includedPolygons, refSys, p);
 			if (localMin <= 0)
 			{
 				return 0;
@@ -412,7 +412,7 @@ namespace com.evrerio.trax.shared.shape
 		/// A shape at distance 0 or less ends the search at once with 0. Null or empty arrays yield
 		/// int.MaxValue, which callers treat as unreachable.
 		/// </summary>
-		private int calcMinDistance(bool enter, Shape[] shapes, CoordinateReferenceSystem refSys, Coord p)
+		private int calcMinDistanceToEnter(Shape[] shapes, CoordinateReferenceSystem refSys, Coord p)
 		{
 			int minSoFar = int.MaxValue;
 			if (shapes != null)
@@ -421,7 +421,7 @@ namespace com.evrerio.trax.shared.shape
 				for (int i = 0;i < len;i++)
 				{
 					Shape shape = shapes[i];
-					int localMin = enter ? shape.getMinDistanceToEnter(refSys, p) : shape.getMinDistanceToLeave(refSys, p);
+					int localMin = shape.getMinDistanceToEnter(refSys, p);
 					if (localMin <= 0)
 					{
 						return 0;
