@@ -58,8 +58,7 @@ namespace com.evrerio.trax.shared.io.openConnection
 				return false;
 			}
 			long lastAction = LastAction;
-			// Current time in milliseconds since 1970 (UTC), the clock of the ConnectionStatus times.
-			long now = (System.DateTime.UtcNow.Ticks - 621355968000000000) / 10000;
+			long now = ConnectionStatus.currentTimeMillis();
 			
 			bool noMessageSinceLastPing = false;
 			

@@ -396,10 +396,9 @@ namespace com.evrerio.trax.shared.io.openConnection
         {
             if (piggyBackedPduProvider != null)
             {
-                // The current time is converted to Unix milliseconds: 621355968000000000 ticks is
-                // the .NET offset from year 1 to 1970, and 10000 ticks make one millisecond. The
-                // result is true when OldestDataAge is earlier than now minus five minutes.
-                return (System.DateTime.UtcNow.Ticks - 621355968000000000L) / 10000L - PIGGY_BACK_FLUSH_FORCE_INTERVALL_MILLIS > piggyBackedPduProvider.OldestDataAge;
+                // True when OldestDataAge is earlier than now minus five minutes, both in Unix
+                // milliseconds.
+                return ConnectionStatus.currentTimeMillis() - PIGGY_BACK_FLUSH_FORCE_INTERVALL_MILLIS > piggyBackedPduProvider.OldestDataAge;
             }
             return false;
         }
