@@ -303,8 +303,7 @@ namespace com.evrerio.trax.client
 				BunchOfIds ids = idmapper.reverseLookup(inte);
 				if (ids != null && System.String.Equals(handleId, ids.ids[0]))
 				{
-					idmapper.removeString(ids);
-					jobs.Remove(inte);
+					removeObservation(handleId, ids.ids[1]);
 				}
 			}
 		}
@@ -397,7 +396,7 @@ namespace com.evrerio.trax.client
 					System.DateTime currentTimestamp = System.DateTime.Now;
 					// Turns DateTime ticks into milliseconds since 1970: 621355968000000000 is the
 					// tick count at 1970-01-01, and 10000 ticks make one millisecond.
-					if((currentTimestamp.Ticks - 621355968000000000L) / 10000L - (lastKnown.Time.Ticks - 621355968000000000L) / 10000L <= maxHotAgeMillis)
+					if((currentTimestamp.Ticks - lastKnown.Time.Ticks) / 10000L <= maxHotAgeMillis)
 					{
 						return lastKnown;
 					}
