@@ -2,6 +2,7 @@ using System;
 using com.evrerio.trax.shared.fields;
 using com.evrerio.trax.shared.ids;
 using com.evrerio.trax.shared.io;
+using com.evrerio.trax.shared.positiontrack;
 using Xunit;
 
 public class SerialisationTests
@@ -30,6 +31,15 @@ public class SerialisationTests
 		Assert.Equal(date, ((DateField) back.findField(3)).Value);
 		Assert.Equal(42, ((IntField) ((LinkedField) back.findField(12)).Value).Value);
 		Assert.False(list.Equals(new FieldList(new Field[] { new IntField(1, -7) })));
+
+		// a position update carries its time to the second
+		PositionUpdate up = TraxClientTests.fix(48.137, 11.575);
+		up.Time = date;
+		up.AdditionalInfo = list;
+		PositionUpdate upBack = new PositionUpdate();
+		Assert.True(Util.readSerialisable(Util.writeSerialisable(up, factory), upBack, factory));
+		Assert.Equal(date, upBack.Time);
+		Assert.True(list.Equals(upBack.AdditionalInfo));
 	}
 
 	[Fact]

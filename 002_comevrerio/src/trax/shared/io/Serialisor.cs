@@ -274,7 +274,8 @@ namespace com.evrerio.trax.shared.io
 				(up.Position).serialize(this);
 				Util.writeByte(out_Renamed, up.PositioningMethod);
 				Util.writeByte(out_Renamed, up.CoordinateReferenceSystemId);
-				Util.writeInt(out_Renamed, (int)(up.Time.Ticks / 1000));
+				// The time goes as seconds since 1970.
+				Util.writeInt(out_Renamed, (int)((up.Time.Ticks - 621355968000000000L) / 10000000));
 				FieldList aux = up.AdditionalInfo;
 				if (aux != null)
 				{
@@ -299,7 +300,7 @@ namespace com.evrerio.trax.shared.io
 				up.Position = c;
 				up.PositioningMethod = Util.readByte(in_Renamed);
 				up.CoordinateReferenceSystemId = Util.readByte(in_Renamed);
-				long ticks = (long)Util.readInt(in_Renamed) * 1000;
+				long ticks = (long)Util.readInt(in_Renamed) * 10000000 + 621355968000000000L;
 				up.Time = new DateTime(ticks);
 				bool aux = Util.readBoolean(in_Renamed);
 				if (aux)
