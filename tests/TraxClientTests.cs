@@ -4,6 +4,7 @@ using com.evrerio.trax.client;
 using com.evrerio.trax.client.content;
 using com.evrerio.trax.client.lruqueue;
 using com.evrerio.trax.client.positiontrack;
+using com.evrerio.trax.client.positiontrack.cellid;
 using com.evrerio.trax.shared.content;
 using com.evrerio.trax.shared.fields;
 using com.evrerio.trax.shared.positiontrack;
@@ -90,6 +91,29 @@ public class TraxClientTests
 		full.add(2, 10);
 		full.add(2, 10);
 		Assert.True(full.contains(1));
+	}
+
+	private class Memory : IStorageHandler
+	{
+		private System.Collections.Generic.Dictionary<string, sbyte[]> data = new System.Collections.Generic.Dictionary<string, sbyte[]>();
+		public bool store(string key, sbyte[] value) { data[key] = value; return true; }
+		public sbyte[] read(string key) { sbyte[] value; return data.TryGetValue(key, out value) ? value : null; }
+		public void reset() { data.Clear(); }
+	}
+
+	[Fact]
+	public void CellIdCacheKeepsEveryEntryWhenPrintedAndSaved()
+	{
+		Memory storage = new Memory();
+		CellIdCache cache = new CellIdCache(storage);
+		for (int cid = 1; cid <= 3; cid++)
+			cache.add(cid, 1100, 232, 1, new Circle(new Coord(48.2, 16.37), 500));
+		Assert.Contains(" " + DateTime.Now.Year + " ", cache.ToString());
+		cache.Run();
+		cache.Run();
+		CellIdCache loaded = new CellIdCache(storage);
+		for (int cid = 1; cid <= 3; cid++)
+			Assert.NotNull(loaded.get_Renamed(cid, 1100, 232, 1));
 	}
 
 	private class Awake : PositionProviderEfficiencyControl

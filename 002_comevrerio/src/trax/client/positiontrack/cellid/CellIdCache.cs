@@ -160,12 +160,13 @@ namespace com.evrerio.trax.client.positiontrack.cellid
 	    }
 
         /// <summary>
-        /// This walks tail backwards and cuts the links as it goes, so calling it changes the list.
+        /// This walks tail backwards and puts it back at the end, so the list stays as it was.
         /// </summary>
         public override String ToString()
         {
             StringBuilder sb = new StringBuilder();
             int size = entries.Count;
+            CellIdInfo last = tail;
             sb.Append(size + " entries in total:\n");
             for (int i = 0; i < size; i++)
             {
@@ -174,9 +175,9 @@ namespace com.evrerio.trax.client.positiontrack.cellid
                 if (tail.before != null)
                 {
                     tail = tail.before;
-                    tail.after = null;
                 }
             }
+            tail = last;
             return sb.ToString();
         }
 
@@ -188,7 +189,7 @@ namespace com.evrerio.trax.client.positiontrack.cellid
             sb.Append(", MCC: " + tail.CellIdEntry.Mcc);
             sb.Append(", MNC: " + tail.CellIdEntry.Mnc);
             sb.Append(", coords: " + tail.Coord);
-            sb.Append(", timestamp: " + new DateTime(tail.TimeStamp).ToString("r"));
+            sb.Append(", timestamp: " + new DateTime(tail.TimeStamp * 10000 + 621355968000000000).ToString("r"));
 	    }
 
 	    /// <summary>
@@ -233,7 +234,7 @@ namespace com.evrerio.trax.client.positiontrack.cellid
 		    }
 
             // Entries that are no longer valid are dropped while loading.
-            CellIdInfo cii = new CellIdInfo(coord, dais.ReadInt64());
+            CellIdInfo cii = new CellIdInfo(coord, Util.readLong(dais));
 		    if (cii.Valid)
 		    {
 			    /* add it */
@@ -261,13 +262,14 @@ namespace com.evrerio.trax.client.positiontrack.cellid
 
 	    /// <summary>
 	    /// Writes from oldest to newest, so reloading through add leaves the newest entry at head
-	    /// again. Like ToString, it moves tail while writing.
+	    /// again. Like ToString, it moves tail while writing and puts it back after.
 	    /// </summary>
 	    private sbyte[] store()
 	    {
 		    MemoryStream baos = new MemoryStream();
 		    BinaryWriter daos = new BinaryWriter(baos);
             int size = entries.Count;
+		    CellIdInfo last = tail;
 		    daos.Write(size);
 		    for (int i = 0; i < size; i++)
 		    {
@@ -275,9 +277,9 @@ namespace com.evrerio.trax.client.positiontrack.cellid
 			    if (tail.before != null)
 			    {
 				    tail = tail.before;
-				    tail.after = null;
 			    }
 		    }
+		    tail = last;
 		    return SupportClass.ToSByteArray(baos.ToArray());
 	    }
 
