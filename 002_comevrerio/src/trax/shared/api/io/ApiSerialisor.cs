@@ -434,6 +434,7 @@ namespace com.evrerio.trax.shared.api.io
 		/// </summary>
 		public virtual void  writeSynchronousStatusRequest(SynchronousStatusRequest request)
 		{
+			writeSynchronousRequestType(request);
 		}
 
 		public virtual void  readSynchronousStatusRequest(SynchronousStatusRequest request)
