@@ -12,7 +12,7 @@ namespace RensaRix
         Thread t;
         Queue<WorkerItem> callbacks;
         ManualResetEvent waiter;
-        AutoResetEvent holder;
+        ManualResetEvent holder;
         private readonly object monitor = new object();
         private readonly object runningMonitor = new object();
         private bool running = false;
@@ -23,7 +23,7 @@ namespace RensaRix
             callbacks = new Queue<WorkerItem>(100);
             // Starts signalled so the first loop pass checks the queue without waiting.
             waiter = new ManualResetEvent(true);
-            holder = new AutoResetEvent(true);
+            holder = new ManualResetEvent(true);
             this.running = true;
             this.t.Start();
         }
@@ -37,9 +37,10 @@ namespace RensaRix
                 this.waiter.Set();
             }
 
-            // Set again outside the lock so a run loop idling on the waiter wakes and sees running
-            // false.
+            // Set again outside the lock so a run loop idling on the waiter, or held, wakes and
+            // sees running false.
             this.waiter.Set();
+            this.holder.Set();
         }
 
         /// <summary>
@@ -59,8 +60,7 @@ namespace RensaRix
         {
             while (true)
             {
-                // The holder gates each pass and is set again at the end of the pass, so it only
-                // pauses after hold.
+                // The holder gates each pass; it stays set until hold resets it.
                 this.holder.WaitOne();
                 WorkerItem item = null;
                 lock (this.monitor)
@@ -89,8 +89,6 @@ namespace RensaRix
                     // deadlocking.
                     item.callback(item.state);
                 }
-
-                this.holder.Set();
             }
         }
 
