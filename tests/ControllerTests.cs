@@ -5,6 +5,7 @@ using System.Threading;
 using com.evrerio.me.client_modules.push_core_simulator;
 using com.evrerio.me.client_modules.shared;
 using com.evrerio.me.client_modules.shared.gui;
+using com.evrerio.me.shared.events;
 using Xunit;
 
 /// <summary>
@@ -116,6 +117,11 @@ public class FakeModeTests
 			ppc.sendChatMessage(pushed, "hello");
 			Assert.True(ServerLinkTests.waitFor(() => pushed.PreviousChatMessages.Count >= 2));
 			Assert.Equal("hello", ((IChatMessage) pushed.PreviousChatMessages[0]).getMessage());
+			// a replace run that changes the event makes it new again
+			DateTime end = DateTime.Now.AddDays(1);
+			ClientUserEvent changed = new ClientUserEvent(pushed.ID, false, new NoAction(), new NoAction(), new NoAction(), new NoAction(), ref end, new EventPresentation("changed", "changed"), new PointAnchor(ppc.LatestPosition));
+			ppc.replaceEvents(Array.Find(ppc.ServicesCopy, s => Array.IndexOf(s.Events, pushed) >= 0).getID(), new ClientUserEvent[] { changed });
+			Assert.InRange(pushed.getReceptionDate(), DateTime.Now.AddMinutes(-1), DateTime.Now.AddMinutes(1));
 			ppc.shutDown();
 		});
 	}
@@ -182,6 +188,11 @@ public class ControllerTests : IClassFixture<StandInServer>
 			Assert.True(ServerLinkTests.waitFor(() => { lock (r) return r.removed.Exists(e => e.ID == second.ID); }));
 			ppc.setServiceState(news, IService_Fields.SERVICE_STATE_LIGHT, true);
 			Assert.True(ServerLinkTests.waitFor(() => Array.Exists(news.Events, e => e.ID == "1001|3") && !Array.Exists(news.Events, e => e.ID == second.ID)));
+			// the read event arrives again: it stays read and adds nothing to the unread count
+			int unread = r.status.getUnreadEvents();
+			ppc.postUserEvent(1001, (PushEvent) second);
+			Assert.True(Array.Find(news.Events, e => e.ID == second.ID).getRead());
+			Assert.Equal(unread, r.status.getUnreadEvents());
 			ppc.changeServiceScope(news, 2);
 			Assert.Equal(1, news.CurrentScopeIndex);
 			ppc.shutDown();
@@ -197,6 +208,7 @@ public class ControllerTests : IClassFixture<StandInServer>
 			Recorder r;
 			PushPluginController ppc = start(out r);
 			ppc.pinEvent(service(ppc, 1002, 1).Events[0], true);
+			Thread.Sleep(4000); // the events are marked notified 3 s after they arrive
 			ppc.shutDown();
 		}, storage);
 		Isolated.Run(() =>
@@ -204,7 +216,12 @@ public class ControllerTests : IClassFixture<StandInServer>
 			Recorder r;
 			PushPluginController ppc = start(out r);
 			Assert.True(service(ppc, 1002, 1).Events[0].getPinned());
-			service(ppc, 1001, 2);
+			// events that come back keep the time they first arrived
+			Assert.All(service(ppc, 1001, 2).Events, e => Assert.InRange(e.getReceptionDate(), DateTime.Now.AddHours(-1), DateTime.Now.AddMinutes(1)));
+			// the password read back from storage is not stored as it is
+			string password = (string) typeof(PushPluginController).GetField("password", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(ppc);
+			string stored = System.IO.Directory.GetFiles((string) AppDomain.CurrentDomain.GetData("storage"), "pb_password", System.IO.SearchOption.AllDirectories)[0];
+			Assert.DoesNotContain(password, System.IO.File.ReadAllText(stored));
 			ppc.shutDown();
 		}, storage);
 	}

@@ -49,6 +49,8 @@ namespace com.evrerio.me.client_modules.shared
 				distanceSorter = new AnonymousClassIComparator(this);
 				childrenPositionSorter = new AnonymousClassIComparator1(this);
 				timeSorter = new TimeSorter();
+				// The field initializer ran before the comparator existed.
+				sorter[0] = distanceSorter;
 			}
 		}
 
@@ -354,15 +356,15 @@ namespace com.evrerio.me.client_modules.shared
 			long origReceptionDate = ppc.getOriginalReceptionDate(toProcess);
 			if (origReceptionDate > 0)
             {
-                System.DateTime recDate_0 = new System.DateTime(origReceptionDate);
+                System.DateTime recDate_0 = new System.DateTime(origReceptionDate * 10000 + 621355968000000000L);
                 toProcess.setReceptionDate(ref recDate_0);
             }
 			addEvent(toProcess);
 			notifyListeners_new(toProcess);
             resortNowIfNecessary();
-            // One new unread event adds 1 to the controller status. The same call with 1 is made
-            // even when the event was already read.
-            ppc.updateStatus(1);
+            // One new unread event adds 1 to the controller status.
+            if (!toProcess.getRead())
+                ppc.updateStatus(1);
 		}
 
 		/// <summary>
@@ -427,7 +429,7 @@ namespace com.evrerio.me.client_modules.shared
 						{
 							known.adoptValues(new PushEvent(allReplaceEvents[i], this.ID, this.ppc));
 
-							System.DateTime recDate_0 = new System.DateTime(unreadDate);
+							System.DateTime recDate_0 = new System.DateTime(unreadDate * 10000 + 621355968000000000L);
                             known.setReceptionDate(ref recDate_0);
 
 							// An updated event becomes unread again only if it is not in the read
@@ -545,7 +547,7 @@ namespace com.evrerio.me.client_modules.shared
 					long origReceptionDate = ppc.getOriginalReceptionDate(currentNew);
 					if (origReceptionDate > 0)
                     {
-                        System.DateTime recDate_0 = new System.DateTime(origReceptionDate);
+                        System.DateTime recDate_0 = new System.DateTime(origReceptionDate * 10000 + 621355968000000000L);
                         currentNew.setReceptionDate(ref recDate_0);
                     }
 					events.Add(currentNew);

@@ -338,7 +338,16 @@ namespace com.evrerio.me.client_modules.shared
 				{
 					return "";
 				}
-				return new System.String(SupportClass.ToCharArray(SupportClass.ToByteArray(result)));
+				byte[] password = SupportClass.ToByteArray(result);
+				try
+				{
+					password = System.Security.Cryptography.ProtectedData.Unprotect(password, null, System.Security.Cryptography.DataProtectionScope.CurrentUser);
+				}
+				catch (System.Security.Cryptography.CryptographicException)
+				{
+					// stored before passwords were encrypted
+				}
+				return new System.String(SupportClass.ToCharArray(password));
 			}
 			
 		}
@@ -926,7 +935,7 @@ namespace com.evrerio.me.client_modules.shared
 			}
 		}
 		
-		/// <summary> Stores the last password used.
+		/// <summary> Stores the last password used, encrypted for this user of the device.
 		/// 
 		/// </summary>
 		/// <since>  1.0
@@ -935,7 +944,7 @@ namespace com.evrerio.me.client_modules.shared
 		{
 			if (storageHandler != null)
 			{
-				storageHandler.store(STORAGE_KEY_PASSWORD, SupportClass.ToSByteArray(SupportClass.ToByteArray(toStore)));
+				storageHandler.store(STORAGE_KEY_PASSWORD, SupportClass.ToSByteArray(System.Security.Cryptography.ProtectedData.Protect(SupportClass.ToByteArray(toStore), null, System.Security.Cryptography.DataProtectionScope.CurrentUser)));
 			}
 		}
 		
